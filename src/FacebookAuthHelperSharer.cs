@@ -1,0 +1,54 @@
+using System;
+
+/// <summary>
+/// Authenticate only initializes the plugin and always reports success without a login.
+/// </summary>
+public sealed class FacebookAuthHelperSharer : ISharer
+{
+	private bool isInitialized;
+	
+	public FacebookAuthHelperSharer ()
+	{
+		this.isInitialized = false;
+	}
+
+	#region ISharer implementation
+
+
+	public bool IsReadyToPost {
+		get { return this.isInitialized; }
+	}
+
+	public void Authenticate (Action<bool> callback)
+	{
+		if(!isInitialized)
+		{
+			FacebookCombo.init();
+			this.isInitialized = true;
+		}
+		
+		callback(true);
+	}
+
+	public void Post (string status, Action<bool> callback)
+	{
+		Action<string, object> response = delegate(string arg1, object arg2) {
+			UnityEngine.Debug.Log(string.Format("Post request resolved: {0} ({1})", arg1, arg2));
+			// The callback reports true whatever the response holds.
+			callback(true);
+		};
+		
+		Facebook.instance.postMessage(status, response);
+	}
+
+	public void Close ()
+	{
+		if(this.isInitialized)
+		{
+			FacebookCombo.logout();
+			this.isInitialized = false;
+		}
+	}
+
+	#endregion
+}

@@ -1,0 +1,6 @@
+interface IPlayerInput
+{
+    bool MoveEnabled { get; set; }
+    
+    bool ResizeEnabled { get; set; }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public sealed class Persistent : MonoBehaviour {
+    public bool destroyOnLoad;
+    
+    /// <summary>
+    /// Keeps this object across scene loads. With destroyOnLoad set, it is removed on the next
+    /// level load instead.
+    /// </summary>
+    void Awake() {
+        DontDestroyOnLoad(gameObject);
+    }
+
+    void OnLevelWasLoaded(int level) {
+        if(destroyOnLoad) {
+            Destroy(this.gameObject);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Uploads the last run's score to the platform's leaderboard for that level when this object
+/// starts.
+/// </summary>
+public sealed class ReportStatistics : MonoBehaviour
+{
+  private void Start()
+  {
+    var statistic = GameObject.Find("Statistics").GetComponent<StatisticsScript>();
+    var leaderboard = GameObject.Find("SocialManager").GetComponent<SocialManager>().Active;
+    ILeaderboard l;
+
+    if (SystemInfo.deviceModel.ToLower().Contains("amazon"))
+      l = leaderboard.GetLeaderboard(statistic.levelInfo.amazonLeaderboardId);
+    else
+      l = leaderboard.GetLeaderboard(statistic.levelInfo.googlePlayleaderboardId);
+
+    // The upload result is ignored; a failed upload is not retried here.
+    l.AddScore(statistic.score);
+    l.Upload((isSuccess) => { });
+  }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public sealed class RotationPulse : MonoBehaviour {
+
+	private PauseControllerScript pauseController;
+	
+	public float MinRotation = -15f;
+	public float MaxRotation = 15f;
+	public float Period = 1f;
+	public Vector3 Axis = Vector3.back;
+
+	private float time;
+	private float rotation;
+
+	// Use this for initialization
+	void Start () {
+		time = 0f;
+		rotation = 0f;
+		pauseController = GameObject.Find ("PauseController").GetComponent<PauseControllerScript> ();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+		// Time stops accumulating while paused, so the pulse resumes from the same phase.
+		if( pauseController.IsPaused ) {
+			return;
+		}
+
+		float delta = Time.deltaTime;
+
+		time += delta;
+
+		// Angle is MinRotation plus the sinusoid scaled by MaxRotation, so the swing range depends
+		// on both fields and on the range Util.Sinusoid returns.
+		rotation = MinRotation + Util.Sinusoid( time, Period ) * MaxRotation;
+		this.transform.localRotation = Quaternion.AngleAxis( rotation, Axis );
+		
+	}
+}
