@@ -73,7 +73,7 @@ public sealed class AmazonAchievementBinary : IAchievement, IAchievementBinary
                     callback(isSuccess);
                 };
 
-                IAchievement achievement = Social.CreateAchievement();
+                UnityEngine.SocialPlatforms.IAchievement achievement = Social.CreateAchievement();
                 achievement.id = id;
                 achievement.percentCompleted = 100.0;
                 achievement.ReportProgress(handler);

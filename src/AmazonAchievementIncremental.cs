@@ -80,7 +80,7 @@ public sealed class AmazonAchievementIncremental : IAchievement, IAchievementInc
                     callback(isSuccess);
                 };
 
-                IAchievement achievement = Social.CreateAchievement();
+                UnityEngine.SocialPlatforms.IAchievement achievement = Social.CreateAchievement();
                 achievement.id = id;
                 // Cast to double to avoid integer division. Example: 3 of 10 steps gives 30.0. A
                 // zero totalSteps makes this divide by zero.
@@ -103,7 +103,7 @@ public sealed class AmazonAchievementIncremental : IAchievement, IAchievementInc
     {
         if (Social.localUser.authenticated)
         {
-            Action<IAchievement[]> achievementHandler = achievements =>
+            Action<UnityEngine.SocialPlatforms.IAchievement[]> achievementHandler = achievements =>
             {
                 if (achievements == null)
                 {
@@ -111,7 +111,7 @@ public sealed class AmazonAchievementIncremental : IAchievement, IAchievementInc
                 }
                 else
                 {
-                    foreach (IAchievement achievement in achievements)
+                    foreach (UnityEngine.SocialPlatforms.IAchievement achievement in achievements)
                     {
                         if (achievement.id == id)
                         {

@@ -29,7 +29,7 @@ public class AmazonLeaderboard : ILeaderboard
         lb.name = id;
         leaderboard = new AGSSocialLeaderboard(lb);
         // Range asks for the top 10 entries, starting at position 0.
-        leaderboard.range = new Range(0, 10);
+        leaderboard.range = new UnityEngine.SocialPlatforms.Range(0, 10);
         hasScoreToSync = false;
         scoreToSync = 0L;
         scores = new Dictionary<string, long>();

@@ -88,7 +88,7 @@ public sealed class Avatar : MonoBehaviour {
 			
 			if( collider.State == CollisionState.StartTouch || collider.State == CollisionState.PassedMiddle ) {
 				
-				if( entity.type == EntityType.Gate ) {
+				if( entity.type == EntityType.FixedGate ) {
 					FixedGateScript gate = (FixedGateScript)entity;
 					if( Services.PlayerScript.Size == gate.size ) {
 						insideGate = true;

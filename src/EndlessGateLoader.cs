@@ -175,11 +175,11 @@ public class EndlessGateLoader : MonoBehaviour
 		
 		private void OnPlayerCollide()
 		{
-			// Crashes during the rewind are ignored, and the Asleep check makes a crash start the
+			// Crashes during the rewind are ignored, and the Ready check makes a crash start the
 			// fade and show the retry button only once.
 			if (reverseAnim.State != AnimationState.Playing)
             {
-                if (musicFade.State == AnimationState.Asleep)
+                if (musicFade.State == AnimationState.Ready)
                 {
 				    musicFade.Play();
 				    retryButton.GetComponent<SliderScript>().Activate();

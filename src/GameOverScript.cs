@@ -42,8 +42,8 @@ public class GameOverScript : MonoBehaviour
     
 	private void OnPlayerCollide()
 	{
-		// The Asleep check keeps repeated crashes from starting the fade again.
-		if (musicFade.State == AnimationState.Asleep)
+		// The Ready check keeps repeated crashes from starting the fade again.
+		if (musicFade.State == AnimationState.Ready)
 		{
 			musicFade.Play();
 			retryButton.GetComponent<SliderScript>().Activate();

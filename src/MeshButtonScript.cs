@@ -143,7 +143,7 @@ public sealed class MeshButtonScript : MonoBehaviour
     {
         // Presses during a scene transition are ignored and the button stays Down.
         if (activeCamera.GetComponent<TransitionScript>() != null
-            && activeCamera.GetComponent<TransitionScript>().State != TransitionScript.TransitionState.Null)
+            && activeCamera.GetComponent<TransitionScript>().State != TransitionState.Ready)
         {
             return;
         }

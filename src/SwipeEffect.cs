@@ -16,7 +16,7 @@ public class SwipeEffect : MonoBehaviour {
         transform.position = cameraObj.camera.ScreenToWorldPoint(new Vector3(from.x, from.y, 100.0f));
         // After the move, any TrailRenderer width drops to 0, a delay runs, and then the object is
         // destroyed.
-        swipeAnim = OvershootAnimation.Create(1.0f, 0.0f, 0.3f, tail: 0.0f, autoRelease: true)
+        swipeAnim = OvershootAnimation.Create(1.0f, 0.0f, 0.3f, 0.0f)
                    .Then(() => { if (gameObject.GetComponent<TrailRenderer>())
                                       gameObject.GetComponent<TrailRenderer>().startWidth = 0.0f; })
                    .Chain(DelayAnimation.Create(1.0f, 2.5f))

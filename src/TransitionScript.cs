@@ -1,14 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Ready, then Out while the old scene leaves, In while the new one arrives; Away is the path that
-/// also ends the camera.
-/// </summary>
-public enum TransitionState { Ready, Out, In, Away }
-
-public enum Transition { Down, Left, Up, Right }
-
-/// <summary>
 /// Loads scenes asynchronously and times the out and in phases, raising events the slide scripts
 /// listen to.
 /// </summary>

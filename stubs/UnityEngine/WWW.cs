@@ -1,0 +1,56 @@
+// Stand-in for the engine's WWW requests: a "file://" address reads the file (bytes, text, an
+// audio clip; MP3 is decoded by NLayer); any other address is never fetched: the request
+// finishes with an error, and the address is logged.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public sealed class WWW : IDisposable
+	{
+		readonly byte[] data = new byte[0];
+		public string url { get; private set; }
+		public string error { get; private set; }
+		public bool isDone { get { return true; } }
+		public float progress { get { return 1f; } }
+		public byte[] bytes { get { return data; } }
+		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
+
+		public WWW(string url)
+		{
+			this.url = url;
+			if (!url.StartsWith("file://"))
+			{
+				Debug.Log("WWW " + url);
+				error = "not fetched: this machine has no network";
+				return;
+			}
+			try { data = File.ReadAllBytes(url.Substring("file://".Length)); }
+			catch (IOException e) { error = e.Message; }
+		}
+
+		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
+		public AudioClip GetAudioClip(bool threeD, bool stream) { return audioClip; }
+
+		public AudioClip audioClip
+		{
+			get
+			{
+				if (error != null || data.Length == 0) return null;
+				using (var decoder = new NLayer.MpegFile(new MemoryStream(data)))
+				{
+					int channels = decoder.Channels, frequency = decoder.SampleRate;
+					var samples = new float[(int)(decoder.Length / sizeof(float)) + channels];
+					int read = decoder.ReadSamples(samples, 0, samples.Length);
+					var clip = AudioClip.Create(Path.GetFileNameWithoutExtension(url), read / channels, channels, frequency, false, false);
+					Array.Resize(ref samples, read);
+					clip.SetData(samples, 0);
+					return clip;
+				}
+			}
+		}
+
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
+		public void Dispose() { }
+	}
+}
