@@ -81,28 +81,28 @@ public sealed class BodyDoubleTriggerScript : BaseEntity
 			// each pickup unlocks its own achievement and adds one to three shared counters.
 			IAchievementBinary bodyDoubleAchievement = SystemInfo.deviceModel.ToLower().Contains("amazon") ? 
 				social.GetBinaryAchievement("sizedoesmatter_achievements_bodydouble") :
-				social.GetBinaryAchievement("GOOGLE_PLAY_ACHIEVEMENT_BODYDOUBLE");
+				social.GetBinaryAchievement(Constants.Social.GooglePlay.Achievements.BodyDoubleId);
             
 			bodyDoubleAchievement.Unlock();
             
 			// Sigh.
 			IAchievementIncremental pickupAchievement = SystemInfo.deviceModel.ToLower().Contains("amazon") ?
 				social.GetIncrementalAchievement("sizedoesmatter_achievements_pickup") :
-				social.GetIncrementalAchievement("GOOGLE_PLAY_ACHIEVEMENT_PICKUP");
+				social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.PickupId);
             
 			pickupAchievement.AddProgress(1);
 			
 			// Sigh. Sigh.
 			IAchievementIncremental collectorAchievement = SystemInfo.deviceModel.ToLower().Contains("amazon") ?
 				social.GetIncrementalAchievement("sizedoesmatter_achievements_collector") :
-				social.GetIncrementalAchievement("GOOGLE_PLAY_ACHIEVEMENT_COLLECTOR");
+				social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.CollectorId);
             
 			collectorAchievement.AddProgress(1);
 
 			// Sigh. Sigh. Sigh.
 			IAchievementIncremental hoarderAchievement = SystemInfo.deviceModel.ToLower().Contains("amazon") ?
 				social.GetIncrementalAchievement("sizedoesmatter_achievements_hoarder") :
-				social.GetIncrementalAchievement("GOOGLE_PLAY_ACHIEVEMENT_HOARDER");
+				social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.HoarderId);
             
 			hoarderAchievement.AddProgress(1);
         }

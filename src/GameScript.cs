@@ -99,23 +99,23 @@ public sealed class GameScript : MonoBehaviour {
 		LevelCompleted += () => {
 			PlayerPrefsManager playerPrefs = GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>();
 			if (alwaysSizeSmall) {
-				IAchievementBinary achievement = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetBinaryAchievement("sizedoesmatter_achievements_doessizematter") : social.GetBinaryAchievement("YOUR_GOOGLE_PLAY_ACHIEVEMENT_ID_1");
+				IAchievementBinary achievement = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetBinaryAchievement("sizedoesmatter_achievements_doessizematter") : social.GetBinaryAchievement(Constants.Social.GooglePlay.Achievements.DoesSizeMatterId);
 				achievement.Unlock();
 			}
 			// No perfect gate in the whole level unlocks this one, so a level played entirely
 			// badly still gets an award.
 			if (multiplierTracker.PerfectGateCount == 0) {
-				IAchievementBinary achievement = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetBinaryAchievement("sizedoesmatter_achievements_wreckingball") : social.GetBinaryAchievement("YOUR_GOOGLE_PLAY_ACHIEVEMENT_ID_2");
+				IAchievementBinary achievement = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetBinaryAchievement("sizedoesmatter_achievements_wreckingball") : social.GetBinaryAchievement(Constants.Social.GooglePlay.Achievements.WreckingBallId);
 				achievement.Unlock();
 			}
 			
-			IAchievementIncremental achievement1 = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetIncrementalAchievement("sizedoesmatter_achievements_enjoy") : social.GetIncrementalAchievement("YOUR_GOOGLE_PLAY_ACHIEVEMENT_ID_3");
+			IAchievementIncremental achievement1 = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetIncrementalAchievement("sizedoesmatter_achievements_enjoy") : social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.EnjoyId);
 			achievement1.AddProgress(1);
-			IAchievementIncremental achievement2 = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetIncrementalAchievement("sizedoesmatter_achievements_persistent") : social.GetIncrementalAchievement("YOUR_GOOGLE_PLAY_ACHIEVEMENT_ID_4");
+			IAchievementIncremental achievement2 = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetIncrementalAchievement("sizedoesmatter_achievements_persistent") : social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.PersistentId);
 			achievement2.AddProgress(1);
-			IAchievementIncremental achievement3 = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetIncrementalAchievement("sizedoesmatter_achievements_numberonefan") : social.GetIncrementalAchievement("YOUR_GOOGLE_PLAY_ACHIEVEMENT_ID_5");
+			IAchievementIncremental achievement3 = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetIncrementalAchievement("sizedoesmatter_achievements_numberonefan") : social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.NumberOneFanId);
 			achievement3.AddProgress(1);
-			IAchievementIncremental achievement4 = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetIncrementalAchievement("sizedoesmatter_achievements_addict") : social.GetIncrementalAchievement("YOUR_GOOGLE_PLAY_ACHIEVEMENT_ID_6");
+			IAchievementIncremental achievement4 = (SystemInfo.deviceModel.ToLower().Contains("amazon")) ? social.GetIncrementalAchievement("sizedoesmatter_achievements_addict") : social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.AddictId);
 			achievement4.AddProgress(1);
 			
 			// Metrics are sent only while the opt-out preference reads 0; any other value

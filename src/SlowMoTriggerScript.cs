@@ -79,28 +79,28 @@ public sealed class SlowMoTriggerScript : BaseEntity
 			// Each achievement uses an Amazon id on Amazon devices and a Google Play id otherwise.
 			IAchievementBinary slowMoAchievement = SystemInfo.deviceModel.ToLower().Contains("amazon") ? 
 				social.GetBinaryAchievement("sizedoesmatter_achievements_slowmo") :
-				social.GetBinaryAchievement("GOOGLE_PLAY_ACHIEVEMENT_SLOWMO");
+				social.GetBinaryAchievement(Constants.Social.GooglePlay.Achievements.SlowMoId);
             
 			slowMoAchievement.Unlock();
 
 			// Sigh.
 			IAchievementIncremental pickupAchievement = SystemInfo.deviceModel.ToLower().Contains("amazon") ?
 				social.GetIncrementalAchievement("sizedoesmatter_achievements_pickup") :
-				social.GetIncrementalAchievement("GOOGLE_PLAY_ACHIEVEMENT_PICKUP");
+				social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.PickupId);
             
 			pickupAchievement.AddProgress(1);
 			
 			// Sigh. Sigh.
 			IAchievementIncremental collectorAchievement = SystemInfo.deviceModel.ToLower().Contains("amazon") ?
 				social.GetIncrementalAchievement("sizedoesmatter_achievements_collector") :
-				social.GetIncrementalAchievement("GOOGLE_PLAY_ACHIEVEMENT_COLLECTOR");
+				social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.CollectorId);
             
 			collectorAchievement.AddProgress(1);
 
 			// Sigh. Sigh. Sigh.
 			IAchievementIncremental hoarderAchievement = SystemInfo.deviceModel.ToLower().Contains("amazon") ?
 				social.GetIncrementalAchievement("sizedoesmatter_achievements_hoarder") :
-				social.GetIncrementalAchievement("GOOGLE_PLAY_ACHIEVEMENT_HOARDER");
+				social.GetIncrementalAchievement(Constants.Social.GooglePlay.Achievements.HoarderId);
             
 			hoarderAchievement.AddProgress(1);
         }

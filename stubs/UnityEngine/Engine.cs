@@ -23,6 +23,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
+		static List<GameObject> building;
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
 		/// Drops every object and pending work, and sets the clock, input, prefs and settings back.
@@ -69,7 +70,26 @@ namespace UnityEngine
 		/// The application is sent to the background (true) or back (false).
 		public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused); }
 
-		internal static void Register(GameObject go) { objects.Add(go); }
+		internal static void Register(GameObject go)
+		{
+			objects.Add(go);
+			if (building != null) building.Add(go);
+		}
+
+		/// Builds a scene as a load does: every object and its inspector values are in place before
+		/// any of them is sent Awake and OnEnable.
+		public static void Build(Action build)
+		{
+			if (building != null) { build(); return; }
+			building = new List<GameObject>();
+			try { build(); }
+			finally
+			{
+				List<GameObject> built = building;
+				building = null;
+				foreach (GameObject go in built) if (!go.destroyed) Refresh(go);
+			}
+		}
 
 		/// Makes an object that stands for an asset, as a prefab held by an inspector field: it is not
 		/// in the scene (no messages, not found, kept across loads) until Instantiate copies it.
@@ -168,7 +188,7 @@ namespace UnityEngine
 		/// Brings a component's Awake/OnEnable/OnDisable state in line with its object's activity.
 		internal static void Refresh(Component c)
 		{
-			if (c.destroyed || c.go == null) return;
+			if (building != null || c.destroyed || c.go == null) return;
 			bool activeObject = c.go.activeInHierarchy;
 			if (activeObject && !c.awoken)
 			{
@@ -319,25 +339,41 @@ namespace UnityEngine
 		{
 			if (ReferenceEquals(o, null) || o.destroyed) return;
 			var go = o as GameObject;
-			if (go != null)
-			{
-				foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-				foreach (Component c in go.components.ToList()) DestroyComponent(c);
-				go.destroyed = true;
-				objects.Remove(go);
-				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
-				return;
-			}
 			var component = o as Component;
-			if (component != null)
+			if (go != null) DestroyObjects(new[] { go });
+			else if (component != null)
 			{
-				DestroyComponent(component);
+				Unload(component);
+				component.destroyed = true;
 				component.go.components.Remove(component);
 			}
 			else o.destroyed = true;
 		}
 
-		static void DestroyComponent(Component c)
+		// Every object below the roots hears OnDisable and OnDestroy before any of them is gone.
+		static void DestroyObjects(IEnumerable<GameObject> roots)
+		{
+			var doomed = new List<GameObject>();
+			foreach (GameObject root in roots) Collect(root, doomed);
+			foreach (GameObject go in doomed) foreach (Component c in go.components.ToList()) Unload(c);
+			foreach (GameObject go in doomed)
+			{
+				foreach (Component c in go.components) c.destroyed = true;
+				go.destroyed = true;
+				objects.Remove(go);
+			}
+			foreach (GameObject root in roots)
+				if (root.transform.parent != null) root.transform.parent.children.Remove(root.transform);
+		}
+
+		static void Collect(GameObject go, List<GameObject> all)
+		{
+			if (go.destroyed || all.Contains(go)) return;
+			all.Add(go);
+			foreach (Transform child in go.transform.children.ToList()) Collect(child.gameObject, all);
+		}
+
+		static void Unload(Component c)
 		{
 			if (c.destroyed) return;
 			if (c.live)
@@ -345,8 +381,11 @@ namespace UnityEngine
 				c.live = false;
 				Send(c, "OnDisable");
 			}
-			if (c.awoken) Send(c, "OnDestroy");
-			c.destroyed = true;
+			if (c.awoken)
+			{
+				c.awoken = false;
+				Send(c, "OnDestroy");
+			}
 			coroutines.RemoveAll(r => r.owner == c);
 		}
 
@@ -371,12 +410,11 @@ namespace UnityEngine
 			{
 				if (!op.allowSceneActivation) continue;
 				loads.Remove(op);
-				foreach (GameObject go in objects.ToList())
-					if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
+				DestroyObjects(objects.Where(go => !go.destroyed && go.transform.parent == null && !go.keepOnLoad).ToList());
 				Application.loadedLevelName = op.level;
 				if (!Levels.Contains(op.level)) Levels.Add(op.level);
 				Application.loadedLevel = Levels.IndexOf(op.level);
-				if (SceneLoader != null) SceneLoader(op.level);
+				if (SceneLoader != null) Build(() => SceneLoader(op.level));
 				op.isDone = true;
 				SendToAll("OnLevelWasLoaded", Application.loadedLevel);
 			}

@@ -1,0 +1,170 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void BootScene()
+	{
+		Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
+		Obj("MenuSettings").AddComponent<MenuSettingsScript>().LevelInfo = PlaceholderLevel;
+		Obj("Boot").AddComponent<Boot>().instantPlayLayer = PlaceholderLevel.Layers[0];
+	}
+
+	static void MenuEntryScene()
+	{
+		Managers();
+		Obj("TransitionToSceneOnAwake").AddComponent<TransitionToSceneOnAwake>().direction = Transition.Down;
+	}
+
+	/// <summary>
+	/// The objects kept across loads that the menus bring in: the persistent camera and the
+	/// managers. Those kept from an earlier visit are not built again.
+	/// </summary>
+	static void Managers()
+	{
+		if (!Kept("Camera"))
+		{
+			GameObject camera = Obj("Camera");
+			camera.AddComponent<Camera>();
+			camera.AddComponent<AudioListener>();
+			camera.AddComponent<AudioSource>().playOnAwake = false;
+			camera.AddComponent<Persistent>();
+			camera.AddComponent<TransitionScript>().transitionOut = Obj("TransitionOut", camera);
+			camera.AddComponent<MenuMusic>().menuMusicTracks = new[] { Clip("MenuTrack", 30f) };
+			camera.AddComponent<MusicAnalyzer>();
+			camera.AddComponent<RgbaSplitEffect>();
+			camera.transform.position = new Vector3(0, 0, -10);
+		}
+		if (!Kept("MultiLanguageProvider"))
+		{
+			var languages = Obj("MultiLanguageProvider").AddComponent<MultiLanguageProvider>();
+			languages.englishLanguageTextAsset = Asset("src/Languages/English.xml");
+			languages.frenchLanguageTextAsset = Asset("src/Languages/French.xml");
+			languages.germanLanguageTextAsset = Asset("src/Languages/German.xml");
+			languages.spanishLanguageTextAsset = Asset("src/Languages/Spanish.xml");
+			languages.norwegianLanguageTextAsset = Asset("src/Languages/Norwegian.xml");
+			languages.italianLanguageTextAsset = Asset("src/Languages/Italian.xml");
+			languages.russianLanguageTextAsset = Asset("src/Languages/Russian.xml");
+			languages.koreanLanguageTextAsset = Asset("src/Languages/Korean.xml");
+			languages.chineseLanguageTextAsset = Asset("src/Languages/Chinese.xml");
+			languages.japaneseLanguageTextAsset = Asset("src/Languages/Japanese.xml");
+		}
+		if (!Kept("KissmetricsManager")) Obj("KissmetricsManager").AddComponent<KissmetricsManager>().apiKey = "placeholder-key";
+		if (!Kept("SocialManager")) Obj("SocialManager").AddComponent<SocialManager>();
+		if (!Kept("Statistics")) Obj("Statistics").AddComponent<StatisticsScript>();
+	}
+
+	static void GameScene()
+	{
+		LevelInfo level = PlaceholderLevel;
+
+		Obj("UniRateManager").AddComponent<UniRate>();
+		Obj("PauseController").AddComponent<PauseControllerScript>();
+		GameObject music = Obj("MusicPlayer");
+		music.AddComponent<AudioSource>().playOnAwake = false;
+		music.AddComponent<MusicScript>();
+		Obj("CollisionChecker").AddComponent<CollisionChecker>();
+		Obj("ScoreTracker").AddComponent<ScoreTrackerScript>();
+		var multiplier = Obj("MultiplierTracker");
+		multiplier.AddComponent<AudioSource>().playOnAwake = false;
+		multiplier.AddComponent<MultiplierTrackerScript>().MissedSound = Clip("Missed", 0.5f);
+		Obj("BackgroundColorManager").AddComponent<BackgroundColorManager>();
+		Obj("HUD");
+		foreach (string name in new[] { "GateBlockParticleSystemA", "GateBlockParticleSystemB", "GateBlockParticleSystemC", "MultiplierLostParticleSystem", "ParticleSystem" })
+			Obj(name).AddComponent<ParticleSystem>();
+
+		GameObject playfield = Obj("Playfield");
+		playfield.AddComponent<Playfield>();
+		playfield.transform.localScale = new Vector3(9, 9, 1);
+
+		GameObject playerObjects = Obj("PlayerObjects", playfield);
+		playerObjects.AddComponent<WarpScript>();
+		GameObject player = Obj("Player", playerObjects);
+		var playerScript = player.AddComponent<PlayerScript>();
+		playerScript.redMaterial = Material("Red");
+		playerScript.greenMaterial = Material("Green");
+		playerScript.blueMaterial = Material("Blue");
+		player.AddComponent<PlayerPrefsInput>().blockedSound = Clip("Blocked", 0.2f);
+		player.AddComponent<ArrowKeyInput>().blockedSound = Clip("Blocked", 0.2f);
+		player.AddComponent<AutoPilot>();
+		GameObject avatar = Obj("PlayerAvatar", player);
+		avatar.AddComponent<MeshRenderer>();
+		avatar.AddComponent<Avatar>();
+
+		GameObject game = Obj("Game");
+		game.AddComponent<AudioSource>().playOnAwake = false;
+		var gameScript = game.AddComponent<GameScript>();
+		gameScript.levelInfo = level;
+		gameScript.rewindSound = Clip("Rewind", 1f);
+		gameScript.triggerText = TriggerTextPrefab();
+		GameObject nextLayerText = Prefab("NextLayerText");
+		Prefab("PercentagePerfectText", nextLayerText).AddComponent<TextMesh>();
+		gameScript.nextLayerText = nextLayerText;
+		game.AddComponent<LeaveOnLevelCleared>().delay = 1f;
+
+		var entities = Obj("EntityController").AddComponent<EntityControllerScript>();
+		entities.fixedGate = GatePrefab<FixedGateScript>("FixedGate");
+		entities.clampGate = GatePrefab<ClampGateScript>("ClampGate");
+		entities.slowMoTrigger = TriggerPrefab<SlowMoTriggerScript>("SlowMoTrigger");
+		entities.bodyDoubleTrigger = TriggerPrefab<BodyDoubleTriggerScript>("BodyDoubleTrigger");
+	}
+
+	static GameObject TriggerTextPrefab()
+	{
+		GameObject text = Prefab("TriggerText");
+		text.AddComponent<TextMesh>();
+		text.AddComponent<TriggerText>();
+		return text;
+	}
+
+	/// <summary>A gate: its script and collider, and the block columns above and below the opening.</summary>
+	static GameObject GatePrefab<T>(string name) where T : BaseGate
+	{
+		GameObject gate = Prefab(name);
+		T script = gate.AddComponent<T>();
+		var collider = gate.AddComponent<Collider1D>();
+		collider.baseEntity = script;
+		GameObject top = Prefab("BlockTop", gate), bottom = Prefab("BlockBottom", gate);
+		foreach (GameObject block in new[] { top, bottom })
+		{
+			block.AddComponent<MeshRenderer>();
+			block.AddComponent<FixedGateBlockScript>().baseEntityScript = script;
+		}
+		var fixedGate = script as FixedGateScript;
+		if (fixedGate != null)
+		{
+			fixedGate.collider1d = collider;
+			fixedGate.fixedGateBlockTop = top;
+			fixedGate.fixedGateBlockBottom = bottom;
+			fixedGate.materialSizeA = Material("SizeA");
+			fixedGate.materialSizeB = Material("SizeB");
+			fixedGate.materialSizeC = Material("SizeC");
+		}
+		var clampGate = script as ClampGateScript;
+		if (clampGate != null)
+		{
+			clampGate.collider1d = collider;
+			clampGate.fixedGateBlockTop = top;
+			clampGate.fixedGateBlockBottom = bottom;
+			clampGate.materialSizeA = Material("SizeA");
+			clampGate.materialSizeB = Material("SizeB");
+			clampGate.materialSizeC = Material("SizeC");
+		}
+		return gate;
+	}
+
+	static GameObject TriggerPrefab<T>(string name) where T : BaseEntity
+	{
+		GameObject trigger = Prefab(name);
+		trigger.AddComponent<MeshRenderer>();
+		T script = trigger.AddComponent<T>();
+		var collider = trigger.AddComponent<Collider1D>();
+		collider.baseEntity = script;
+		collider.isTrigger = true;
+		return trigger;
+	}
+
+	static void StatisticsScene()
+	{
+		Obj("StatisticsScreen");
+	}
+}
