@@ -150,7 +150,7 @@ public sealed class GameScript : MonoBehaviour {
 		tryNextLayer();
 		Services.MusicScript.outroTime = levelInfo.outroTime;
 		Services.MusicScript.introTime = levelInfo.introTime;
-		Services.MusicScript.Load(levelInfo.song);
+		Services.MusicScript.Load(Streamed ? ((StreamedLevelInfo)levelInfo).StreamedSong : levelInfo.song);
 	}
 	
 	private void Update() {
@@ -185,7 +185,11 @@ public sealed class GameScript : MonoBehaviour {
 		// see the right index when it is cleared.
 		currentLayerIndex = nextLayerIndex;
 		
-		LoadSMD(levelInfo.Layers[nextLayerIndex]);
+		if (Streamed) {
+			LoadSMDFromMS(((StreamedLevelInfo)levelInfo).StreamedLayers[nextLayerIndex]);
+		} else {
+			LoadSMD(levelInfo.Layers[nextLayerIndex]);
+		}
 		
 		Services.MusicScript.startAutomatically = true;
 		// Two extra seconds of intro on every layer restart, e.g. an introTime of 3 becomes 5.

@@ -53,6 +53,9 @@ public sealed class LevelPortalGeneratorStreamed : MonoBehaviour
 			levelPack.levels[i] = new StreamedLevelInfo();
 
             levelPack.levels[i].Name = song.Name;
+            levelPack.levels[i].mp3path = music.FullName;
+            levelPack.levels[i].previewPath = preview.Length == 1 ? preview[0].FullName : music.FullName;
+            levelPack.levels[i].layerPaths = System.Array.ConvertAll(layers, layer => layer.FullName);
 			// Every streamed level gets the same hash, so they all share one lock code below.
 			levelPack.levels[i].Hash = "blam";
 
@@ -92,6 +95,7 @@ public sealed class LevelPortalGeneratorStreamed : MonoBehaviour
 			levelPortal.transform.localPosition = new Vector3(i * 200.0f, 0.0f, 0.0f);
 			levelPortal.transform.localRotation = Quaternion.identity;
 			levelPortal.name = "LevelPortal_" + levelInfo.Name;
+			levelPortal.GetComponent<LevelPortal>().levelInfo = levelInfo;
 			var audioPreview = levelPortal.audio;
 			audioPreview.clip = levelInfo.audioPreview;
 			audioPreview.Play();

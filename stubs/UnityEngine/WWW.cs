@@ -40,11 +40,12 @@ namespace UnityEngine
 				using (var decoder = new NLayer.MpegFile(new MemoryStream(data)))
 				{
 					int channels = decoder.Channels, frequency = decoder.SampleRate;
-					var samples = new float[(int)(decoder.Length / sizeof(float)) + channels];
-					int read = decoder.ReadSamples(samples, 0, samples.Length);
-					var clip = AudioClip.Create(Path.GetFileNameWithoutExtension(url), read / channels, channels, frequency, false, false);
-					Array.Resize(ref samples, read);
-					clip.SetData(samples, 0);
+					var samples = new System.Collections.Generic.List<float>();
+					var buffer = new float[4096];
+					for (int read; (read = decoder.ReadSamples(buffer, 0, buffer.Length)) > 0; )
+						samples.AddRange(new ArraySegment<float>(buffer, 0, read));
+					var clip = AudioClip.Create(Path.GetFileNameWithoutExtension(url), samples.Count / channels, channels, frequency, false, false);
+					clip.SetData(samples.ToArray(), 0);
 					return clip;
 				}
 			}
