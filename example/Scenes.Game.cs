@@ -5,6 +5,8 @@ public static partial class Scenes
 	static void BootScene()
 	{
 		Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
+		Obj("SetTargetFps").AddComponent<SetTargetFps>();
+		Obj("OptimizeAmazon").AddComponent<OptimizeAmazon>();
 		Obj("MenuSettings").AddComponent<MenuSettingsScript>().LevelInfo = PlaceholderLevel;
 		Obj("Boot").AddComponent<Boot>().instantPlayLayer = PlaceholderLevel.Layers[0];
 	}
