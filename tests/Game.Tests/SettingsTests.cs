@@ -14,11 +14,13 @@ public class SettingsTests : System.IDisposable
 	static MultiLanguageProvider Languages { get { return GameObject.Find("MultiLanguageProvider").GetComponent<MultiLanguageProvider>(); } }
 
 	/// <summary>A clean start, with the preferences an earlier run left, on the settings screen.</summary>
-	static void OpenSettings(params string[] storedPrefs)
+	static void OpenSettings(params object[] storedPrefs)
 	{
 		Scenes.Reset();
 		Debug.Quiet = true;
-		for (int i = 0; i < storedPrefs.Length; i += 2) PlayerPrefs.SetString(storedPrefs[i], storedPrefs[i + 1]);
+		for (int i = 0; i < storedPrefs.Length; i += 2)
+			if (storedPrefs[i + 1] is int) PlayerPrefs.SetInt((string)storedPrefs[i], (int)storedPrefs[i + 1]);
+			else PlayerPrefs.SetString((string)storedPrefs[i], (string)storedPrefs[i + 1]);
 		Scenes.Open("SettingsScene");
 		Engine.Frame();
 	}
@@ -262,7 +264,7 @@ public class SettingsTests : System.IDisposable
 	[InlineData(true)]
 	public void ResetShowsAfterTheTutorialAndThePackLineShowsTheStoredPack(bool played)
 	{
-		if (played) OpenSettings("TutorialCompleted", "1", "PackPath", "Packs/First");
+		if (played) OpenSettings("TutorialCompleted", 1, "PackPath", "Packs/First");
 		else OpenSettings();
 		Assert.Equal(played, GameObject.Find("ResetButton") != null);
 		Assert.Equal(played ? "Packs/First" : "-", GameObject.Find("SelectedPack").GetComponent<TextMesh>().text);
@@ -273,7 +275,7 @@ public class SettingsTests : System.IDisposable
 	[Fact]
 	public void HoldingResetForFiveSecondsClearsProgressAndGoesHome()
 	{
-		OpenSettings("TutorialCompleted", "1");
+		OpenSettings("TutorialCompleted", 1);
 		var locks = GameObject.Find("LockCodeCache").GetComponent<LockCodeCacheManager>();
 		locks.LockCodeCache.Add("pack-2");
 		locks.SaveNow();
@@ -297,7 +299,7 @@ public class SettingsTests : System.IDisposable
 	[Fact]
 	public void ThreeFingersHeldForThirtySecondsWipeEveryPref()
 	{
-		OpenSettings("TutorialCompleted", "1", "PackPath", "Packs/First");
+		OpenSettings("TutorialCompleted", 1, "PackPath", "Packs/First");
 		Prefs.SetInt("SkipIntro", 1);
 		var fingers = new[] { new Touch { phase = TouchPhase.Stationary }, new Touch { phase = TouchPhase.Stationary }, new Touch { phase = TouchPhase.Stationary } };
 		for (int i = 0; i < 290; i++) { Input.SetTouches(fingers); Engine.Frame(0.1f); }
