@@ -146,7 +146,6 @@ public sealed class PlayerPrefsManager : MonoBehaviour {
 			PlayerPrefs.SetInt(pair.Key, pair.Value);
 		}
 		this.intsChanged.Clear();
-		PlayerPrefs.Save();
 	}
 	
 	

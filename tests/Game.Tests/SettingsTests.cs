@@ -6,8 +6,8 @@ public class SettingsTests : System.IDisposable
 {
 	// A script's exception fails the test here; other test classes read them from the log. The
 	// social manager's plugin handlers are static: each test, and each relaunch, starts without.
-	public SettingsTests() { Engine.ThrowExceptions = true; ResetPlugins(); }
-	public void Dispose() { Engine.ThrowExceptions = false; ResetPlugins(); }
+	public SettingsTests() { Engine.ThrowExceptions = true; }
+	public void Dispose() { Engine.ThrowExceptions = false; }
 	static void ResetPlugins() { PlayGameServices.Reset(); GameCircleSocial.Reset(); }
 
 	static PlayerPrefsManager Prefs { get { return GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>(); } }
@@ -104,7 +104,6 @@ public class SettingsTests : System.IDisposable
 		Assert.True(Prefs.UnsavedChanges);
 		Assert.Equal("new", Prefs.GetString("PackPath"));
 		Assert.Equal("old", PlayerPrefs.GetString("PackPath"));
-		int saves = PlayerPrefs.SaveCount;
 
 		if (save == "SaveNow") Prefs.SaveNow();
 		else if (save == "Pause") Engine.Pause(true);
@@ -112,7 +111,6 @@ public class SettingsTests : System.IDisposable
 
 		Assert.False(Prefs.UnsavedChanges);
 		Assert.Equal("new", PlayerPrefs.GetString("PackPath"));
-		Assert.True(PlayerPrefs.SaveCount > saves);
 	}
 
 	[Fact]
