@@ -49,7 +49,10 @@ public static partial class Scenes
 			languages.japaneseLanguageTextAsset = Asset("src/Languages/Japanese.xml");
 		}
 		if (!Kept("KissmetricsManager")) Obj("KissmetricsManager").AddComponent<KissmetricsManager>().apiKey = "placeholder-key";
+		// SocialManager registers the boards and achievements of the levels in the LevelPack it finds.
+		if (!Kept("SocialManager") && !Kept("LevelPack")) Obj("LevelPack").AddComponent<LevelPackProvider>().levelPack = PlaceholderPack;
 		if (!Kept("SocialManager")) Obj("SocialManager").AddComponent<SocialManager>();
+		if (!Kept("KingManager")) Obj("KingManager").AddComponent<KingManager>();
 		if (!Kept("Statistics")) Obj("Statistics").AddComponent<StatisticsScript>();
 	}
 
@@ -68,7 +71,13 @@ public static partial class Scenes
 		multiplier.AddComponent<AudioSource>().playOnAwake = false;
 		multiplier.AddComponent<MultiplierTrackerScript>().MissedSound = Clip("Missed", 0.5f);
 		Obj("BackgroundColorManager").AddComponent<BackgroundColorManager>();
-		Obj("HUD");
+		GameObject hud = Obj("HUD");
+		GameObject crown = Obj("KingIndicator", hud);
+		crown.AddComponent<AudioSource>().clip = Clip("King", 1f);
+		crown.AddComponent<MeshRenderer>();
+		crown.AddComponent<KingIndicator>();
+		Obj("ScoreToBeatText", hud).AddComponent<TextMesh>().gameObject.AddComponent<ScoreToBeatText>();
+		Obj("ScoreToBeatNotification", hud).AddComponent<ScoreToBeatNotification>();
 		foreach (string name in new[] { "GateBlockParticleSystemA", "GateBlockParticleSystemB", "GateBlockParticleSystemC", "MultiplierLostParticleSystem", "ParticleSystem" })
 			Obj(name).AddComponent<ParticleSystem>();
 
@@ -166,5 +175,6 @@ public static partial class Scenes
 	static void StatisticsScene()
 	{
 		Obj("StatisticsScreen");
+		Obj("ReportStatistics").AddComponent<ReportStatistics>();
 	}
 }

@@ -23,6 +23,8 @@ public static partial class Scenes
 	public static void Reset()
 	{
 		Engine.Reset();
+		PlayGameServices.Reset();
+		GameCircleSocial.Reset();
 		Engine.SceneLoader = Load;
 		placeholder = null;
 	}

@@ -33,7 +33,8 @@ public sealed class AmazonLocalUser : ISDMLocalUser, IUser
         {
             if (IsAuthenticated)
             {
-                return AGSSocialLocalUser.player.playerId;
+                // The alias, the key AmazonLeaderboard and AmazonSocial give players' scores.
+                return AGSSocialLocalUser.player.alias;
             }
             else
             {
@@ -108,6 +109,10 @@ public sealed class AmazonLocalUser : ISDMLocalUser, IUser
                 // Success is reported only after the player record loads, so Id and Name are
                 // available to subscribers.
                 GameCircleSocial.Instance.RequestLocalPlayer(s => {});
+            }
+            else
+            {
+                callback(false);
             }
         };
         Social.localUser.Authenticate(authCallback);

@@ -23,7 +23,7 @@ public sealed class KingIndicator : MonoBehaviour {
 		social = GameObject.Find("SocialManager").GetComponent<SocialManager>().Active;
 		scoreTracker = GameObject.Find("ScoreTracker").GetComponent<ScoreTrackerScript>();
 		
-		leaderboard = social.GetLeaderboard(game.levelInfo.googlePlayleaderboardId);
+		leaderboard = social.GetLeaderboard(SystemInfo.deviceModel.ToLower().Contains("amazon") ? game.levelInfo.amazonLeaderboardId : game.levelInfo.googlePlayleaderboardId);
 		if (leaderboard == null) {
 			gameObject.SetActive(false);
 			return;

@@ -1,6 +1,7 @@
 // Stand-in for the Play Game Services plugin (PlayGameServices, GPGManager and their types): no Google service is
 // reached; sign-in, submitted scores and achievement progress are kept for the run and every request is answered
-// at once through GPGManager's events, with the failure event when the host sets Refuse or nobody is signed in.
+// at once through GPGManager's events, with the failure event when the host sets Refuse or nobody is signed in; a
+// sign-in is left unanswered while the host sets Hold.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,6 +34,8 @@ public class GPGScore
 public static class PlayGameServices
 {
 	public static bool Refuse;
+	/// <summary>The host leaves sign-ins unanswered, as a sign-in dialog the player has not closed.</summary>
+	public static bool Hold;
 	public static GPGPlayerInfo LocalPlayer = NewLocalPlayer();
 	public static readonly List<GPGScore> Scores = new List<GPGScore>();
 	public static readonly Dictionary<string, int> AchievementSteps = new Dictionary<string, int>();
@@ -45,6 +48,7 @@ public static class PlayGameServices
 	public static void Reset()
 	{
 		Refuse = false;
+		Hold = false;
 		LocalPlayer = NewLocalPlayer();
 		signedIn = false;
 		Scores.Clear();
@@ -78,6 +82,10 @@ public static class PlayGameServices
 
 	public static void authenticate()
 	{
+		if (Hold)
+		{
+			return;
+		}
 		if (Refuse)
 		{
 			GPGManager.RaiseAuthenticationFailed("The sign-in was refused.");
