@@ -12,10 +12,16 @@ public static partial class Scenes
 		get { return new LevelPack { name = "Placeholder", levels = new[] { PlaceholderLevel } }; }
 	}
 
-	static void AuthenticateScene()
+	/// <summary>The managers, and the prefs that boot keeps when the scene is opened first.</summary>
+	static void MenuManagers()
 	{
 		if (!Kept("PlayerPrefsManager")) Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
 		Managers();
+	}
+
+	static void AuthenticateScene()
+	{
+		MenuManagers();
 		Obj("Authenticator").AddComponent<Authenticator>();
 		GameObject skip = Button("SkipButton", KeyCode.Escape);
 		skip.AddComponent<SkipButton>();
@@ -24,7 +30,7 @@ public static partial class Scenes
 	/// <summary>The kings of every level, the board the menus chose, the sign-in buttons and the achievements button.</summary>
 	static void HighscoreScene()
 	{
-		Managers();
+		MenuManagers();
 		if (!Kept("LevelPack")) Obj("LevelPack").AddComponent<LevelPackProvider>().levelPack = PlaceholderPack;
 		if (!Kept("LeaderboardSettings")) Obj("LeaderboardSettings").AddComponent<LeaderboardSettings>().levelInfo = PlaceholderLevel;
 		LeaderboardPanel(false);
@@ -61,7 +67,7 @@ public static partial class Scenes
 	/// <summary>The board of the level just played.</summary>
 	static void LeaderboardStatisticsScene()
 	{
-		Managers();
+		MenuManagers();
 		LeaderboardPanel(true);
 	}
 

@@ -3,8 +3,10 @@ using UnityEngine;
 using Xunit;
 using Ids = Constants.Social.GooglePlay.Achievements;
 
-public class SocialTests
+public class SocialTests : System.IDisposable
 {
+	/// <summary>No script throws on the way.</summary>
+	public void Dispose() { Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception")); }
 	const string Amazon = "Amazon Kindle Fire", Android = "Generic Android Phone";
 	const string GoogleBoard = "placeholder-board", AmazonBoard = "placeholder_board";
 
