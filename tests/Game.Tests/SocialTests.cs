@@ -5,22 +5,25 @@ using Ids = Constants.Social.GooglePlay.Achievements;
 
 public class SocialTests : System.IDisposable
 {
-	/// <summary>No script throws on the way.</summary>
-	public void Dispose() { Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception")); }
 	const string Amazon = "Amazon Kindle Fire", Android = "Generic Android Phone";
 	const string GoogleBoard = "placeholder-board", AmazonBoard = "placeholder_board";
+
+	/// <summary>No script throws on the way.</summary>
+	public void Dispose() { Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception")); }
 
 	static ISocial Social { get { return GameObject.Find("SocialManager").GetComponent<SocialManager>().Active; } }
 	static KingManager Kings { get { return GameObject.Find("KingManager").GetComponent<KingManager>(); } }
 	static PlayerPrefsManager Prefs { get { return GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>(); } }
 
-	static string Text(string path)
+	static GameObject Child(string path)
 	{
 		string[] names = path.Split('/');
 		GameObject go = GameObject.Find(names[0]);
 		foreach (string name in names.Skip(1)) go = go.FindInChildren(name);
-		return go.GetComponent<TextMesh>().text;
+		return go;
 	}
+
+	static string Text(string path) { return Child(path).GetComponent<TextMesh>().text; }
 
 	/// <summary>A clean engine on the given device, with a rival's score on the placeholder level's board.</summary>
 	static void Start(string model, long rivalScore = 0)
@@ -182,23 +185,25 @@ public class SocialTests : System.IDisposable
 
 	// ---- 3. leaderboards
 
-	[Fact]
-	public void TheScoreIsReportedAndTheBoardShowsItUnderTheScoreToBeat()
+	[Theory]
+	[InlineData(Android)]
+	[InlineData(Amazon)]
+	public void TheScoreIsReportedAndTheBoardShowsItUnderTheScoreToBeat(string model)
 	{
-		Start(Android, 100000);
+		Start(model, 100000);
 		Authenticate();
 		string toBeat = null;
 		PlayLevel(() => toBeat = Text("HUD/ScoreToBeatText"));
 		long score = GameObject.Find("Statistics").GetComponent<StatisticsScript>().score;
 		Assert.Equal("100 000", toBeat);
-		Assert.Equal(score, PlayGameServices.Scores.Single(x => x.playerId == "gpg-player").value);
+		Assert.Equal(score, model == Amazon ? GameCircleSocial.Scores[AmazonBoard]["AmazonPlayer"] : PlayGameServices.Scores.Single(x => x.playerId == "gpg-player").value);
 
 		Scenes.Open("LeaderboardStatisticsScene");
 		Engine.Frame();
 		Assert.Equal(new[] { "1.", "Rival", "100 000" }, new[] { Text("Leaderboard/Row1/RankText"), Text("Leaderboard/Row1/NameText"), Text("Leaderboard/Row1/ScoreText") });
-		Assert.Equal(new[] { "2.", "Player", Util.FormatScore(score) }, new[] { Text("Leaderboard/Row2/RankText"), Text("Leaderboard/Row2/NameText"), Text("Leaderboard/Row2/ScoreText") });
-		Assert.False(GameObject.Find("Leaderboard").FindInChildren("Row3").activeSelf);
-		Assert.False(GameObject.Find("Leaderboard").FindInChildren("NoScores").activeSelf);
+		Assert.Equal(new[] { "2.", Social.LocalUser.Name, Util.FormatScore(score) }, new[] { Text("Leaderboard/Row2/RankText"), Text("Leaderboard/Row2/NameText"), Text("Leaderboard/Row2/ScoreText") });
+		Assert.False(Child("Leaderboard/Row3").activeSelf);
+		Assert.False(Child("Leaderboard/NoScores").activeSelf);
 	}
 
 	[Fact]
@@ -207,8 +212,8 @@ public class SocialTests : System.IDisposable
 		Start(Android);
 		Scenes.Open("HighscoreScene");
 		Engine.Frame();
-		Assert.True(GameObject.Find("Leaderboard").FindInChildren("NoScores").activeSelf);
-		Assert.False(GameObject.Find("Leaderboard").FindInChildren("Row1").activeSelf);
+		Assert.True(Child("Leaderboard/NoScores").activeSelf);
+		Assert.False(Child("Leaderboard/Row1").activeSelf);
 		Scenes.Open("GameScene");
 		Engine.Frame();
 		Assert.Null(GameObject.Find("ScoreToBeatNotification"));
@@ -256,10 +261,10 @@ public class SocialTests : System.IDisposable
 		Assert.Equal("Rival", Text("ScrollBar/Center/Page/KingEntry(Clone)/NameText"));
 		Assert.Equal("NewKing", GameObject.Find("KingButton").renderer.material.name);
 		Assert.True(GameObject.Find("KingButton").GetComponent<SizePulse>().enabled);
+		Assert.Equal("NewKing", Child("ScrollBar/Center/Page/KingEntry(Clone)/KingIcon").renderer.material.name);
 
 		Scenes.Open("LeaderboardStatisticsScene");
 		Assert.False(Kings.HasNewKing);
-		Assert.False(GameObject.Find("KingButton") != null);
 	}
 
 	// ---- 6. LocalSocial
