@@ -117,6 +117,10 @@ public class SocialTests : System.IDisposable
 		var status = GameObject.Find("SignInStatus").GetComponent<WarpScript>();
 		Assert.Equal(new[] { WarpScript.WarpState.Open, WarpScript.WarpState.Closed, WarpScript.WarpState.Closed }, new[] { signIn.State, signOut.State, status.State });
 
+		PlayGameServices.Refuse = true;
+		Press(KeyCode.I);
+		Assert.Equal(WarpScript.WarpState.Open, signIn.State);
+		PlayGameServices.Refuse = false;
 		Press(KeyCode.I);
 		Assert.True(PlayGameServices.isSignedIn());
 		Assert.Equal(new[] { WarpScript.WarpState.Closed, WarpScript.WarpState.Open, WarpScript.WarpState.Open }, new[] { signIn.State, signOut.State, status.State });
