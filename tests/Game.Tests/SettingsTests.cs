@@ -79,7 +79,6 @@ public class SettingsTests : System.IDisposable
 		Tap("ControlSchemeButton");
 		Press(KeyCode.M);
 		GameObject.Find("LockCodeCache").GetComponent<LockCodeCacheManager>().LockCodeCache.Add("pack-2");
-		Prefs.SetString("KingsCache", "a2luZ3M=");
 		Prefs.SetInt("placeholderPlayed", 1);
 		Assert.False(PlayerPrefs.HasKey("ControlScheme"));
 
@@ -89,7 +88,6 @@ public class SettingsTests : System.IDisposable
 		Assert.Equal("TAP", Label("ControlSchemeButton").text);
 		Assert.Equal("MIN", Label("MultiplierEffectButton").text);
 		Assert.True(GameObject.Find("LockCodeCache").GetComponent<LockCodeCacheManager>().LockCodeCache.Contains("pack-2"));
-		Assert.Equal("a2luZ3M=", Prefs.GetString("KingsCache"));
 		Assert.Equal(1, Prefs.GetInt("placeholderPlayed"));
 	}
 
@@ -366,9 +364,9 @@ public class SettingsTests : System.IDisposable
 		Assert.Equal("LevelPackScene", Application.loadedLevelName);
 		Assert.Same(camera, GameObject.Find("Camera"));
 
-		camera.GetComponent<TransitionScript>().TransitAway("StatisticsScene", Transition.Down);
+		camera.GetComponent<TransitionScript>().TransitAway("SplashScene", Transition.Down);
 		Engine.Run(1.5f);
-		Assert.Equal("StatisticsScene", Application.loadedLevelName);
+		Assert.Equal("SplashScene", Application.loadedLevelName);
 		Assert.True(camera == null);
 	}
 }
