@@ -68,7 +68,7 @@ public static partial class Scenes
 		multiplier.AddComponent<AudioSource>().playOnAwake = false;
 		multiplier.AddComponent<MultiplierTrackerScript>().MissedSound = Clip("Missed", 0.5f);
 		Obj("BackgroundColorManager").AddComponent<BackgroundColorManager>();
-		Obj("HUD");
+		PauseHud(Obj("HUD"));
 		foreach (string name in new[] { "GateBlockParticleSystemA", "GateBlockParticleSystemB", "GateBlockParticleSystemC", "MultiplierLostParticleSystem", "ParticleSystem" })
 			Obj(name).AddComponent<ParticleSystem>();
 

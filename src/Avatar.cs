@@ -63,10 +63,9 @@ public sealed class Avatar : MonoBehaviour {
 			return;
 		}
 		
-		// Only the overshoot resize is advanced here; resizeAnim is read but never updated in this
-		// method.
 		moveAnim.Update( Time.deltaTime );
 		cycleAnim.Update( Time.deltaTime );
+		resizeAnim.Update( Time.deltaTime );
 		resizeAnimOvershoot.Update( Time.deltaTime );
 		
 		if(moveAnim.State == AnimationState.Playing) {

@@ -153,6 +153,10 @@ public sealed class ClampGateScript : BaseGate {
     clampAnim.Update(Time.deltaTime);
     collider1d.Position = Position;
 
+    if (Position < destroyPosition) {
+      entityControllerScript.RecycleClampGate(this);
+    }
+
     if (!clamped) {
       // Starts only once per Load, when the gate moves left of clamppos and the animation is
       // Ready.
@@ -167,6 +171,7 @@ public sealed class ClampGateScript : BaseGate {
 	public override void OnCrash(GameObject other) {
 		Services.PlayerScript.TriggerHit(this);
 		disintegrate(true);
+		entityControllerScript.CrashedGate();
 		entityControllerScript.RecycleClampGate(this);
 		entityControllerScript.RemoveEntity(gameObject);
     // Snaps the blocks to their final positions and resets the animation so the next use starts
@@ -192,7 +197,7 @@ public sealed class ClampGateScript : BaseGate {
     if (diff == 0 || PerfectMarked) {
       score = 10;
 			isPerfect = true;
-			destroyPosition = 0f;
+			destroyPosition = -2f;
     } else if (diff == 1) { // Note: Imperfect but still beautiful
       score = 5;
 			destroyPosition = -3f;

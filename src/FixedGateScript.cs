@@ -162,6 +162,7 @@ public sealed class FixedGateScript : BaseGate
         ignoreObjects.Add(other);
         
         disintegrate(true);
+        entityController.CrashedGate();
         entityController.RecycleFixedGate(this);
         entityController.RemoveEntity(gameObject);
     }

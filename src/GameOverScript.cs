@@ -52,8 +52,11 @@ public class GameOverScript : MonoBehaviour
     
     private void OnGameEnd()
     {
-        Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = false;
-        Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = false;
+        if (Services.PlayerScript.GetComponent<SwipeInput>() != null)
+        {
+            Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = false;
+            Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = false;
+        }
         OnGameOver();
     }
 }

@@ -52,8 +52,11 @@ public class TutorialStage7 : MonoBehaviour {
 	
 	IEnumerator EnableControls() {
 		yield return new WaitForSeconds(GameObject.Find("Tutorial").GetComponent<TutorialScript>().controlsLockTime);
-		Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = true;
-		Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = true;
+		if(Services.PlayerScript.GetComponent<SwipeInput>() != null)
+		{
+			Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = true;
+			Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = true;
+		}
 		tutorial.MoveEnabled = true;
 		tutorial.ResizeEnabled = true;
 		// Multiplier is subscribed only after the lock time, so changes during the lock are not
@@ -65,8 +68,11 @@ public class TutorialStage7 : MonoBehaviour {
 		if (step == 6) {
 			gatesProgress.GetComponent<SliderScript>().Activate();
 			gatesProgress.GetComponent<TextMesh>().text = "0/5";
-			Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = false;
-			Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = false;
+			if(Services.PlayerScript.GetComponent<SwipeInput>() != null)
+			{
+				Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = false;
+				Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = false;
+			}
 			tutorial.MoveEnabled = false;
 			tutorial.ResizeEnabled = false;
 			audio.clip = beats;
