@@ -61,9 +61,9 @@ public sealed class PlayerScript : MonoBehaviour {
             return desiredPos;
         }
         set {
-            // The upper bound shrinks with the desired size index, so set DesiredSize before
-            // DesiredPosition.
-            if(value >= 0 && value < GameScript.GridHeight - DesiredSize) {
+            // Both bounds follow the desired size index, as SetPosGrid's do, so set DesiredSize
+            // before DesiredPosition.
+            if(value >= DesiredSize && value < GameScript.GridHeight - DesiredSize) {
                 desiredPos = value;
             }
         }

@@ -120,6 +120,10 @@ public class PlayTests
 		for (int i = 0; i < 3; i++) Press(KeyCode.RightArrow);
 		Assert.Equal(PlayerScript.Size5, player.Size);
 		Assert.Equal(GameScript.GridHeight - 3, player.Pos);
+		for (int i = 0; i < 8; i++) Press(KeyCode.DownArrow);
+		Assert.Equal(PlayerScript.Size5, player.Pos);
+		Press(KeyCode.UpArrow);
+		Assert.Equal(PlayerScript.Size5 + 1, player.Pos);
 	}
 
 	[Fact]
@@ -230,17 +234,20 @@ public class PlayTests
 		Assert.Equal("GameScene", Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void ThreeStrikesEndTheLevelAtTheLayersEnd()
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	public void ThreeStrikesEndTheLevelAtTheLayersEnd(int optOutMetrics)
 	{
 		Enter();
+		Find<PlayerPrefsManager>("PlayerPrefsManager").SetInt("OptOutMetrics", optOutMetrics);
 		RunUntil(() => Multiplier.TotalImperfectGateCount >= 3, 20);
 		Assert.Equal(1, Game.LayersCompleted);
 		bool completed = false;
 		Game.LevelCompleted += () => completed = true;
 		RunUntil(() => completed, 40);
 		Assert.Equal(1, Game.LayersCompleted);
-		Assert.Contains(Debug.Logged, line => line.StartsWith("Reporting level-clear[level-hash=placeholder, score=" + Score.Score));
+		Assert.Equal(optOutMetrics == 0, Debug.Logged.Contains("Reporting level-clear[level-hash=placeholder, score=" + Score.Score + ", max-multiplier=" + Multiplier.MaxMultiplier + ", layers-completed=1]... "));
 		foreach (string id in new[] { Achievements.EnjoyId, Achievements.PersistentId, Achievements.NumberOneFanId, Achievements.AddictId })
 			Assert.Equal(1, Achievement(id));
 		RunUntil(() => Application.loadedLevelName == "StatisticsScene", 5);
@@ -320,6 +327,19 @@ public class PlayTests
 		Assert.True(Services.MusicPlayer.audio.isPlaying);
 		Engine.Frame();
 		Assert.True(gate.Position < position);
+	}
+
+	[Fact]
+	public void EscapeDuringTheCountdownReopensThePauseMenu()
+	{
+		Enter();
+		Press(KeyCode.Escape);
+		Tap("ResumeButton");
+		Engine.Run(1.5f);
+		Press(KeyCode.Escape);
+		Assert.NotNull(GameObject.Find("PauseMenu"));
+		Engine.Run(4f);
+		Assert.True(Find<PauseControllerScript>("PauseController").IsPaused);
 	}
 
 	[Fact]
