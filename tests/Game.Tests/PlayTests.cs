@@ -120,10 +120,11 @@ public class PlayTests
 		for (int i = 0; i < 3; i++) Press(KeyCode.RightArrow);
 		Assert.Equal(PlayerScript.Size5, player.Size);
 		Assert.Equal(GameScript.GridHeight - 3, player.Pos);
+		// Five lanes tall, the player's lowest lane is 2; presses beyond it are not kept.
 		for (int i = 0; i < 8; i++) Press(KeyCode.DownArrow);
-		Assert.Equal(PlayerScript.Size5, player.Pos);
+		Assert.Equal(2, player.Pos);
 		Press(KeyCode.UpArrow);
-		Assert.Equal(PlayerScript.Size5 + 1, player.Pos);
+		Assert.Equal(3, player.Pos);
 	}
 
 	[Fact]
