@@ -80,6 +80,7 @@ public static partial class Scenes
 		crown.AddComponent<KingIndicator>();
 		Obj("ScoreToBeatText", hud).AddComponent<TextMesh>().gameObject.AddComponent<ScoreToBeatText>();
 		Obj("ScoreToBeatNotification", hud).AddComponent<ScoreToBeatNotification>();
+		PauseHud(hud);
 		foreach (string name in new[] { "GateBlockParticleSystemA", "GateBlockParticleSystemB", "GateBlockParticleSystemC", "MultiplierLostParticleSystem", "ParticleSystem" })
 			Obj(name).AddComponent<ParticleSystem>();
 
