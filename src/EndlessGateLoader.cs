@@ -127,6 +127,11 @@ public class EndlessGateLoader : MonoBehaviour
 				Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = true;
 				Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = true;
 			}
+			if (Services.PlayerScript.GetComponent<TapInput>())
+			{
+				Services.PlayerScript.GetComponent<TapInput>().ResizeEnabled = true;
+				Services.PlayerScript.GetComponent<TapInput>().MoveEnabled = true;
+			}
 		}
 		
 		/// <summary>
@@ -170,6 +175,11 @@ public class EndlessGateLoader : MonoBehaviour
 			{
 				Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = false;
 				Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = false;
+			}
+			if (Services.PlayerScript.GetComponent<TapInput>())
+			{
+				Services.PlayerScript.GetComponent<TapInput>().ResizeEnabled = false;
+				Services.PlayerScript.GetComponent<TapInput>().MoveEnabled = false;
 			}
 		}
 		

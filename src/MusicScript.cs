@@ -142,6 +142,7 @@ public sealed class MusicScript : MonoBehaviour {
                         // Whole clip lengths accumulate so GetTime keeps rising across loops.
                         // Example: after 2 loops of a 120 s clip, loopedTime is 240.
                         loopedTime += audio.clip.length;
+                        smoothTime -= audio.clip.length;
                         timesLooped++;
                         OnLoop();
                     } else {

@@ -31,8 +31,8 @@ public sealed class TutorialScript : MonoBehaviour
 		OnFailedGate += () => { return; };
 		OnPassedGate += () => { return; };
 
-		// Starts at 1 so the first NextStep call ends step 1 and starts step 2.
-		tutorialStep = 1;
+		// Starts at 0 so the first NextStep call starts step 1.
+		tutorialStep = 0;
 	}
 
 	private IEnumerator Start()

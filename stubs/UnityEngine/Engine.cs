@@ -29,7 +29,7 @@ namespace UnityEngine
 		/// Drops every object and pending work, and sets the clock, input, prefs and settings back.
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToList()) go.destroyed = true;
+			foreach (GameObject go in objects.ToList()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); coroutines.Clear(); destroys.Clear(); loads.Clear();
 			Time.Reset();
 			Input.Reset();

@@ -1,0 +1,119 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EndlessTests
+{
+	const int LoopMs = 26000;
+
+	static EntityControllerScript Entities { get { return GameObject.Find("EntityController").GetComponent<EntityControllerScript>(); } }
+	static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
+	static PlayerPrefsManager Prefs { get { return GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>(); } }
+
+	static void OpenEndless(string scheme)
+	{
+		Scenes.Reset();
+		Debug.Quiet = true;
+		UnityEngine.Random.seed = 6;
+		PlayerPrefs.SetString("ControlScheme", scheme);
+		Scenes.Open("EndlessScene");
+		Engine.Frame();
+	}
+
+	/// <summary>The player steers for the next gate, for the given time.</summary>
+	static void Play(string scheme, float seconds)
+	{
+		for (float end = Time.time + seconds; Time.time < end; )
+		{
+			var gate = Entities.NextGate() as BaseGate;
+			if (gate == null) Engine.Frame();
+			else TutorialTests.Steer(scheme, gate.center, gate.size);
+		}
+	}
+
+	static bool HasDefsOfLoop(int loop)
+	{
+		return Entities.entityDefs.Any(d => d.time >= loop * LoopMs && d.time < (loop + 1) * LoopMs);
+	}
+
+	[Fact]
+	public void EndlessRunAddsALoopOfGatesEachTimeTheSongLoopsAndCountsPerfectGates()
+	{
+		OpenEndless("Tap");
+		Assert.True(HasDefsOfLoop(0) && HasDefsOfLoop(1));
+		Assert.False(HasDefsOfLoop(2));
+
+		Play("Tap", 28f);
+		int beforeLoop = int.Parse(Text("PerfectGateCounter"));
+		Assert.True(beforeLoop > 10);
+		Assert.Equal(0, Services.MusicScript.TimesLooped);
+		Play("Tap", 7f);
+		Assert.Equal(1, Services.MusicScript.TimesLooped);
+		Assert.True(HasDefsOfLoop(2));
+
+		// The gates of the second loop come on time, so the player keeps passing them.
+		Assert.Equal(1f, Services.MusicPlayer.audio.pitch);
+		int count = int.Parse(Text("PerfectGateCounter"));
+		Assert.True(count > beforeLoop);
+		Assert.Equal(count, Prefs.GetInt("EndlessRecord"));
+		Assert.Equal(count.ToString(), Text("PerfectGateRecord"));
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(1000)]
+	public void RecordIsKeptOnlyWhenBeaten(int record)
+	{
+		Scenes.Reset();
+		PlayerPrefs.SetInt("EndlessRecord", record);
+		OpenEndlessKeepingPrefs("Swipe");
+		Assert.Equal(record.ToString(), Text("PerfectGateRecord"));
+
+		Play("Swipe", 12f);
+		int count = int.Parse(Text("PerfectGateCounter"));
+		Assert.True(count > 1);
+		Assert.Equal(System.Math.Max(record, count), Prefs.GetInt("EndlessRecord"));
+		Assert.Equal(System.Math.Max(record, count).ToString(), Text("PerfectGateRecord"));
+	}
+
+	static void OpenEndlessKeepingPrefs(string scheme)
+	{
+		Debug.Quiet = true;
+		UnityEngine.Random.seed = 6;
+		PlayerPrefs.SetString("ControlScheme", scheme);
+		Scenes.Open("EndlessScene");
+		Engine.Frame();
+	}
+
+	[Theory]
+	[InlineData("Swipe")]
+	[InlineData("Tap")]
+	public void CrashFadesTheMusicAndEndsTheRunAndRetryStartsAgain(string scheme)
+	{
+		OpenEndless(scheme);
+		Play(scheme, 4.5f);
+		TutorialTests.Step(scheme, false, 1);
+		Engine.Run(3f);
+		int pos = Services.PlayerScript.DesiredPosition;
+		Assert.Equal(0f, Services.MusicPlayer.audio.pitch);
+		TutorialTests.Step(scheme, false, -1);
+		Assert.Equal(pos, Services.PlayerScript.DesiredPosition);
+
+		Camera camera = GameObject.Find("Camera").camera;
+		Vector3 button = camera.WorldToScreenPoint(GameObject.Find("ButtonBox").transform.position);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Input.SetTouches(new Touch { position = new Vector2(button.x, button.y), phase = phase });
+			Engine.Frame();
+		}
+		Engine.Run(1.5f);
+		Assert.Equal(MusicScript.MusicState.Intro, Services.MusicScript.State);
+		Assert.Equal(1f, Services.MusicPlayer.audio.pitch);
+		Assert.Equal("0", Text("PerfectGateCounter"));
+		Assert.True(HasDefsOfLoop(0) && HasDefsOfLoop(1));
+
+		Play(scheme, 6f);
+		Assert.Equal(MusicScript.MusicState.Playing, Services.MusicScript.State);
+		Assert.NotEqual("0", Text("PerfectGateCounter"));
+	}
+}
