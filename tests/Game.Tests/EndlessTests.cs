@@ -10,12 +10,13 @@ public class EndlessTests
 	static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
 	static PlayerPrefsManager Prefs { get { return GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>(); } }
 
-	static void OpenEndless(string scheme)
+	static void OpenEndless(string scheme, int record = 0)
 	{
 		Scenes.Reset();
 		Debug.Quiet = true;
 		UnityEngine.Random.seed = 6;
 		PlayerPrefs.SetString("ControlScheme", scheme);
+		if (record > 0) PlayerPrefs.SetInt("EndlessRecord", record);
 		Scenes.Open("EndlessScene");
 		Engine.Frame();
 	}
@@ -64,9 +65,7 @@ public class EndlessTests
 	[InlineData(1000)]
 	public void RecordIsKeptOnlyWhenBeaten(int record)
 	{
-		Scenes.Reset();
-		PlayerPrefs.SetInt("EndlessRecord", record);
-		OpenEndlessKeepingPrefs("Swipe");
+		OpenEndless("Swipe", record);
 		Assert.Equal(record.ToString(), Text("PerfectGateRecord"));
 
 		Play("Swipe", 12f);
@@ -76,28 +75,28 @@ public class EndlessTests
 		Assert.Equal(System.Math.Max(record, count).ToString(), Text("PerfectGateRecord"));
 	}
 
-	static void OpenEndlessKeepingPrefs(string scheme)
-	{
-		Debug.Quiet = true;
-		UnityEngine.Random.seed = 6;
-		PlayerPrefs.SetString("ControlScheme", scheme);
-		Scenes.Open("EndlessScene");
-		Engine.Frame();
-	}
-
 	[Theory]
 	[InlineData("Swipe")]
 	[InlineData("Tap")]
 	public void CrashFadesTheMusicAndEndsTheRunAndRetryStartsAgain(string scheme)
 	{
 		OpenEndless(scheme);
-		Play(scheme, 4.5f);
-		TutorialTests.Step(scheme, false, 1);
-		Engine.Run(3f);
-		int pos = Services.PlayerScript.DesiredPosition;
+		Play(scheme, 8f);
+		Assert.NotEqual("0", Text("PerfectGateCounter"));
+		// The player steers two lanes off the next gate until it crashes.
+		for (float end = Time.time + 5; Time.time < end && Services.MusicPlayer.audio.pitch == 1f; )
+		{
+			var gate = Entities.NextGate() as BaseGate;
+			if (gate == null) Engine.Frame();
+			else TutorialTests.Steer(scheme, gate.center > 4 ? gate.center - 2 : gate.center + 2, gate.size);
+		}
+		Assert.True(Services.MusicPlayer.audio.pitch < 1f);
+		Engine.Run(1.5f);
 		Assert.Equal(0f, Services.MusicPlayer.audio.pitch);
-		TutorialTests.Step(scheme, false, -1);
+		int pos = Services.PlayerScript.DesiredPosition;
+		TutorialTests.Step(scheme, false, pos > 4 ? -1 : 1);
 		Assert.Equal(pos, Services.PlayerScript.DesiredPosition);
+		string record = Text("PerfectGateRecord");
 
 		Camera camera = GameObject.Find("Camera").camera;
 		Vector3 button = camera.WorldToScreenPoint(GameObject.Find("ButtonBox").transform.position);
@@ -110,7 +109,10 @@ public class EndlessTests
 		Assert.Equal(MusicScript.MusicState.Intro, Services.MusicScript.State);
 		Assert.Equal(1f, Services.MusicPlayer.audio.pitch);
 		Assert.Equal("0", Text("PerfectGateCounter"));
+		Assert.Equal(record, Text("PerfectGateRecord"));
 		Assert.True(HasDefsOfLoop(0) && HasDefsOfLoop(1));
+		TutorialTests.Step(scheme, false, -1);
+		Assert.Equal(PlayerScript.StartingPosition - 1, Services.PlayerScript.DesiredPosition);
 
 		Play(scheme, 6f);
 		Assert.Equal(MusicScript.MusicState.Playing, Services.MusicScript.State);
