@@ -46,7 +46,7 @@ public class TutorialTests
 
 	static void RunUntil(Func<bool> done, float seconds, Action frame = null)
 	{
-		for (float t = 0; t < seconds && !done(); t += 1f / 60) (frame ?? (() => Frame()))();
+		for (float end = Time.time + seconds; Time.time < end && !done(); ) (frame ?? (() => Frame()))();
 	}
 
 	static void OpenTutorial(string scheme)
@@ -87,14 +87,14 @@ public class TutorialTests
 		HoldThumbTargets();
 		Assert.Equal("1/6", Progress);
 
-		RunUntil(() => false, 1.5f);
+		Engine.Run(1.5f);
 		Step(scheme, false, -1);
 		Frame();
 		Assert.Equal("2/6", Progress);
 		foreach (int dir in new[] { -1, 1, 1 })
 		{
 			string before = Progress;
-			RunUntil(() => false, 1f);
+			Engine.Run(1f);
 			Step(scheme, true, dir);
 			Frame();
 			Assert.NotEqual(before, Progress);
@@ -124,7 +124,7 @@ public class TutorialTests
 		Step(scheme, false, -1);
 		Assert.Equal(5, player.Pos);
 
-		RunUntil(() => false, 1.5f);
+		Engine.Run(1.5f);
 		Step(scheme, true, -1);
 		Assert.Equal(1, player.Size);
 		Step(scheme, false, 1);
