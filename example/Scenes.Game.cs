@@ -11,6 +11,7 @@ public static partial class Scenes
 
 	static void MenuEntryScene()
 	{
+		LevelPackObject();
 		Managers();
 		Obj("TransitionToSceneOnAwake").AddComponent<TransitionToSceneOnAwake>().direction = Transition.Down;
 	}
@@ -28,8 +29,12 @@ public static partial class Scenes
 			camera.AddComponent<AudioListener>();
 			camera.AddComponent<AudioSource>().playOnAwake = false;
 			camera.AddComponent<Persistent>();
-			camera.AddComponent<TransitionScript>().transitionOut = Obj("TransitionOut", camera);
-			camera.AddComponent<MenuMusic>().menuMusicTracks = new[] { Clip("MenuTrack", 30f) };
+			GameObject transitionOut = Obj("TransitionOut", camera);
+			transitionOut.AddComponent<DestroyChildrenOnTransitionEnd>();
+			camera.AddComponent<TransitionScript>().transitionOut = transitionOut;
+			camera.AddComponent<MenuMusic>().menuMusicTracks = new[] { Clip("MenuTrack", 30f), Clip("MenuTrack2", 20f) };
+			camera.AddComponent<MenuCameraScript>();
+			camera.AddComponent<MenuCameraPersistenceScript>();
 			camera.AddComponent<MusicAnalyzer>();
 			camera.AddComponent<RgbaSplitEffect>();
 			camera.transform.position = new Vector3(0, 0, -10);
@@ -166,5 +171,6 @@ public static partial class Scenes
 	static void StatisticsScene()
 	{
 		Obj("StatisticsScreen");
+		StatisticsContinue();
 	}
 }
