@@ -60,7 +60,7 @@ public sealed class ScrollBarScript : MonoBehaviour
         foreach (GameObject go in center.GetChildren())
         {
             // Keeps only direct children so nested parts are not added as elements.
-            if (go.transform.parent == center)
+            if (go.transform.parent == center.transform)
             {
                 AddElement(go);
             }

@@ -156,8 +156,9 @@ namespace UnityEngine
 		internal GameObject go;
 		internal bool awoken, live, started;
 
-		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go.transform; } }
+		/// A script that reaches its destroyed object through these is stopped, as the engine does.
+		public GameObject gameObject { get { if (destroyed) throw new MissingReferenceException(GetType().Name); return go; } }
+		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
@@ -300,5 +301,10 @@ namespace UnityEngine
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 up) { rotation = Quaternion.LookRotation(worldPosition - position, up); }
+	}
+
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string type) : base("The object of type '" + type + "' has been destroyed but you are still trying to access it.") { }
 	}
 }
