@@ -152,8 +152,17 @@ public static partial class Scenes
 		Slider(highscores, new Vector3(0, -10, 0));
 		Button("ButtonBox", Vector3.zero, new Vector3(6, 3, 1), KeyCode.None, highscores).AddComponent<SetLeaderboardSettingsActivated>();
 
-		// Decoration that slides away at a transition's start.
+		// Home by replacing the kept camera: the new one opens the menu at the stored focus point.
+		var home = Button("HomeButton", new Vector3(-10, -15, 0), new Vector3(4, 3, 1), KeyCode.H).AddComponent<TransitionButtonActivatorScript>();
+		home.scene = "HomeScene";
+		home.direction = Transition.Down;
+		home.away = true;
+
+		// Decoration that slides away at a transition's start, slides in with the scene, or is let
+		// go of when the camera is replaced.
 		Obj("PackTitle").AddComponent<TransitionMoveOut>();
+		Obj("PackHeader").AddComponent<TransitionIn>();
+		Obj("PackBackground", bar).AddComponent<DetatchOnTransitionAway>();
 	}
 
 	/// <summary>Slides in from offset (placed at its end) when activated.</summary>

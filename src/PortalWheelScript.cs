@@ -179,7 +179,7 @@ public class PortalWheelScript : MonoBehaviour {
                     // Falls back to the first level when no level provides this level's lock code.
                     LevelInfo prereq = levels[0];
                     foreach (LevelInfo level in levels) {
-                        if (level.providesLockCode == levelInfo.Hash) {
+                        if (level.providesLockCode == levelInfo.requiredLockCode) {
                             prereq = level;
                             break;
                         }

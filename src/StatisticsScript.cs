@@ -67,6 +67,10 @@ public sealed class StatisticsScript : MonoBehaviour
     }
 
     var social = GameObject.Find("SocialManager").GetComponent<SocialManager>().Active;
+    // The level's local table, read by the level select's top scores.
+    var table = Util.LoadHighscoreTableFromStorage(levelInfo.Hash);
+    table.Add(new Highscore(social.LocalUser.Name, score));
+    Util.SaveHighscoreTableToStorage(levelInfo.Hash, table);
     // Sync result is ignored here.
     social.Sync((success) => { });
   }

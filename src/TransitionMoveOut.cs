@@ -8,11 +8,12 @@ public class TransitionMoveOut : MonoBehaviour {
 	
 	Vector3 transitionFrom;
 	Vector3 destination;
+	TransitionScript.TransitionHandler onTransitionStart;
 	
 	// Use this for initialization
 	void Start () {
 		transitAnim = OvershootAnimation.Create(1f, 0f, Services.Camera.GetComponent<TransitionScript>().transitionOutTime, 0f, true);
-		Services.Camera.GetComponent<TransitionScript>().OnTransitionStart += delegate (Transition direction) {
+		Services.Camera.GetComponent<TransitionScript>().OnTransitionStart += onTransitionStart = delegate (Transition direction) {
 			transitAnim.Play();
 	
 			transitionFrom = transform.position;		
@@ -36,6 +37,15 @@ public class TransitionMoveOut : MonoBehaviour {
 					break;
 			}
 		};
+	}
+	
+	/// <summary>
+	/// Unsubscribes so the camera does not call into a destroyed handler.
+	/// </summary>
+	void OnDestroy() {
+		if (Services.Camera != null) {
+			Services.Camera.GetComponent<TransitionScript>().OnTransitionStart -= onTransitionStart;
+		}
 	}
 	
 	// Update is called once per frame

@@ -58,7 +58,8 @@ public class MenuTests : System.IDisposable
 	static void RunUntilLoaded(string scene, float seconds = 3f)
 	{
 		for (int i = 0; i < seconds * 60 && Application.loadedLevelName != scene; i++) Engine.Frame();
-		Engine.Frame();
+		// The scene slides in before its buttons take presses.
+		Engine.Run(0.6f);
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
@@ -212,6 +213,128 @@ public class MenuTests : System.IDisposable
 		Press(KeyCode.Return);
 		RunUntilLoaded("GameScene");
 		Assert.Equal("pack-1", Get<GameScript>("Game").levelInfo.Hash);
+		NoExceptions();
+	}
+
+	// ---- 3. level select with the portal wheel
+
+	/// The wheel reads the pointer's height while a finger holds it.
+	static void WheelDrag(float pixels, int frames)
+	{
+		Vector3 at = GameObject.Find("PortalWheel").transform.position;
+		Vector2 p = Screen(at);
+		Input.mousePosition = new Vector3(p.x, p.y, 0);
+		Touch(at, TouchPhase.Began);
+		for (int i = 1; i <= frames; i++)
+		{
+			Input.mousePosition = new Vector3(p.x, p.y + pixels * i / frames, 0);
+			Touch(at, TouchPhase.Moved);
+		}
+		Touch(at, TouchPhase.Ended);
+		Engine.Run(1f);
+	}
+
+	[Fact]
+	public void WheelDragsFlingsAndSnapsToTheFocusedLevel()
+	{
+		Open("PortalWheelScene");
+		Engine.Run(1f);
+		var focused = Get<LevelPortal>("PortalWheel");
+		GameObject play = GameObject.Find("PlayButton"), lockPanel = GameObject.Find("LockPanel");
+		// Each panel shows at its place in the scene and hides 10 units to the right.
+		Vector3 playShown = new Vector3(24, 0, 0), lockShown = Vector3.zero;
+		Assert.Equal("pack-1", focused.levelInfo.Hash);
+		Assert.Equal(playShown, play.transform.position);
+
+		// A slow drag of two slots lands on the third level, locked behind the first.
+		WheelDrag(360, 30);
+		Assert.Equal("pack-3", focused.levelInfo.Hash);
+		Assert.Equal(lockShown, lockPanel.transform.position);
+		Assert.Equal("Score 100 on\nFirst Light\nto unlock", GameObject.Find("LockText").GetComponent<TextMesh>().text);
+
+		// A drag to the wheel's end lands on the last level, unlocked by the second.
+		WheelDrag(600, 30);
+		Assert.Equal("pack-4", focused.levelInfo.Hash);
+		Assert.Equal("Score 1000 on\nSecond Wind\nto unlock", GameObject.Find("LockText").GetComponent<TextMesh>().text);
+
+		// A flick down stops at once and snaps the wheel onto the third level's slot.
+		WheelDrag(-200, 1);
+		Assert.Equal("pack-3", focused.levelInfo.Hash);
+		Assert.Equal(0.15f * 2 - 0.225f, GameObject.Find("WheelCenter").transform.localPosition.y, 3);
+		NoExceptions();
+	}
+
+	// ---- 4. unlocking
+
+	static void Continue(LevelInfo level, long score)
+	{
+		Open("StatisticsScene");
+		var statistics = Get<StatisticsScript>("Statistics");
+		statistics.levelInfo = level;
+		statistics.score = score;
+		Press(KeyCode.Return);
+	}
+
+	[Theory]
+	[InlineData(99, false)]
+	[InlineData(100, true)]
+	public void ContinueUnlocksOnlyAtTheThreshold(long score, bool unlocks)
+	{
+		Continue(Scenes.PackLevels()[0], score);
+		RunUntilLoaded(unlocks ? "LevelUnlockScene" : "LeaderboardStatisticsScene");
+		Assert.Equal(unlocks, LockCodes.Contains("pack-1-done"));
+		Assert.Equal(unlocks, Util.LockCodeCacheFromString(PlayerPrefs.GetString("LockCodeCache")).Contains("pack-1-done"));
+	}
+
+	[Fact]
+	public void ContinueAfterAnAlreadyUnlockedLevelShowsTheLeaderboard()
+	{
+		Continue(Scenes.PackLevels()[0], 500);
+		RunUntilLoaded("LevelUnlockScene");
+		Application.LoadLevel("StatisticsScene");
+		Engine.Frame();
+		Press(KeyCode.Return);
+		RunUntilLoaded("LeaderboardStatisticsScene");
+	}
+
+	[Fact]
+	public void AFinishedLevelUnlocksTheNextInTurnAndShowsItsTopScore()
+	{
+		Open("LevelPackScene");
+		Press(KeyCode.RightArrow);
+		Engine.Run(1f);
+		Press(KeyCode.Return);
+		RunUntilLoaded("GameScene");
+		// The autopilot scores for a while, then the game's M key ends the level.
+		Press(KeyCode.P);
+		Engine.Run(15f);
+		Press(KeyCode.M);
+		Engine.Run(1.5f);
+		NoExceptions();
+		RunUntilLoaded("StatisticsScene");
+		long score = Get<StatisticsScript>("Statistics").score;
+		Assert.True(score >= 100);
+
+		Press(KeyCode.Return);
+		RunUntilLoaded("LevelUnlockScene");
+		var message = Get<TextMesh>("UnlockMessage");
+		Press(KeyCode.Space);
+		Assert.Equal("\"Second Wind\"\nis now unlocked", message.text);
+		Assert.Null(GameObject.Find("ContinueButton"));
+		Press(KeyCode.Space);
+		Press(KeyCode.Space);
+		Assert.Equal("\"Third Rail\"\nis now unlocked", message.text);
+		Press(KeyCode.Return);
+		RunUntilLoaded("LevelPackScene");
+		Engine.Run(1f);
+		Assert.Equal("pack-2", Get<LevelFocusedScript>("ScrollBar").LevelInfo.Hash);
+		Assert.False(Portal("pack-2").FindInChildren("Lock").activeSelf);
+		Assert.True(Portal("pack-4").FindInChildren("Lock").activeSelf);
+
+		Application.LoadLevel("PortalWheelScene");
+		Engine.Run(1f);
+		Assert.Equal(Util.FormatScore(score), Get<TextMesh>("Score1").text);
+		Assert.Equal("", Get<TextMesh>("Score2").text);
 		NoExceptions();
 	}
 }
