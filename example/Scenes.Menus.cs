@@ -208,6 +208,8 @@ public static partial class Scenes
 	static void PortalWheelScene()
 	{
 		MenuManagers();
+		// The portals play their previews over the paused menu music.
+		Obj("MenuMusicPause").AddComponent<MenuMusicPause>();
 
 		GameObject wheel = Button("PortalWheel", new Vector3(12, 0, 0), new Vector3(10, 20, 1), KeyCode.None);
 		wheel.GetComponent<MeshButtonScript>().disableWhenMoving = false;

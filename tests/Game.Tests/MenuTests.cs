@@ -337,4 +337,152 @@ public class MenuTests : System.IDisposable
 		Assert.Equal("", Get<TextMesh>("Score2").text);
 		NoExceptions();
 	}
+
+	// ---- 5. menu camera
+
+	static MenuCameraScript Settle()
+	{
+		var camera = Get<MenuCameraScript>("Camera");
+		for (int i = 0; i < 5 * 60 && camera.State != MenuCameraScript.MenuCameraState.Focused; i++) Engine.Frame();
+		return camera;
+	}
+
+	static void Swipe(Vector2 from, Vector2 to)
+	{
+		Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
+		Engine.Frame();
+		Input.SetTouches(new Touch { position = to, phase = TouchPhase.Ended });
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void MenuCameraMovesBetweenFocusPointsByButtonsKeysAndSwipes()
+	{
+		Open("HomeScene");
+		Assert.Equal("HomeFocus", Settle().CurrentFocusPoint.name);
+		Tap("UpButton");
+		Assert.Equal("SettingsFocus", Settle().CurrentFocusPoint.name);
+		Press(KeyCode.DownArrow);
+		Assert.Equal("HomeFocus", Settle().CurrentFocusPoint.name);
+		Tap("LeftButton");
+		Assert.Equal("AboutFocus", Settle().CurrentFocusPoint.name);
+		Press(KeyCode.RightArrow);
+		MenuCameraScript camera = Settle();
+		Assert.Equal("HomeFocus", camera.CurrentFocusPoint.name);
+		Assert.True((camera.transform.position - new Vector3(12, 0, -50)).magnitude < 16f);
+
+		// A swipe to the left brings in the point on the right: the tutorial, entered on arrival.
+		Swipe(new Vector2(900, 360), new Vector2(300, 360));
+		Assert.Equal("TutorialFocus", camera.CurrentFocusPoint.name);
+		RunUntilLoaded("TutorialScene");
+		Assert.Equal("HomeFocus", Get<MenuCameraSettings>("MenuCameraSettings").focusPointName);
+
+		// Down leads to the credits, entered on arrival.
+		Open("HomeScene");
+		Settle();
+		Tap("DownButton");
+		RunUntilLoaded("CreditsScene");
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AReplacedCameraReopensTheMenuAtTheStoredFocusPoint()
+	{
+		Open("LevelPackScene");
+		Engine.Run(1f);
+		Get<MenuCameraSettings>("MenuCameraSettings").focusPointName = "AboutFocus";
+		Press(KeyCode.H);
+		RunUntilLoaded("HomeScene");
+		MenuCameraScript camera = Settle();
+		Assert.Equal("AboutFocus", camera.CurrentFocusPoint.name);
+		Assert.Single(Object.FindObjectsOfType<MenuCameraScript>());
+		NoExceptions();
+	}
+
+	// ---- 6. transitions
+
+	[Fact]
+	public void TransitionSlidesOutLoadsAndSlidesInThenRunsAQueuedRequest()
+	{
+		Open("HomeScene");
+		Settle();
+		var transition = Get<TransitionScript>("Camera");
+		GameObject title = GameObject.Find("HomeTitle");
+		Press(KeyCode.E);
+		Assert.Equal(TransitionState.Out, transition.State);
+		Assert.Equal("TransitionOut", title.transform.parent.name);
+		Assert.False(transition.Transit("CreditsScene", Transition.Left));
+		Engine.Run(0.4f);
+		Assert.True(title.transform.position.y > 100);
+		Assert.Equal("HomeScene", Application.loadedLevelName);
+
+		for (int i = 0; i < 60 && Application.loadedLevelName == "HomeScene"; i++) Engine.Frame();
+		Assert.Equal("LevelPackScene", Application.loadedLevelName);
+		Assert.Equal(TransitionState.In, transition.State);
+		Assert.True(title == null);
+		Engine.Frame();
+		Engine.Frame();
+		Transform header = GameObject.Find("PackHeader").transform;
+		Assert.True(header.position.y < -1);
+		Engine.Run(0.5f);
+		Assert.Equal(Vector3.zero, header.position);
+
+		RunUntilLoaded("CreditsScene");
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ScriptsOnTheKeptCameraLetGoOfObjectsASceneChangeDestroyed()
+	{
+		Open("LevelPackScene");
+		Engine.Run(1f);
+		Press(KeyCode.Escape);
+		RunUntilLoaded("HomeScene");
+		Press(KeyCode.E);
+		RunUntilLoaded("LevelPackScene");
+		Press(KeyCode.H);
+		RunUntilLoaded("HomeScene");
+		NoExceptions();
+	}
+
+	// ---- 7. credits and menu music
+
+	[Fact]
+	public void CreditsScrollThenReturnHome()
+	{
+		Open("CreditsScene");
+		Transform credits = GameObject.Find("Credits").transform;
+		Engine.Run(1f);
+		Assert.InRange(credits.localPosition.y, 90f, 110f);
+		RunUntilLoaded("HomeScene");
+		NoExceptions();
+	}
+
+	[Fact]
+	public void MenuMusicPlaysItsTracksInTurnAndPausesPlaysAndStopsOnRequest()
+	{
+		Open("HomeScene");
+		AudioSource music = Get<AudioSource>("Camera");
+		Assert.Equal("MenuTrack", music.clip.name);
+		Engine.Run(30.5f);
+		Assert.Equal("MenuTrack2", music.clip.name);
+		Assert.True(music.isPlaying);
+
+		Application.LoadLevel("PortalWheelScene");
+		Engine.Run(1f);
+		Assert.False(music.isPlaying);
+		float at = music.time;
+		Application.LoadLevel("HomeScene");
+		Engine.Frame();
+		Engine.Frame();
+		Assert.True(music.isPlaying);
+		Assert.Equal(at, music.time, 1);
+
+		Application.LoadLevel("CreditsScene");
+		Engine.Run(1f);
+		Assert.False(music.isPlaying);
+		RunUntilLoaded("HomeScene");
+		Assert.Equal("MenuTrack", music.clip.name);
+		Assert.True(music.isPlaying);
+	}
 }
