@@ -283,7 +283,14 @@ public class MenuTests : System.IDisposable
 		Continue(Scenes.PackLevels()[0], score);
 		RunUntilLoaded(unlocks ? "LevelUnlockScene" : "LeaderboardStatisticsScene");
 		Assert.Equal(unlocks, LockCodes.Contains("pack-1-done"));
-		Assert.Equal(unlocks, Util.LockCodeCacheFromString(PlayerPrefs.GetString("LockCodeCache")).Contains("pack-1-done"));
+
+		// A new lock code manager, as on the next run, reads the codes back from the prefs.
+		Object.Destroy(GameObject.Find("LockCodeCache"));
+		Engine.Frame();
+		Application.LoadLevel("LevelPackScene");
+		Engine.Run(0.1f);
+		Assert.Equal(unlocks, LockCodes.Contains("pack-1-done"));
+		Assert.Equal(unlocks, !Portal("pack-2").FindInChildren("Lock").activeSelf);
 	}
 
 	[Fact]
