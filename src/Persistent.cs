@@ -13,6 +13,8 @@ public sealed class Persistent : MonoBehaviour {
 
     void OnLevelWasLoaded(int level) {
         if(destroyOnLoad) {
+            // The new scene's scripts look the camera up again, not this one going away.
+            Services.Reset();
             Destroy(this.gameObject);
         }
     }

@@ -403,6 +403,12 @@ public class MenuTests : System.IDisposable
 		MenuCameraScript camera = Settle();
 		Assert.Equal("AboutFocus", camera.CurrentFocusPoint.name);
 		Assert.Single(Object.FindObjectsOfType<MenuCameraScript>());
+
+		// The new scene slides out with the new camera's transitions.
+		GameObject title = GameObject.Find("HomeTitle");
+		Press(KeyCode.E);
+		Assert.Equal("TransitionOut", title.transform.parent.name);
+		RunUntilLoaded("LevelPackScene");
 		NoExceptions();
 	}
 
