@@ -121,6 +121,16 @@ public static partial class Scenes
 	static void LevelPackScene()
 	{
 		MenuManagers();
+		LevelSelect().AddComponent<LevelPortalGeneratorNew>().levelPortalPrefab = LevelPortalPrefab();
+	}
+
+	/// <summary>
+	/// The level select without its portals: the scroll bar (LevelFocusedScript on it), the play,
+	/// highscores, next and home buttons, and the way back. A generator on the returned scroll bar
+	/// adds the portals.
+	/// </summary>
+	static GameObject LevelSelect()
+	{
 		var back = Obj("BackShortcut").AddComponent<BackShortcutTransition>();
 		back.previousScene = "HomeScene";
 		back.direction = Transition.Down;
@@ -138,7 +148,6 @@ public static partial class Scenes
 		scroll.scrollArea = area;
 		scroll.spacing = 30;
 		bar.AddComponent<LevelFocusedScript>();
-		bar.AddComponent<LevelPortalGeneratorNew>().levelPortalPrefab = LevelPortalPrefab();
 
 		var next = Button("NextButton", new Vector3(40, -15, 0), new Vector3(4, 3, 1), KeyCode.RightArrow).AddComponent<ScrollCycleActivated>();
 		next.scrollBar = scroll;
@@ -163,6 +172,7 @@ public static partial class Scenes
 		Obj("PackTitle").AddComponent<TransitionMoveOut>();
 		Obj("PackHeader").AddComponent<TransitionIn>();
 		Obj("PackBackground", bar).AddComponent<DetatchOnTransitionAway>();
+		return bar;
 	}
 
 	/// <summary>Slides in from offset (placed at its end) when activated.</summary>

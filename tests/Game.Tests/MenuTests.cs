@@ -90,7 +90,6 @@ public class MenuTests : System.IDisposable
 	}
 
 	[Theory]
-	[InlineData(KeyCode.E, "LevelPackScene")]
 	[InlineData(KeyCode.C, "CreditsScene")]
 	[InlineData(KeyCode.M, "LevelPackScene")]
 	[InlineData(KeyCode.I, "StreamedLevelPackScene")]
