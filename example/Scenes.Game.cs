@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -30,8 +31,12 @@ public static partial class Scenes
 			camera.AddComponent<AudioListener>();
 			camera.AddComponent<AudioSource>().playOnAwake = false;
 			camera.AddComponent<Persistent>();
-			camera.AddComponent<TransitionScript>().transitionOut = Obj("TransitionOut", camera);
-			camera.AddComponent<MenuMusic>().menuMusicTracks = new[] { Clip("MenuTrack", 30f) };
+			GameObject transitionOut = Obj("TransitionOut", camera);
+			transitionOut.AddComponent<DestroyChildrenOnTransitionEnd>();
+			camera.AddComponent<TransitionScript>().transitionOut = transitionOut;
+			camera.AddComponent<MenuMusic>().menuMusicTracks = new[] { Clip("MenuTrack", 30f), Clip("MenuTrack2", 20f) };
+			camera.AddComponent<MenuCameraScript>();
+			camera.AddComponent<MenuCameraPersistenceScript>();
 			camera.AddComponent<MusicAnalyzer>();
 			camera.AddComponent<RgbaSplitEffect>();
 			camera.transform.position = new Vector3(0, 0, -10);
@@ -52,7 +57,8 @@ public static partial class Scenes
 		}
 		if (!Kept("KissmetricsManager")) Obj("KissmetricsManager").AddComponent<KissmetricsManager>().apiKey = "placeholder-key";
 		// SocialManager registers the boards and achievements of the levels in the LevelPack it finds.
-		if (!Kept("SocialManager") && !Kept("LevelPack")) Obj("LevelPack").AddComponent<LevelPackProvider>().levelPack = PlaceholderPack;
+		if (!Kept("SocialManager") && !Kept("LevelPack"))
+			Obj("LevelPack").AddComponent<LevelPackProvider>().levelPack = new LevelPack { name = "Placeholder", levels = PackLevels().Concat(new[] { PlaceholderLevel }).ToArray() };
 		if (!Kept("SocialManager")) Obj("SocialManager").AddComponent<SocialManager>();
 		if (!Kept("KingManager")) Obj("KingManager").AddComponent<KingManager>();
 		if (!Kept("Statistics")) Obj("Statistics").AddComponent<StatisticsScript>();
@@ -179,5 +185,6 @@ public static partial class Scenes
 	{
 		Obj("StatisticsScreen");
 		Obj("ReportStatistics").AddComponent<ReportStatistics>();
+		StatisticsContinue();
 	}
 }

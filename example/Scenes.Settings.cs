@@ -11,7 +11,7 @@ public static partial class Scenes
 	{
 		if (!Kept("PlayerPrefsManager")) Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
 		Managers();
-		if (!Kept("MenuCameraSettings")) Obj("MenuCameraSettings").AddComponent<MenuCameraSettings>();
+		if (!Kept("MenuCameraSettings")) Obj("MenuCameraSettings").AddComponent<MenuCameraSettings>().focusPointName = "HomeFocus";
 		if (!Kept("LockCodeCache")) Obj("LockCodeCache").AddComponent<LockCodeCacheManager>().startingLockCodes = new string[0];
 
 		SettingsButton("LanguageButton", 4f, KeyCode.L).AddComponent<LanguageButton>().buttonText = Label("LanguageButton", "English");

@@ -13,7 +13,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>The managers, and the prefs that boot keeps when the scene is opened first.</summary>
-	static void MenuManagers()
+	static void SocialManagers()
 	{
 		if (!Kept("PlayerPrefsManager")) Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
 		Managers();
@@ -21,7 +21,7 @@ public static partial class Scenes
 
 	static void AuthenticateScene()
 	{
-		MenuManagers();
+		SocialManagers();
 		Obj("Authenticator").AddComponent<Authenticator>();
 		GameObject skip = Button("SkipButton", KeyCode.Escape);
 		skip.AddComponent<SkipButton>();
@@ -30,7 +30,7 @@ public static partial class Scenes
 	/// <summary>The kings of every level, the board the menus chose, the sign-in buttons and the achievements button.</summary>
 	static void HighscoreScene()
 	{
-		MenuManagers();
+		SocialManagers();
 		if (!Kept("LevelPack")) Obj("LevelPack").AddComponent<LevelPackProvider>().levelPack = PlaceholderPack;
 		if (!Kept("LeaderboardSettings")) Obj("LeaderboardSettings").AddComponent<LeaderboardSettings>().levelInfo = PlaceholderLevel;
 		LeaderboardPanel(false);
@@ -67,7 +67,7 @@ public static partial class Scenes
 	/// <summary>The board of the level just played.</summary>
 	static void LeaderboardStatisticsScene()
 	{
-		MenuManagers();
+		SocialManagers();
 		LeaderboardPanel(true);
 	}
 
