@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -5,6 +6,8 @@ public static partial class Scenes
 	static void BootScene()
 	{
 		Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
+		Obj("SetTargetFps").AddComponent<SetTargetFps>();
+		Obj("OptimizeAmazon").AddComponent<OptimizeAmazon>();
 		Obj("MenuSettings").AddComponent<MenuSettingsScript>().LevelInfo = PlaceholderLevel;
 		Obj("Boot").AddComponent<Boot>().instantPlayLayer = PlaceholderLevel.Layers[0];
 	}
@@ -28,8 +31,12 @@ public static partial class Scenes
 			camera.AddComponent<AudioListener>();
 			camera.AddComponent<AudioSource>().playOnAwake = false;
 			camera.AddComponent<Persistent>();
-			camera.AddComponent<TransitionScript>().transitionOut = Obj("TransitionOut", camera);
-			camera.AddComponent<MenuMusic>().menuMusicTracks = new[] { Clip("MenuTrack", 30f) };
+			GameObject transitionOut = Obj("TransitionOut", camera);
+			transitionOut.AddComponent<DestroyChildrenOnTransitionEnd>();
+			camera.AddComponent<TransitionScript>().transitionOut = transitionOut;
+			camera.AddComponent<MenuMusic>().menuMusicTracks = new[] { Clip("MenuTrack", 30f), Clip("MenuTrack2", 20f) };
+			camera.AddComponent<MenuCameraScript>();
+			camera.AddComponent<MenuCameraPersistenceScript>();
 			camera.AddComponent<MusicAnalyzer>();
 			camera.AddComponent<RgbaSplitEffect>();
 			camera.transform.position = new Vector3(0, 0, -10);
@@ -49,7 +56,11 @@ public static partial class Scenes
 			languages.japaneseLanguageTextAsset = Asset("src/Languages/Japanese.xml");
 		}
 		if (!Kept("KissmetricsManager")) Obj("KissmetricsManager").AddComponent<KissmetricsManager>().apiKey = "placeholder-key";
+		// SocialManager registers the boards and achievements of the levels in the LevelPack it finds.
+		if (!Kept("SocialManager") && !Kept("LevelPack"))
+			Obj("LevelPack").AddComponent<LevelPackProvider>().levelPack = new LevelPack { name = "Placeholder", levels = PackLevels().Concat(new[] { PlaceholderLevel }).ToArray() };
 		if (!Kept("SocialManager")) Obj("SocialManager").AddComponent<SocialManager>();
+		if (!Kept("KingManager")) Obj("KingManager").AddComponent<KingManager>();
 		if (!Kept("Statistics")) Obj("Statistics").AddComponent<StatisticsScript>();
 	}
 
@@ -68,7 +79,14 @@ public static partial class Scenes
 		multiplier.AddComponent<AudioSource>().playOnAwake = false;
 		multiplier.AddComponent<MultiplierTrackerScript>().MissedSound = Clip("Missed", 0.5f);
 		Obj("BackgroundColorManager").AddComponent<BackgroundColorManager>();
-		Obj("HUD");
+		GameObject hud = Obj("HUD");
+		GameObject crown = Obj("KingIndicator", hud);
+		crown.AddComponent<AudioSource>().clip = Clip("King", 1f);
+		crown.AddComponent<MeshRenderer>();
+		crown.AddComponent<KingIndicator>();
+		Obj("ScoreToBeatText", hud).AddComponent<TextMesh>().gameObject.AddComponent<ScoreToBeatText>();
+		Obj("ScoreToBeatNotification", hud).AddComponent<ScoreToBeatNotification>();
+		PauseHud(hud);
 		foreach (string name in new[] { "GateBlockParticleSystemA", "GateBlockParticleSystemB", "GateBlockParticleSystemC", "MultiplierLostParticleSystem", "ParticleSystem" })
 			Obj(name).AddComponent<ParticleSystem>();
 
@@ -166,5 +184,7 @@ public static partial class Scenes
 	static void StatisticsScene()
 	{
 		Obj("StatisticsScreen");
+		Obj("ReportStatistics").AddComponent<ReportStatistics>();
+		StatisticsContinue();
 	}
 }
