@@ -41,10 +41,9 @@ public sealed class CameraScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		this.isDirty = false;
-		// Starting targets set position to initialLookAt and look-at to the current position,
-		// which looks reversed, until the first pulls arrive.
-		this.targetPosition = this.initialLookAt;
-		this.targetLookAt = this.transform.position;
+		// Until the first pulls arrive the camera holds its place and looks at initialLookAt.
+		this.targetPosition = this.transform.position;
+		this.targetLookAt = this.initialLookAt;
 
 		this.positionVelocity = Vector3.zero;
 		this.lookAtPosition = this.initialLookAt;

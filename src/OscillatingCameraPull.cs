@@ -27,9 +27,8 @@ public sealed class OscillatingCameraPull : MonoBehaviour {
 
 		time += Time.deltaTime;
 
-		// Swings between MinX and MaxX around this object's x, assuming Util.Oscillate returns
-		// values from 0 to 1.
-		Vector3 position = this.transform.position + new Vector3( MinX + Util.Oscillate( this.time, Period )*( MaxX - MinX ), 0, 0 );
+		// Swings between MinX and MaxX around this object's x; Util.Oscillate ranges -1 to 1.
+		Vector3 position = this.transform.position + new Vector3( MinX + ( Util.Oscillate( this.time, Period ) + 1 )/2*( MaxX - MinX ), 0, 0 );
 
 		cameraPull.Position = position;
 
