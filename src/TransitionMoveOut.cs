@@ -45,8 +45,7 @@ public class TransitionMoveOut : MonoBehaviour {
 		if (transitAnim.State == AnimationState.Playing) {
 			transform.position = Vector3.Lerp(transitionFrom, transitionFrom + destination, transitAnim.Current);
 		} else if (transitAnim.State == AnimationState.Finished) {
-			// Assigns the bare offset, not transitionFrom plus offset.
-			transform.position = destination;
+			transform.position = transitionFrom + destination;
 			transitAnim.Reset();
 		}
 	}

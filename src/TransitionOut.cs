@@ -58,7 +58,7 @@ public class TransitionOut : MonoBehaviour {
 		if (transitAnim.State == AnimationState.Playing) {
 			transform.position = Vector3.Lerp(transitionFrom, transitionFrom + destination, transitAnim.Current);
 		} else if (transitAnim.State == AnimationState.Finished) {
-			transform.position = destination;
+			transform.position = transitionFrom + destination;
 			transitAnim.Reset();
 		}
 	}

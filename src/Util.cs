@@ -11,8 +11,8 @@ public static class Util
 {
 	public static float Sinusoid(float x, float period)
 	{
-		// Ranges from 0.5 to 1.5, not 0 to 1.
-		return Mathf.Sin(x * 2 * Mathf.PI / period) / 2 + 1;
+		// Ranges from 0 to 1.
+		return Mathf.Sin(x * 2 * Mathf.PI / period) / 2 + 0.5f;
 	}
 	
 	public static float Oscillate(float x, float period)

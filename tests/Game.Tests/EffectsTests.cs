@@ -30,3 +30,65 @@ public class EffectsTests
 		Assert.True(Vector3.Dot(camera.transform.forward, toLookAt) > 0.999f);
 	}
 }
+
+public class MenuEffectsTests
+{
+	static GameObject Open()
+	{
+		Scenes.Reset(); Debug.Quiet = true;
+		Scenes.Open("EffectsScene");
+		return GameObject.Find("Camera");
+	}
+
+	[Fact]
+	public void PulsesSwingBetweenTheirMinimumAndMaximum()
+	{
+		Open();
+		Transform size = GameObject.Find("SizePulse").transform, tilt = GameObject.Find("RotationPulse").transform;
+		float minScale = float.MaxValue, maxScale = float.MinValue, minAngle = float.MaxValue, maxAngle = float.MinValue;
+		for (int i = 0; i < 60 * 2; i++)
+		{
+			Engine.Frame();
+			minScale = Math.Min(minScale, size.localScale.x);
+			maxScale = Math.Max(maxScale, size.localScale.x);
+			Vector3 up = tilt.localRotation * Vector3.up;
+			float angle = (float)(Math.Atan2(up.x, up.y) * 180 / Math.PI);
+			minAngle = Math.Min(minAngle, angle);
+			maxAngle = Math.Max(maxAngle, angle);
+		}
+		Assert.InRange(minScale, 1f, 1.01f);
+		Assert.InRange(maxScale, 1.99f, 2f);
+		Assert.InRange(minAngle, -0.01f, 0.1f);
+		Assert.InRange(maxAngle, 29.9f, 30.01f);
+	}
+
+	[Fact]
+	public void SlideOutsEndTheirTransitionAwayFromWhereTheyStarted()
+	{
+		GameObject camera = Open();
+		Transform slide = GameObject.Find("SlideOut").transform, move = GameObject.Find("MoveOut").transform;
+		Engine.Frame();
+		camera.GetComponent<TransitionScript>().Transit("StatisticsScene", Transition.Left);
+		Engine.Run(0.6f);
+		Assert.Equal("StatisticsScene", Application.loadedLevelName);
+		Assert.Equal(new Vector3(-197, 0, 0), slide.position);
+		Assert.Equal(new Vector3(-197, 0, 0), move.position);
+	}
+
+	[Fact]
+	public void VisualizerBarsRiseWithTheMusicAndFallInSilence()
+	{
+		Open();
+		Engine.Run(2f);
+		var analyzer = GameObject.Find("Camera").GetComponent<MusicAnalyzer>();
+		Assert.Contains(analyzer.Samples, s => Math.Abs(s) > 0.5f);
+		float[] heights = new float[4];
+		for (int i = 0; i < 4; i++) heights[i] = GameObject.Find("Bar" + i).transform.localScale.y;
+		Assert.True(heights[1] > 0.1f && heights[1] > heights[3], string.Join(", ", heights));
+
+		GameObject.Find("Tone").GetComponent<AudioSource>().Stop();
+		Engine.Run(2f);
+		Assert.All(analyzer.Samples, s => Assert.Equal(0f, s));
+		for (int i = 0; i < 4; i++) Assert.Equal(0f, GameObject.Find("Bar" + i).transform.localScale.y);
+	}
+}
