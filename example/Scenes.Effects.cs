@@ -48,4 +48,45 @@ public static partial class Scenes
 		clip.SetData(data, 0);
 		return clip;
 	}
+
+	/// <summary>
+	/// The in-play feedback the game scene holds: the background's first colour, the multiplier
+	/// text, strike lights, gain texts, milestone texts and sounds, and the colour split on a loss.
+	/// </summary>
+	static void GameEffects()
+	{
+		GameObject.Find("BackgroundColorManager").GetComponent<BackgroundColorManager>().initialColor = new Color(0.1f, 0.2f, 0.3f);
+		GameObject hud = GameObject.Find("HUD");
+		Obj("MultiplierText", hud).AddComponent<TextMesh>().gameObject.AddComponent<MultiplierTextScript>();
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject strike = Obj("Strike" + i, hud);
+			strike.AddComponent<MeshRenderer>().sharedMaterials = new[] { Material("StrikeOff"), Material("StrikeOn") };
+			strike.AddComponent<StrikesIndicatorScript>().strike = i;
+		}
+
+		GameObject effects = Obj("MultiplierEffects");
+		GameObject gained = Prefab("MultiplierGainedText");
+		gained.AddComponent<TextMesh>();
+		gained.AddComponent<MultiplierDropTextScript>();
+		effects.AddComponent<MultiplierTextSpawningScript>().multiplierGainedText = gained;
+		effects.AddComponent<RgbaSplitMultiplierLost>();
+
+		GameObject milestone = Prefab("MilestoneText");
+		milestone.AddComponent<TextMesh>();
+		milestone.AddComponent<MeshRenderer>();
+		milestone.AddComponent<TextColorScript>();
+		milestone.AddComponent<GlowColorScript>();
+		milestone.AddComponent<MilestoneTextScript>();
+		milestone.AddComponent<TextShakeScript>().enabled = false;
+		GameObject milestones = Obj("Milestones");
+		milestones.AddComponent<AudioSource>().playOnAwake = false;
+		milestones.AddComponent<MilestoneTextQueueScript>();
+		var manager = milestones.AddComponent<MultiplierMilestoneManager>();
+		manager.milestoneTextAsset = new TextAsset("Good Great");
+		manager.milestoneColors = new[] { Color.green, Color.yellow };
+		manager.milestoneSounds = new[] { Clip("Milestone", 0.5f) };
+		manager.milestoneText = milestone;
+		manager.multiplierLostSound = Clip("MultiplierLost", 0.5f);
+	}
 }

@@ -106,6 +106,7 @@ public static partial class Scenes
 		entities.clampGate = GatePrefab<ClampGateScript>("ClampGate");
 		entities.slowMoTrigger = TriggerPrefab<SlowMoTriggerScript>("SlowMoTrigger");
 		entities.bodyDoubleTrigger = TriggerPrefab<BodyDoubleTriggerScript>("BodyDoubleTrigger");
+		GameEffects();
 	}
 
 	static GameObject TriggerTextPrefab()

@@ -125,16 +125,15 @@ public sealed class BackgroundColorManager : MonoBehaviour {
 			this.targetApplication = application;
 			this.previousColor = application.color;
 			this.targetColor = application.color;
-			// Setting time to transitionTime makes Update write the colour once and then stop
-			// fading.
-			this.time = transitionTime;
+			// A fade from the colour to itself makes Update write it from the next frame on.
+			this.time = 0;
 			CurrentPaletteChanged( this.targetColor );
 
 		} else if( this.targetApplication.priority <= application.priority ) {
 			this.targetApplication = application;
 			this.previousColor = application.color;
 			this.targetColor = application.color;
-			this.time = transitionTime;
+			this.time = 0;
 			CurrentPaletteChanged( this.targetColor );
 		}
 	}

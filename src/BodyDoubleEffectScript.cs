@@ -93,10 +93,8 @@ public sealed class BodyDoubleEffectScript : MonoBehaviour
     		return;
     	}
     	
+    	// The chain updates the hold and animationLast in turn.
     	animationFirst.Update(Time.deltaTime);
-    	// animationLast is updated as well because the chained part only starts once the first
-    	// part and the hold are done.
-    	animationLast.Update(Time.deltaTime);
 
     	float lerpedOffset = 0.0f;
 

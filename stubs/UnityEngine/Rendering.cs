@@ -145,10 +145,11 @@ namespace UnityEngine
 			}
 			set { sharedMaterials = value; ownMaterials = true; }
 		}
+		/// Setting it replaces the first slot only, as the engine does.
 		public Material material
 		{
 			get { return materials.Length > 0 ? materials[0] : null; }
-			set { materials = new[] { value }; }
+			set { if (materials.Length > 0) materials[0] = value; else materials = new[] { value }; }
 		}
 
 		/// World bounds: the mesh's bounds (a unit box without a mesh) through the transform.
