@@ -19,10 +19,11 @@ public static partial class Scenes
 		throw new DirectoryNotFoundException("src/Levels");
 	}
 
-	/// <summary>Sets the engine back and registers the scene loader.</summary>
+	/// <summary>Sets the engine and the plugins back and registers the scene loader.</summary>
 	public static void Reset()
 	{
 		Engine.Reset();
+		PlayGameServices.Reset(); GameCircleSocial.Reset(); FacebookCombo.Reset(); TwitterCombo.Reset(); UniRate.Reset();
 		Engine.SceneLoader = Load;
 		placeholder = null;
 	}
