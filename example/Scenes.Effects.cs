@@ -23,6 +23,7 @@ public static partial class Scenes
 	/// </summary>
 	static void EffectsScene()
 	{
+		Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
 		Managers();
 		Obj("PauseController").AddComponent<PauseControllerScript>();
 		Obj("SizePulse").AddComponent<SizePulse>();
@@ -31,6 +32,19 @@ public static partial class Scenes
 		tilt.MaxRotation = 30f;
 		Obj("SlideOut").AddComponent<TransitionOut>().transform.position = new Vector3(3, 0, 0);
 		Obj("MoveOut").AddComponent<TransitionMoveOut>().transform.position = new Vector3(3, 0, 0);
+
+		GameObject panel = Obj("Panel");
+		panel.transform.localScale = new Vector3(2, 1, 1);
+		panel.AddComponent<WarpScript>();
+		panel.AddComponent<WarpCloseDelay>().Delay = 1f;
+		panel.AddComponent<DistortPlayfieldOnWarp>();
+		GameObject line = Obj("Line", Obj("Dividers"));
+		line.AddComponent<LineRenderer>();
+		line.AddComponent<WobblyLineCpu>();
+		Obj("Typer").AddComponent<TextMesh>().gameObject.AddComponent<TextTyperScript>().letterInterval = 0.1f;
+		GameObject cycle = Obj("Cycle");
+		cycle.AddComponent<TextMesh>().text = "Level";
+		cycle.AddComponent<TextCycleEffect>().timePerCharacter = 0.1f;
 
 		GameObject bars = Obj("Visualizer");
 		for (int i = 0; i < 4; i++) Obj("Bar" + i, bars).AddComponent<VisualizerBar>().index = i;
@@ -71,6 +85,8 @@ public static partial class Scenes
 		gained.AddComponent<MultiplierDropTextScript>();
 		effects.AddComponent<MultiplierTextSpawningScript>().multiplierGainedText = gained;
 		effects.AddComponent<RgbaSplitMultiplierLost>();
+		GameObject.Find("ParticleSystem").AddComponent<ParticleSystemScaleSpeedWithMusic>();
+		GameObject.Find("MusicPlayer").AddComponent<MultiplierVolumeScript>();
 
 		GameObject milestone = Prefab("MilestoneText");
 		milestone.AddComponent<TextMesh>();

@@ -29,7 +29,11 @@ namespace UnityEngine
 		/// Drops every object and pending work, and sets the clock, input, prefs and settings back.
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToList()) go.destroyed = true;
+			foreach (GameObject go in objects.ToList())
+			{
+				foreach (Component c in go.components) c.destroyed = true;
+				go.destroyed = true;
+			}
 			objects.Clear(); coroutines.Clear(); destroys.Clear(); loads.Clear();
 			Time.Reset();
 			Input.Reset();

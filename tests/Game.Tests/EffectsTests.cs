@@ -91,4 +91,42 @@ public class MenuEffectsTests
 		Assert.All(analyzer.Samples, s => Assert.Equal(0f, s));
 		for (int i = 0; i < 4; i++) Assert.Equal(0f, GameObject.Find("Bar" + i).transform.localScale.y);
 	}
+
+	[Fact]
+	public void PanelWarpsOpenDisturbsTheLinesAndClosesAfterItsDelay()
+	{
+		Open();
+		var warp = GameObject.Find("Panel").GetComponent<WarpScript>();
+		var line = GameObject.Find("Line").GetComponent<LineRenderer>();
+		Engine.Run(0.1f);
+		Assert.Equal(WarpScript.WarpState.Delaying, warp.State);
+		Assert.Equal(new Vector3(16, 0, 1), warp.transform.localScale);
+		Engine.Run(0.3f);
+		Assert.Equal(WarpScript.WarpState.WarpingIn, warp.State);
+		Assert.True(line.positions[2].z < 0, "the line is pushed back on warp in");
+		Engine.Run(0.2f);
+		Assert.Equal(WarpScript.WarpState.Open, warp.State);
+		Assert.Equal(new Vector3(2, 1, 1), warp.transform.localScale);
+		Engine.Run(0.5f);
+		Assert.Equal(WarpScript.WarpState.WarpingOut, warp.State);
+		Engine.Run(0.45f);
+		Assert.Equal(WarpScript.WarpState.Closed, warp.State);
+		Assert.Equal(new Vector3(16, 0, 1), warp.transform.localScale);
+	}
+
+	[Fact]
+	public void TextsTypeAndRevealLetterByLetter()
+	{
+		Open();
+		Engine.Frame();
+		var typer = GameObject.Find("Typer");
+		typer.GetComponent<TextTyperScript>().Play("Shared");
+		TextMesh typed = typer.GetComponent<TextMesh>(), cycled = GameObject.Find("Cycle").GetComponent<TextMesh>();
+		Engine.Run(0.25f);
+		Assert.Equal("Sh", typed.text);
+		Assert.Equal("Lev", cycled.text);
+		Engine.Run(1f);
+		Assert.Equal("Shared", typed.text);
+		Assert.Equal("Level", cycled.text);
+	}
 }

@@ -39,6 +39,7 @@ public class GameEffectsTests
 		Assert.Equal("x20", Find<TextMesh>("MultiplierText").text);
 		Assert.True(gainTexts > 0);
 		Assert.True(Find<ParticleSystem>("ParticleSystem").emitted > 0);
+		Assert.True(new[] { "A", "B", "C" }.Sum(s => Find<ParticleSystem>("GateBlockParticleSystem" + s).emitted) > 0, "passed gates burst");
 		var milestones = Engine.AllObjects.Where(o => o.name == "MilestoneText(Clone)").Select(o => o.GetComponent<TextMesh>().text);
 		Assert.Equal(new[] { "Good", "Great" }, milestones);
 		var sounds = Find<AudioSource>("Milestones").PlayedOneShots;
@@ -51,6 +52,7 @@ public class GameEffectsTests
 		Assert.Equal("MultiplierLost", sounds.Last().name);
 		Assert.Equal("StrikeOn", Find<Renderer>("Strike1").material.name);
 		Assert.Equal("StrikeOff", Find<Renderer>("Strike2").material.name);
+		Assert.Contains(new[] { "A", "B", "C" }, s => Find<ParticleSystem>("GateBlockParticleSystem" + s).startColor == Color.red);
 		var split = Find<RgbaSplitEffect>("Camera");
 		Engine.Run(0.5f);
 		Assert.InRange(split.Percentage, 0.4f, 0.6f);
@@ -58,6 +60,29 @@ public class GameEffectsTests
 		Engine.Run(0.6f);
 		Assert.Equal(1f, split.Percentage);
 		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
+	}
+}
+
+public class MusicFollowingTests
+{
+	[Fact]
+	public void MusicVolumeFollowsTheMultiplierAndParticlesSlowWhenTheMusicStops()
+	{
+		Scenes.Reset(); Debug.Quiet = true;
+		Scenes.Open("BootScene");
+		for (int i = 0; i < 60 * 10 && Application.loadedLevelName != "GameScene"; i++) Engine.Frame();
+		var multiplier = GameObject.Find("MultiplierTracker").GetComponent<MultiplierTrackerScript>();
+		var music = GameObject.Find("MusicPlayer").GetComponent<AudioSource>();
+		var particles = GameObject.Find("ParticleSystem").GetComponent<ParticleSystem>();
+		Input.Press(KeyCode.P);
+		for (int i = 0; i < 60 * 30 && multiplier.Multiplier < 3; i++) Engine.Frame();
+		Assert.Equal(0.75f, music.volume, 3);
+		Assert.True(music.isPlaying);
+		Assert.Equal(1f, particles.playbackSpeed);
+		Input.Press(KeyCode.Escape);
+		Engine.Run(0.1f);
+		Assert.False(music.isPlaying);
+		Assert.Equal(0.1f, particles.playbackSpeed);
 	}
 }
 
