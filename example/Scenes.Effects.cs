@@ -71,7 +71,12 @@ public static partial class Scenes
 	{
 		GameObject.Find("BackgroundColorManager").GetComponent<BackgroundColorManager>().initialColor = new Color(0.1f, 0.2f, 0.3f);
 		GameObject hud = GameObject.Find("HUD");
-		Obj("MultiplierText", hud).AddComponent<TextMesh>().gameObject.AddComponent<MultiplierTextScript>();
+		GameObject multiplierText = Obj("MultiplierText", hud);
+		multiplierText.AddComponent<TextMesh>();
+		multiplierText.AddComponent<MultiplierTextScript>();
+		multiplierText.AddComponent<MultiplierPulseOnScore>();
+		hud.AddComponent<ShakeScript>();
+		hud.AddComponent<CrashShakeScript>().duration = 1f;
 		for (int i = 1; i <= 3; i++)
 		{
 			GameObject strike = Obj("Strike" + i, hud);

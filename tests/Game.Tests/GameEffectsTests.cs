@@ -37,6 +37,8 @@ public class GameEffectsTests
 		}
 		Assert.Equal(20, multiplier.Multiplier);
 		Assert.Equal("x20", Find<TextMesh>("MultiplierText").text);
+		float pulse = GameObject.Find("MultiplierText").transform.localScale.x;
+		Assert.True(pulse >= 0.6f && pulse <= 1.6f && pulse != 1f, "the multiplier text pulses from 0.6 + 1 down to 0.6: " + pulse);
 		Assert.True(gainTexts > 0);
 		Assert.True(Find<ParticleSystem>("ParticleSystem").emitted > 0);
 		Assert.True(new[] { "A", "B", "C" }.Sum(s => Find<ParticleSystem>("GateBlockParticleSystem" + s).emitted) > 0, "passed gates burst");
@@ -46,7 +48,11 @@ public class GameEffectsTests
 		Assert.Equal(new[] { "Milestone", "Milestone" }, sounds.Select(c => c.name));
 
 		Input.Press(KeyCode.P);
+		Transform hud = GameObject.Find("HUD").transform;
+		float shake = 0;
 		for (int i = 0; i < 60 * 30 && multiplier.Multiplier > 1; i++) Engine.Frame();
+		for (int i = 0; i < 30; i++, Engine.Frame()) shake = Math.Max(shake, hud.localPosition.magnitude);
+		Assert.True(shake > 0.05f, "the HUD shakes on the loss");
 		Assert.Equal("x1", Find<TextMesh>("MultiplierText").text);
 		Assert.True(Find<ParticleSystem>("MultiplierLostParticleSystem").emitted >= 20);
 		Assert.Equal("MultiplierLost", sounds.Last().name);
@@ -54,11 +60,11 @@ public class GameEffectsTests
 		Assert.Equal("StrikeOff", Find<Renderer>("Strike2").material.name);
 		Assert.Contains(new[] { "A", "B", "C" }, s => Find<ParticleSystem>("GateBlockParticleSystem" + s).startColor == Color.red);
 		var split = Find<RgbaSplitEffect>("Camera");
-		Engine.Run(0.5f);
 		Assert.InRange(split.Percentage, 0.4f, 0.6f);
 		Assert.Equal(0, Count("MilestoneText"));
 		Engine.Run(0.6f);
 		Assert.Equal(1f, split.Percentage);
+		Assert.Equal(Vector3.zero, hud.localPosition);
 		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
 	}
 }
@@ -113,9 +119,11 @@ public class BackgroundAndBodyDoubleTests
 		player.AddBodyDouble();
 		Engine.Frame();
 		Transform avatar = GameObject.Find("BodyDoubleAvatar").transform;
+		Assert.Equal("Body double", GameObject.Find("TriggerText(Clone)").GetComponent<TextMesh>().text);
 		float lane = 0f, box = GameObject.Find("Playfield").GetComponent<Playfield>().BoxScale;
 		Engine.Run(3f);
 		Assert.Equal(lane - box, avatar.localPosition.x, 3);
+		Assert.Null(GameObject.Find("TriggerText(Clone)"));
 		Assert.True(Near(new Color(0.19607843f, 0.007843138f, 0.03137255f), camera.backgroundColor));
 
 		Engine.Run(9.8f - 3f - 1f / 60);
@@ -127,5 +135,21 @@ public class BackgroundAndBodyDoubleTests
 		Assert.Null(GameObject.Find("BodyDoubleAvatar"));
 		Engine.Run(3f);
 		Assert.True(Near(initial, camera.backgroundColor));
+	}
+
+	[Theory]
+	[InlineData(5f, 14.8f)]
+	[InlineData(9.9f, 19.9f)]
+	public void PickingUpAnotherWhileItRunsExtendsIt(float refreshAt, float ends)
+	{
+		EnterGame();
+		var player = GameObject.Find("Player").GetComponent<PlayerScript>();
+		player.AddBodyDouble();
+		Engine.Run(refreshAt);
+		player.GetComponent<BodyDoubleEffectScript>().Refresh();
+		Engine.Run(ends - refreshAt - 0.1f);
+		Assert.NotNull(player.GetComponent<BodyDoubleEffectScript>());
+		Engine.Run(0.2f);
+		Assert.Null(player.GetComponent<BodyDoubleEffectScript>());
 	}
 }
