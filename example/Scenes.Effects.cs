@@ -23,7 +23,7 @@ public static partial class Scenes
 	/// </summary>
 	static void EffectsScene()
 	{
-		Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
+		if (!Kept("PlayerPrefsManager")) Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
 		Managers();
 		Obj("PauseController").AddComponent<PauseControllerScript>();
 		Obj("SizePulse").AddComponent<SizePulse>();
@@ -32,6 +32,11 @@ public static partial class Scenes
 		tilt.MaxRotation = 30f;
 		Obj("SlideOut").AddComponent<TransitionOut>().transform.position = new Vector3(3, 0, 0);
 		Obj("MoveOut").AddComponent<TransitionMoveOut>().transform.position = new Vector3(3, 0, 0);
+		Obj("SlideIn").AddComponent<TransitionIn>().transform.position = new Vector3(3, 0, 0);
+		var slider = Obj("Slider").AddComponent<SliderScript>();
+		slider.optionalTarget = new Vector3(0, -5, 0);
+		slider.time = 0.5f;
+		slider.delay = 0.2f;
 
 		GameObject panel = Obj("Panel");
 		panel.transform.localScale = new Vector3(2, 1, 1);

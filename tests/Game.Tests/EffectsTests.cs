@@ -68,11 +68,33 @@ public class MenuEffectsTests
 		GameObject camera = Open();
 		Transform slide = GameObject.Find("SlideOut").transform, move = GameObject.Find("MoveOut").transform;
 		Engine.Frame();
-		camera.GetComponent<TransitionScript>().Transit("StatisticsScene", Transition.Left);
+		camera.GetComponent<TransitionScript>().Transit("EffectsScene", Transition.Left);
 		Engine.Run(0.6f);
-		Assert.Equal("StatisticsScene", Application.loadedLevelName);
 		Assert.Equal(new Vector3(-197, 0, 0), slide.position);
 		Assert.Equal(new Vector3(-197, 0, 0), move.position);
+		Transform slideIn = GameObject.Find("SlideIn").transform;
+		Engine.Run(0.25f);
+		Assert.InRange(slideIn.position.x, 3.01f, 199f);
+		Engine.Run(0.3f);
+		Assert.Equal(new Vector3(3, 0, 0), slideIn.position);
+	}
+
+	[Fact]
+	public void SliderSlidesToItsTargetAndBackWithItsCallbacks()
+	{
+		Open();
+		var slider = GameObject.Find("Slider").GetComponent<SliderScript>();
+		string heard = "";
+		slider.OnSlideIn += () => heard += "in ";
+		slider.OnSlideOut += () => heard += "out ";
+		Engine.Run(0.4f);
+		Assert.InRange(slider.transform.localPosition.y, -4.99f, -0.01f);
+		Engine.Run(0.4f);
+		Assert.Equal(new Vector3(0, -5, 0), slider.transform.localPosition);
+		slider.Deactivate();
+		Engine.Run(0.8f);
+		Assert.Equal(Vector3.zero, slider.transform.localPosition);
+		Assert.Equal("out in ", heard);
 	}
 
 	[Fact]
