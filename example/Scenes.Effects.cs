@@ -80,6 +80,7 @@ public static partial class Scenes
 		multiplierText.AddComponent<TextMesh>();
 		multiplierText.AddComponent<MultiplierTextScript>();
 		multiplierText.AddComponent<MultiplierPulseOnScore>();
+		Obj("ScoreText", hud).AddComponent<TextMesh>().gameObject.AddComponent<ScoreTextScript>();
 		hud.AddComponent<ShakeScript>();
 		hud.AddComponent<CrashShakeScript>().duration = 1f;
 		for (int i = 1; i <= 3; i++)

@@ -65,6 +65,9 @@ public class GameEffectsTests
 		Engine.Run(0.6f);
 		Assert.Equal(1f, split.Percentage);
 		Assert.Equal(Vector3.zero, hud.localPosition);
+		long score = GameObject.Find("ScoreTracker").GetComponent<ScoreTrackerScript>().Score;
+		Assert.Equal(Util.FormatScore(score), Find<TextMesh>("ScoreText").text);
+		Assert.Contains(" ", Util.FormatScore(score));
 		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
 	}
 }
@@ -151,5 +154,26 @@ public class BackgroundAndBodyDoubleTests
 		Assert.NotNull(player.GetComponent<BodyDoubleEffectScript>());
 		Engine.Run(0.2f);
 		Assert.Null(player.GetComponent<BodyDoubleEffectScript>());
+	}
+
+	[Fact]
+	public void BackgroundShowsTheHighestPriorityColourAndReturnsWhenItIsWithdrawn()
+	{
+		EnterGame();
+		var camera = GameObject.Find("Camera").GetComponent<Camera>();
+		GameObject player = GameObject.Find("Player");
+		Color initial = new Color(0.1f, 0.2f, 0.3f), slowMo = new Color(0.07450981f, 0.007843138f, 0.16078432f);
+		player.GetComponent<PlayerScript>().AddBodyDouble();
+		Engine.Run(4f);
+		player.AddComponent<SlowMoEffectScript>();
+		Engine.Run(3.5f);
+		Assert.True(Near(slowMo, camera.backgroundColor));
+		Assert.Equal(0.7f, GameObject.Find("MusicPlayer").GetComponent<AudioSource>().pitch, 3);
+		Engine.Run(3.5f);
+		Assert.Null(player.GetComponent<BodyDoubleEffectScript>());
+		Assert.True(Near(slowMo, camera.backgroundColor));
+		Engine.Run(4.2f);
+		Assert.Null(player.GetComponent<SlowMoEffectScript>());
+		Assert.True(Near(initial, camera.backgroundColor));
 	}
 }
