@@ -96,6 +96,7 @@ public static partial class Scenes
 		gained.AddComponent<MultiplierDropTextScript>();
 		effects.AddComponent<MultiplierTextSpawningScript>().multiplierGainedText = gained;
 		effects.AddComponent<RgbaSplitMultiplierLost>();
+		effects.AddComponent<StutterMultiplierLostScript>().stutterTime = 0.5f;
 		GameObject.Find("ParticleSystem").AddComponent<ParticleSystemScaleSpeedWithMusic>();
 		GameObject.Find("MusicPlayer").AddComponent<MultiplierVolumeScript>();
 

@@ -56,4 +56,28 @@ public class AnimationTests
 		Assert.Equal(AnimationState.Finished, mirror.State);
 		Assert.Equal(0.4f, both.Duration, 3);
 	}
+
+	[Fact]
+	public void FinishSkipsAChainToItsEndAndResetPlaysItAgain()
+	{
+		int done = 0;
+		IAnimation chain = LerpAnimation.Create(0f, 1f, 0.2f).Chain(LerpAnimation.Create(1f, 2f, 0.2f)).Then(() => done++);
+		chain.Play();
+		Run(chain, 0.1f);
+		chain.Finish();
+		Assert.Equal(AnimationState.Finished, chain.State);
+		Assert.Equal(2f, chain.Current);
+		Assert.Equal(1, done);
+		chain.Play();
+		Assert.Equal(AnimationState.Finished, chain.State);
+
+		chain.Reset();
+		Assert.Equal(0f, chain.Current);
+		chain.Play();
+		Run(chain, 0.3f);
+		Assert.Equal(1.5f, chain.Current, 3);
+		Run(chain, 0.1f);
+		Assert.Equal(AnimationState.Finished, chain.State);
+		Assert.Equal(2, done);
+	}
 }

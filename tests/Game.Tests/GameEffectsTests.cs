@@ -51,8 +51,11 @@ public class GameEffectsTests
 		Transform hud = GameObject.Find("HUD").transform;
 		float shake = 0;
 		for (int i = 0; i < 60 * 30 && multiplier.Multiplier > 1; i++) Engine.Frame();
+		var music = GameObject.Find("MusicPlayer").GetComponent<AudioSource>();
+		Assert.False(music.isPlaying, "the music stutters");
 		for (int i = 0; i < 30; i++, Engine.Frame()) shake = Math.Max(shake, hud.localPosition.magnitude);
 		Assert.True(shake > 0.05f, "the HUD shakes on the loss");
+		Assert.True(music.isPlaying);
 		Assert.Equal("x1", Find<TextMesh>("MultiplierText").text);
 		Assert.True(Find<ParticleSystem>("MultiplierLostParticleSystem").emitted >= 20);
 		Assert.Equal("MultiplierLost", sounds.Last().name);
