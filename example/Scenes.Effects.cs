@@ -51,6 +51,23 @@ public static partial class Scenes
 		cycle.AddComponent<TextMesh>().text = "Level";
 		cycle.AddComponent<TextCycleEffect>().timePerCharacter = 0.1f;
 
+		GameObject flicker = Obj("Flicker");
+		flicker.AddComponent<MeshRenderer>();
+		flicker.AddComponent<Flicker>().onTime = 0.3f;
+		GameObject blink = Obj("Blink");
+		blink.AddComponent<MeshRenderer>();
+		blink.AddComponent<BlinkingScript>().blinkInterval = 0.1f;
+
+		Obj("Playfield").AddComponent<Playfield>();
+		GameObject info = Obj("InfoText");
+		info.AddComponent<TextMesh>();
+		var infoText = info.AddComponent<InfoTextScript>();
+		infoText.startdelay = 0.5f;
+		infoText.stayTime = 1f;
+		GameObject letter = Prefab("Letter");
+		letter.AddComponent<MeshRenderer>();
+		Obj("ScrollingText").AddComponent<ScrollingTextBlocksScript>().lettera = letter;
+
 		GameObject bars = Obj("Visualizer");
 		for (int i = 0; i < 4; i++) Obj("Bar" + i, bars).AddComponent<VisualizerBar>().index = i;
 		var tone = Obj("Tone").AddComponent<AudioSource>();

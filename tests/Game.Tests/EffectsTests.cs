@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -150,5 +151,38 @@ public class MenuEffectsTests
 		Engine.Run(1f);
 		Assert.Equal("Shared", typed.text);
 		Assert.Equal("Level", cycled.text);
+	}
+
+	[Fact]
+	public void FlickerAndBlinkToggleTheRendererOnTime()
+	{
+		Open();
+		Renderer flicker = GameObject.Find("Flicker").GetComponent<Renderer>(), blink = GameObject.Find("Blink").GetComponent<Renderer>();
+		Engine.Run(0.05f);
+		Assert.True(flicker.enabled);
+		Assert.False(blink.enabled, "the first blink comes at once");
+		Engine.Run(0.3f);
+		Assert.False(flicker.enabled);
+		Assert.NotNull(GameObject.Find("Blink"));
+		Engine.Run(0.1f);
+		Assert.True(flicker.enabled);
+		Assert.Null(GameObject.Find("Blink"));
+	}
+
+	[Fact]
+	public void InfoAndLetterBlocksSlideInHoldAndSlideOut()
+	{
+		Open();
+		Transform info = GameObject.Find("InfoText").transform;
+		Engine.Run(0.4f);
+		Transform[] letters = Engine.AllObjects.Where(o => o.name == "Letter(Clone)").Select(o => o.transform).ToArray();
+		Assert.Equal(3, letters.Length);
+		Assert.Equal(-1.5f, info.localPosition.x, 3);
+		Engine.Run(1.6f);
+		Assert.Equal(-0.35f, info.localPosition.x, 3);
+		Assert.Equal(letters[0].localPosition.x + GameObject.Find("Playfield").GetComponent<Playfield>().BoxScale, letters[2].localPosition.x, 3);
+		Engine.Run(2.2f);
+		Assert.InRange(info.localPosition.x, -1.5f, -1.45f);
+		Assert.InRange(letters[0].localPosition.x, -3.05f, -2.9f);
 	}
 }
