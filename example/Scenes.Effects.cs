@@ -27,9 +27,7 @@ public static partial class Scenes
 		Managers();
 		Obj("PauseController").AddComponent<PauseControllerScript>();
 		Obj("SizePulse").AddComponent<SizePulse>();
-		var tilt = Obj("RotationPulse").AddComponent<RotationPulse>();
-		tilt.MinRotation = 0f;
-		tilt.MaxRotation = 30f;
+		Obj("RotationPulse").AddComponent<RotationPulse>();
 		Obj("SlideOut").AddComponent<TransitionOut>().transform.position = new Vector3(3, 0, 0);
 		Obj("MoveOut").AddComponent<TransitionMoveOut>().transform.position = new Vector3(3, 0, 0);
 		Obj("SlideIn").AddComponent<TransitionIn>().transform.position = new Vector3(3, 0, 0);

@@ -31,9 +31,8 @@ public sealed class RotationPulse : MonoBehaviour {
 
 		time += delta;
 
-		// Angle is MinRotation plus the sinusoid scaled by MaxRotation, so the swing range depends
-		// on both fields and on the range Util.Sinusoid returns.
-		rotation = MinRotation + Util.Sinusoid( time, Period ) * MaxRotation;
+		// Swings between MinRotation and MaxRotation; Util.Sinusoid ranges 0 to 1.
+		rotation = MinRotation + Util.Sinusoid( time, Period ) * ( MaxRotation - MinRotation );
 		this.transform.localRotation = Quaternion.AngleAxis( rotation, Axis );
 		
 	}

@@ -59,8 +59,8 @@ public class MenuEffectsTests
 		}
 		Assert.InRange(minScale, 1f, 1.01f);
 		Assert.InRange(maxScale, 1.99f, 2f);
-		Assert.InRange(minAngle, -0.01f, 0.1f);
-		Assert.InRange(maxAngle, 29.9f, 30.01f);
+		Assert.InRange(minAngle, -15.01f, -14.9f);
+		Assert.InRange(maxAngle, 14.9f, 15.01f);
 	}
 
 	[Fact]
