@@ -90,6 +90,7 @@ public sealed class LevelPortalGeneratorStreamed : MonoBehaviour
 			var levelInfo = levelPack.levels[i];
 			
 			var levelPortal = Instantiate(levelPortalPrefab) as GameObject;
+			GameObject.Find("ScrollBar").GetComponent<ScrollBarScript>().AddElement(levelPortal);
 			levelPortal.transform.parent = transform;
 			// Portals are spaced 200 units apart along x, in folder order.
 			levelPortal.transform.localPosition = new Vector3(i * 200.0f, 0.0f, 0.0f);
