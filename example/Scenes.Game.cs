@@ -69,15 +69,9 @@ public static partial class Scenes
 		LevelInfo level = PlaceholderLevel;
 
 		Obj("UniRateManager").AddComponent<UniRate>();
-		Obj("PauseController").AddComponent<PauseControllerScript>();
-		GameObject music = Obj("MusicPlayer");
-		music.AddComponent<AudioSource>().playOnAwake = false;
-		music.AddComponent<MusicScript>();
-		Obj("CollisionChecker").AddComponent<CollisionChecker>();
-		Obj("ScoreTracker").AddComponent<ScoreTrackerScript>();
-		var multiplier = Obj("MultiplierTracker");
-		multiplier.AddComponent<AudioSource>().playOnAwake = false;
-		multiplier.AddComponent<MultiplierTrackerScript>().MissedSound = Clip("Missed", 0.5f);
+		GameObject player = PlayerAndPlayfield();
+		player.AddComponent<ArrowKeyInput>().blockedSound = Clip("Blocked", 0.2f);
+		player.AddComponent<AutoPilot>();
 		Obj("BackgroundColorManager").AddComponent<BackgroundColorManager>();
 		GameObject hud = Obj("HUD");
 		GameObject crown = Obj("KingIndicator", hud);
@@ -87,26 +81,6 @@ public static partial class Scenes
 		Obj("ScoreToBeatText", hud).AddComponent<TextMesh>().gameObject.AddComponent<ScoreToBeatText>();
 		Obj("ScoreToBeatNotification", hud).AddComponent<ScoreToBeatNotification>();
 		PauseHud(hud);
-		foreach (string name in new[] { "GateBlockParticleSystemA", "GateBlockParticleSystemB", "GateBlockParticleSystemC", "MultiplierLostParticleSystem", "ParticleSystem" })
-			Obj(name).AddComponent<ParticleSystem>();
-
-		GameObject playfield = Obj("Playfield");
-		playfield.AddComponent<Playfield>();
-		playfield.transform.localScale = new Vector3(9, 9, 1);
-
-		GameObject playerObjects = Obj("PlayerObjects", playfield);
-		playerObjects.AddComponent<WarpScript>();
-		GameObject player = Obj("Player", playerObjects);
-		var playerScript = player.AddComponent<PlayerScript>();
-		playerScript.redMaterial = Material("Red");
-		playerScript.greenMaterial = Material("Green");
-		playerScript.blueMaterial = Material("Blue");
-		player.AddComponent<PlayerPrefsInput>().blockedSound = Clip("Blocked", 0.2f);
-		player.AddComponent<ArrowKeyInput>().blockedSound = Clip("Blocked", 0.2f);
-		player.AddComponent<AutoPilot>();
-		GameObject avatar = Obj("PlayerAvatar", player);
-		avatar.AddComponent<MeshRenderer>();
-		avatar.AddComponent<Avatar>();
 
 		GameObject game = Obj("Game");
 		game.AddComponent<AudioSource>().playOnAwake = false;
@@ -125,6 +99,42 @@ public static partial class Scenes
 		entities.slowMoTrigger = TriggerPrefab<SlowMoTriggerScript>("SlowMoTrigger");
 		entities.bodyDoubleTrigger = TriggerPrefab<BodyDoubleTriggerScript>("BodyDoubleTrigger");
 		GameEffects();
+	}
+
+	/// <summary>
+	/// What every play scene holds: pause, music, collisions, score and multiplier, the particle
+	/// systems, and the playfield with the player (its input follows the control scheme in the
+	/// prefs) and its avatar. Returns the player.
+	/// </summary>
+	static GameObject PlayerAndPlayfield()
+	{
+		Obj("PauseController").AddComponent<PauseControllerScript>();
+		GameObject music = Obj("MusicPlayer");
+		music.AddComponent<AudioSource>().playOnAwake = false;
+		music.AddComponent<MusicScript>();
+		Obj("CollisionChecker").AddComponent<CollisionChecker>();
+		Obj("ScoreTracker").AddComponent<ScoreTrackerScript>();
+		var multiplier = Obj("MultiplierTracker");
+		multiplier.AddComponent<AudioSource>().playOnAwake = false;
+		multiplier.AddComponent<MultiplierTrackerScript>().MissedSound = Clip("Missed", 0.5f);
+		foreach (string name in new[] { "GateBlockParticleSystemA", "GateBlockParticleSystemB", "GateBlockParticleSystemC", "MultiplierLostParticleSystem", "ParticleSystem" })
+			Obj(name).AddComponent<ParticleSystem>();
+
+		GameObject playfield = Obj("Playfield");
+		playfield.AddComponent<Playfield>();
+		playfield.transform.localScale = new Vector3(9, 9, 1);
+		GameObject playerObjects = Obj("PlayerObjects", playfield);
+		playerObjects.AddComponent<WarpScript>();
+		GameObject player = Obj("Player", playerObjects);
+		var playerScript = player.AddComponent<PlayerScript>();
+		playerScript.redMaterial = Material("Red");
+		playerScript.greenMaterial = Material("Green");
+		playerScript.blueMaterial = Material("Blue");
+		player.AddComponent<PlayerPrefsInput>().blockedSound = Clip("Blocked", 0.2f);
+		GameObject avatar = Obj("PlayerAvatar", player);
+		avatar.AddComponent<MeshRenderer>();
+		avatar.AddComponent<Avatar>();
+		return player;
 	}
 
 	static GameObject TriggerTextPrefab()

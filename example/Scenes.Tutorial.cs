@@ -93,32 +93,7 @@ public static partial class Scenes
 	{
 		Managers();
 		if (!Kept("PlayerPrefsManager")) Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
-		Obj("PauseController").AddComponent<PauseControllerScript>();
-		GameObject music = Obj("MusicPlayer");
-		music.AddComponent<AudioSource>().playOnAwake = false;
-		music.AddComponent<MusicScript>();
-		Obj("CollisionChecker").AddComponent<CollisionChecker>();
-		Obj("ScoreTracker").AddComponent<ScoreTrackerScript>();
-		var multiplier = Obj("MultiplierTracker");
-		multiplier.AddComponent<AudioSource>().playOnAwake = false;
-		multiplier.AddComponent<MultiplierTrackerScript>().MissedSound = Clip("Missed", 0.5f);
-		foreach (string name in new[] { "GateBlockParticleSystemA", "GateBlockParticleSystemB", "GateBlockParticleSystemC" })
-			Obj(name).AddComponent<ParticleSystem>();
-
-		GameObject playfield = Obj("Playfield");
-		playfield.AddComponent<Playfield>();
-		playfield.transform.localScale = new Vector3(9, 9, 1);
-		GameObject playerObjects = Obj("PlayerObjects", playfield);
-		playerObjects.AddComponent<WarpScript>();
-		GameObject player = Obj("Player", playerObjects);
-		var playerScript = player.AddComponent<PlayerScript>();
-		playerScript.redMaterial = Material("Red");
-		playerScript.greenMaterial = Material("Green");
-		playerScript.blueMaterial = Material("Blue");
-		player.AddComponent<PlayerPrefsInput>().blockedSound = Clip("Blocked", 0.2f);
-		GameObject avatar = Obj("PlayerAvatar", player);
-		avatar.AddComponent<MeshRenderer>();
-		avatar.AddComponent<Avatar>();
+		PlayerAndPlayfield();
 	}
 
 	static void ThumbTargetPrefab(string name, GameObject parent, float x)
