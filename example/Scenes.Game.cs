@@ -5,6 +5,7 @@ public static partial class Scenes
 	static void BootScene()
 	{
 		Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
+		Obj("CrashReportManager").AddComponent<CrashReportManager>();
 		Obj("MenuSettings").AddComponent<MenuSettingsScript>().LevelInfo = PlaceholderLevel;
 		Obj("Boot").AddComponent<Boot>().instantPlayLayer = PlaceholderLevel.Layers[0];
 	}
@@ -161,10 +162,5 @@ public static partial class Scenes
 		collider.baseEntity = script;
 		collider.isTrigger = true;
 		return trigger;
-	}
-
-	static void StatisticsScene()
-	{
-		Obj("StatisticsScreen");
 	}
 }

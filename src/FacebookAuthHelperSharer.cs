@@ -34,8 +34,7 @@ public sealed class FacebookAuthHelperSharer : ISharer
 	{
 		Action<string, object> response = delegate(string arg1, object arg2) {
 			UnityEngine.Debug.Log(string.Format("Post request resolved: {0} ({1})", arg1, arg2));
-			// The callback reports true whatever the response holds.
-			callback(true);
+			callback(arg1 == null);
 		};
 		
 		Facebook.instance.postMessage(status, response);

@@ -54,7 +54,7 @@ public sealed class FacebookComboAdaptor
 	public void Post (string status, Action<bool> callback)
 	{
 		Action<string, object> response = delegate(string arg1, object arg2) {
-			callback(true);
+			callback(arg1 == null);
 		};
 		
 		Facebook.instance.postMessage(status, response);

@@ -67,11 +67,10 @@ public class ShareButtonsManager : MonoBehaviour
     statusText.GetComponent<TextTyperScript>().Play("Share on Facebook?");
   }
 
-  /// <summary>
-  /// The post is marked shared even when error is set, since error is not checked.
-  /// </summary>
   private void Facebook_messagePosted(string error, object result)
   {
+    if (error != null)
+      return;
     shareButton.SetActive(false);
     loginButton.SetActive(false);
     statusText.GetComponent<TextTyperScript>().Play("Shared on Facebook");

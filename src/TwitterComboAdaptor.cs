@@ -137,7 +137,11 @@ public sealed class TwitterComboAdaptor
     private void OnRequestSucceeded(object result)
     {
         // Results are assumed to arrive in submission order; the front of the queue is the request
-        // that finished.
+        // that finished. A result with nothing queued answers a post made by another script.
+        if (postRequests.Count == 0)
+        {
+            return;
+        }
         postRequests.Dequeue().Callback(true);
         if (postRequests.Count > 0)
         {
@@ -148,6 +152,10 @@ public sealed class TwitterComboAdaptor
     private void OnRequestFailed(string error)
     {
         Debug.Log(error);
+        if (postRequests.Count == 0)
+        {
+            return;
+        }
         postRequests.Dequeue().Callback(false);
         if (postRequests.Count > 0)
         {

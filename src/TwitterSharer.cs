@@ -39,9 +39,8 @@ public sealed class TwitterSharer : ISharer
         adaptor.Post(status, callback);
     }
 
-    /// <summary>
-    /// Nothing to release; the plugin session is left logged in.
-    /// </summary>
     public void Close()
-    {}
+    {
+        TwitterCombo.logout();
+    }
 }

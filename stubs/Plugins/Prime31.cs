@@ -194,6 +194,11 @@ public static class TwitterCombo
 		TwitterManager.RaiseLoginSucceeded("player");
 	}
 
+	public static void logout()
+	{
+		loggedIn = false;
+	}
+
 	public static void postStatusUpdate(string status)
 	{
 		if (Refuse || !loggedIn)
