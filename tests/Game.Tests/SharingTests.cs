@@ -236,4 +236,104 @@ public class SharingTests
 		Assert.Equal(1, Posts(network));
 		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
 	}
+
+	// ---- 2. analytics
+
+	[Fact]
+	public void LevelCrashesClearAndScreensAreReportedUntilThePlayerOptsOut()
+	{
+		PlayToStatistics();
+		string[] crashes = Reports("crash-placeholder&");
+		Assert.Equal(13, crashes.Length);
+		Assert.Equal(Tracker + "crash-placeholder&layer=0&time=9.95", crashes[0]);
+		Assert.Equal(new[] { Tracker + "level-clear&level-hash=placeholder&score=135&max-multiplier=3&layers-completed=1" }, Reports("level-clear&"));
+		Assert.Single(Reports("view-statistics"));
+		Press(Scenes.ShareKeys.PanelTwitter);
+		Assert.Single(Reports("share-panel-twitter"));
+
+		// The settings button's write: read at the next report.
+		Find<PlayerPrefsManager>("PlayerPrefsManager").SetInt("OptOutMetrics", 1);
+		Press(Scenes.ShareKeys.PanelTwitter);
+		Press(Scenes.ShareKeys.FacebookPost);
+		Assert.Single(FacebookCombo.Posts);
+		Assert.Single(Reports("share-panel-twitter"));
+		Assert.Empty(Reports("posted-"));
+	}
+
+	[Fact]
+	public void OptedOutPlayerIsNeverReported()
+	{
+		PlayToStatistics(optOutMetrics: 1);
+		Press(Scenes.ShareKeys.PanelFacebook);
+		Press(Scenes.ShareKeys.FacebookPost);
+		Press(Scenes.ShareKeys.TwitterPost);
+		Assert.Single(FacebookCombo.Posts);
+		Assert.Single(TwitterCombo.Posts);
+		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("WWW") || line.StartsWith("Reporting"));
+	}
+
+	// ---- 3. crash reports
+
+	[Fact]
+	public void StoredCrashReportsAreLoggedOnceAtBootAndCleared()
+	{
+		ResetServices();
+		CrashReport.RemoveAll();
+		var time = new System.DateTime(2013, 5, 1, 12, 0, 0);
+		CrashReport.Add(new CrashReport(time, "first"));
+		CrashReport.Add(new CrashReport(time, "second"));
+		Scenes.Open("BootScene");
+		Engine.Frame();
+		Assert.Contains("2 crash report(s) found. ", Debug.Logged);
+		Assert.Equal(new[] { "Error: Crash #0 at " + time + ": first", "Error: Crash #1 at " + time + ": second" }, Debug.Logged.Where(line => line.StartsWith("Error: Crash")));
+		Assert.Empty(CrashReport.reports);
+
+		Scenes.Open("BootScene");
+		Engine.Frame();
+		Assert.Contains("0 crash report(s) found. ", Debug.Logged);
+		Assert.Equal(2, Debug.Logged.Count(line => line.StartsWith("Error: Crash")));
+	}
+
+	// ---- 4. the rating prompt
+
+	[Fact]
+	public void FirstResultEverPromptsForARating()
+	{
+		PlayToStatistics();
+		Assert.Equal(1, UniRate.Prompts);
+		Assert.True(PlayerPrefs.HasKey("UniRateFirstPlay"));
+	}
+
+	[Fact]
+	public void PromptComesEveryFiveResultsThenEveryTwentyAfterADeclineAndNeverAfterRating()
+	{
+		ResetServices();
+		Scenes.Open("BootScene");
+		for (int i = 0; i < 60 * 10 && Application.loadedLevelName != "GameScene"; i++) Engine.Frame();
+		var statistics = Find<StatisticsScript>("Statistics");
+		System.Action<int> results = count => {
+			// As LeaveOnLevelCleared does at a level's end.
+			for (int i = 0; i < count; i++) statistics.Load(Scenes.PlaceholderLevel, 100, 1, 50, 2);
+		};
+
+		// The first result finds no network: no prompt, and it is not counted.
+		Application.internetReachability = NetworkReachability.NotReachable;
+		results(1);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Assert.Equal(0, UniRate.Prompts);
+		results(4);
+		Assert.Equal(0, UniRate.Prompts);
+		UniRate.Refuse = true;
+		results(1);
+		Assert.Equal(1, UniRate.Prompts);
+
+		UniRate.Refuse = false;
+		results(19);
+		Assert.Equal(1, UniRate.Prompts);
+		results(1);
+		Assert.Equal(2, UniRate.Prompts);
+		results(40);
+		Assert.Equal(2, UniRate.Prompts);
+		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
+	}
 }
