@@ -147,9 +147,6 @@ public class ShareButtonsManager : MonoBehaviour
     statusText.GetComponent<TextTyperScript>().Play("Share on social media?");
 
     TwitterCombo.init("YOUR_TWITTER_CONSUMER_KEY", "YOUR_TWITTER_CONSUMER_SECRET");
-    // Twitter login is subscribed in Start without ever being removed, unlike the events handled
-    // in OnEnable and OnDisable.
-    TwitterManager.loginSucceededEvent += Twitter_loginSucceededEvent;
 
     FacebookCombo.init();
 
@@ -165,6 +162,7 @@ public class ShareButtonsManager : MonoBehaviour
     FacebookManager.sessionOpenedEvent += Facebook_sessionOpenedEvent;
     TwitterManager.requestDidFinishEvent += Twitter_requestDidFinishEvent;
     FacebookManager.reauthorizationSucceededEvent += Facebook_reauthorizationSucceededEvent;
+    TwitterManager.loginSucceededEvent += Twitter_loginSucceededEvent;
   }
 
   void OnDisable()
@@ -172,6 +170,7 @@ public class ShareButtonsManager : MonoBehaviour
     FacebookManager.sessionOpenedEvent -= Facebook_sessionOpenedEvent;
     TwitterManager.requestDidFinishEvent -= Twitter_requestDidFinishEvent;
     FacebookManager.reauthorizationSucceededEvent -= Facebook_reauthorizationSucceededEvent;
+    TwitterManager.loginSucceededEvent -= Twitter_loginSucceededEvent;
   }
 
   // Update is called once per frame

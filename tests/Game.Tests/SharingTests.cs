@@ -237,6 +237,19 @@ public class SharingTests
 		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
 	}
 
+	[Fact]
+	public void SharePanelLogsInToTwitterOnALaterVisit()
+	{
+		PlayToStatistics();
+		Scenes.Open("StatisticsScene");
+		Engine.Run(1f);
+		var status = GameObject.Find("ShareButtons").FindInChildren("StatusText").GetComponent<TextTyperScript>();
+		Press(Scenes.ShareKeys.PanelTwitter);
+		Press(Scenes.ShareKeys.PanelLogin);
+		Assert.Equal("Share on Twitter?", status.text);
+		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
+	}
+
 	// ---- 2. analytics
 
 	[Fact]
