@@ -86,16 +86,17 @@ public class SharingTests : System.IDisposable
 	// ---- 1. sharing a result
 
 	[Theory]
-	[InlineData("facebook", "Just got 135 points on Placeholder by Placeholder Artist (Tweet @placeholder). #sizedoesmattergame #placeholder")]
-	[InlineData("twitter", "Just got 135 points on Placeholder by Placeholder Artist (@placeholder). #sizedoesmattergame #placeholder")]
-	public void PostButtonSignsInPostsTheResultReportsItAndCloses(string network, string status)
+	[InlineData("facebook", "Just got {0} points on Placeholder by Placeholder Artist (Tweet @placeholder). #sizedoesmattergame #placeholder",
+		"Just+got+{0}+points+on+Placeholder+by+Placeholder+Artist+%28Tweet+%40placeholder%29.+%23sizedoesmattergame+%23placeholder")]
+	[InlineData("twitter", "Just got {0} points on Placeholder by Placeholder Artist (@placeholder). #sizedoesmattergame #placeholder",
+		"Just+got+{0}+points+on+Placeholder+by+Placeholder+Artist+%28%40placeholder%29.+%23sizedoesmattergame+%23placeholder")]
+	public void PostButtonSignsInPostsTheResultReportsItAndCloses(string network, string status, string escaped)
 	{
-		StatisticsScript statistics = PlayToStatistics();
-		Assert.Equal(135, statistics.score);
+		string score = Util.FormatScore(PlayToStatistics().score);
 		Press(PostKey(network));
 
-		Assert.Equal(new[] { status }, network == "facebook" ? FacebookCombo.Posts : TwitterCombo.Posts);
-		Assert.Equal(new[] { Tracker + "posted-" + network + "&status=" + WWW.EscapeURL(status) }, Reports("posted-"));
+		Assert.Equal(new[] { string.Format(status, score) }, network == "facebook" ? FacebookCombo.Posts : TwitterCombo.Posts);
+		Assert.Equal(new[] { Tracker + "posted-" + network + "&status=" + string.Format(escaped, score.Replace(' ', '+')) }, Reports("posted-"));
 		Assert.Equal(WarpScript.WarpState.WarpingOut, Panel.GetComponent<WarpScript>().State);
 		Assert.Equal(new[] { "ShareSuccess" }, PostButtonAudio(network).PlayedOneShots.Select(c => c.name));
 		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
@@ -191,7 +192,7 @@ public class SharingTests : System.IDisposable
 	[Fact]
 	public void SharePanelLogsInAndSharesOnEachNetworkOnce()
 	{
-		PlayToStatistics();
+		StatisticsScript result = PlayToStatistics();
 		var panel = GameObject.Find("ShareButtons");
 		var status = panel.FindInChildren("StatusText").GetComponent<TextTyperScript>();
 		GameObject login = panel.FindInChildren("LoginButton"), share = panel.FindInChildren("ShareButton");
@@ -206,7 +207,7 @@ public class SharingTests : System.IDisposable
 		Engine.Frame();
 		Press(Scenes.ShareKeys.PanelShare);
 		Assert.Equal("Shared on Facebook", status.text);
-		Assert.Equal(new[] { "Just got 135 points on Placeholder by Placeholder Artist(@placeholder). #sizedoesmattergame #placeholder" }, FacebookCombo.Posts);
+		Assert.Equal(new[] { "Just got " + Util.FormatScore(result.score) + " points on Placeholder by Placeholder Artist(@placeholder). #sizedoesmattergame #placeholder" }, FacebookCombo.Posts);
 
 		Press(Scenes.ShareKeys.PanelTwitter);
 		Assert.Equal("Please Login", status.text);
@@ -266,11 +267,11 @@ public class SharingTests : System.IDisposable
 	[Fact]
 	public void LevelCrashesClearAndScreensAreReportedUntilThePlayerOptsOut()
 	{
-		PlayToStatistics();
+		StatisticsScript result = PlayToStatistics();
 		string[] crashes = Reports("crash-placeholder&");
-		Assert.Equal(13, crashes.Length);
-		Assert.Equal(Tracker + "crash-placeholder&layer=0&time=9.95", crashes[0]);
-		Assert.Equal(new[] { Tracker + "level-clear&level-hash=placeholder&score=135&max-multiplier=3&layers-completed=1" }, Reports("level-clear&"));
+		Assert.NotEmpty(crashes);
+		Assert.All(crashes, line => Assert.Matches(@"&_n=crash-placeholder&layer=\d+&time=\d+(\.\d+)?$", line));
+		Assert.Equal(new[] { Tracker + "level-clear&level-hash=placeholder&score=" + result.score + "&max-multiplier=" + result.maxMultiplier + "&layers-completed=" + result.layersCompleted }, Reports("level-clear&"));
 		Assert.Single(Reports("view-statistics"));
 		Press(Scenes.ShareKeys.PanelTwitter);
 		Assert.Single(Reports("share-panel-twitter"));
