@@ -8,6 +8,7 @@ public static partial class Scenes
 		Obj("PlayerPrefsManager").AddComponent<PlayerPrefsManager>();
 		Obj("SetTargetFps").AddComponent<SetTargetFps>();
 		Obj("OptimizeAmazon").AddComponent<OptimizeAmazon>();
+		Obj("CrashReportManager").AddComponent<CrashReportManager>();
 		Obj("MenuSettings").AddComponent<MenuSettingsScript>().LevelInfo = PlaceholderLevel;
 		Obj("Boot").AddComponent<Boot>().instantPlayLayer = PlaceholderLevel.Layers[0];
 	}
@@ -190,12 +191,5 @@ public static partial class Scenes
 		collider.baseEntity = script;
 		collider.isTrigger = true;
 		return trigger;
-	}
-
-	static void StatisticsScene()
-	{
-		Obj("StatisticsScreen");
-		Obj("ReportStatistics").AddComponent<ReportStatistics>();
-		StatisticsContinue();
 	}
 }
