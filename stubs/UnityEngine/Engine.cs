@@ -36,6 +36,7 @@ namespace UnityEngine
 			}
 			objects.Clear(); coroutines.Clear(); destroys.Clear(); loads.Clear();
 			Time.Reset();
+			Random.seed = 0;
 			Input.Reset();
 			PlayerPrefs.DeleteAll();
 			Application.Reset();
