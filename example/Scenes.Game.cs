@@ -159,26 +159,14 @@ public static partial class Scenes
 			block.AddComponent<MeshRenderer>();
 			block.AddComponent<FixedGateBlockScript>().baseEntityScript = script;
 		}
-		var fixedGate = script as FixedGateScript;
-		if (fixedGate != null)
-		{
-			fixedGate.collider1d = collider;
-			fixedGate.fixedGateBlockTop = top;
-			fixedGate.fixedGateBlockBottom = bottom;
-			fixedGate.materialSizeA = Material("SizeA");
-			fixedGate.materialSizeB = Material("SizeB");
-			fixedGate.materialSizeC = Material("SizeC");
-		}
-		var clampGate = script as ClampGateScript;
-		if (clampGate != null)
-		{
-			clampGate.collider1d = collider;
-			clampGate.fixedGateBlockTop = top;
-			clampGate.fixedGateBlockBottom = bottom;
-			clampGate.materialSizeA = Material("SizeA");
-			clampGate.materialSizeB = Material("SizeB");
-			clampGate.materialSizeC = Material("SizeC");
-		}
+		// The fixed, clamp and tutorial gates hold the same inspector fields.
+		dynamic fields = script;
+		fields.collider1d = collider;
+		fields.fixedGateBlockTop = top;
+		fields.fixedGateBlockBottom = bottom;
+		fields.materialSizeA = Material("SizeA");
+		fields.materialSizeB = Material("SizeB");
+		fields.materialSizeC = Material("SizeC");
 		return gate;
 	}
 

@@ -22,13 +22,6 @@ public static partial class Scenes
 		script.holdCompleteSound = Clip("HoldComplete", 0.5f);
 		script.passedGate = Clip("PassedGate", 0.3f);
 		GameObject gate = GatePrefab<TutorialGate>("TutorialGate");
-		var gateScript = gate.GetComponent<TutorialGate>();
-		gateScript.collider1d = gate.GetComponent<Collider1D>();
-		gateScript.fixedGateBlockTop = gate.FindInChildren("BlockTop");
-		gateScript.fixedGateBlockBottom = gate.FindInChildren("BlockBottom");
-		gateScript.materialSizeA = Material("SizeA");
-		gateScript.materialSizeB = Material("SizeB");
-		gateScript.materialSizeC = Material("SizeC");
 		tutorial.AddComponent<TutorialGateController>().tutorialGate = gate;
 
 		var stage1 = tutorial.AddComponent<TutorialStage1>();
