@@ -2,20 +2,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : System.IDisposable
+public class MenuTests
 {
-	// The sign-in stand-in's handlers are static: drop this run's, so that no later test meets them.
-	public void Dispose()
-	{
-		Scenes.Reset();
-		PlayGameServices.Reset();
-	}
-
 	static void Open(string scene)
 	{
 		Scenes.Reset();
 		Debug.Quiet = true;
-		PlayGameServices.Reset();
 		Scenes.Open(scene);
 		Engine.Frame();
 	}

@@ -14,7 +14,6 @@ public class PlayTests
 	{
 		Scenes.Reset();
 		Debug.Quiet = true;
-		PlayGameServices.Reset();
 		if (scheme != null) PlayerPrefs.SetString("ControlScheme", scheme);
 		PlayerPrefs.SetString("MenuToLoad", "GameScene");
 		Engine.Build(() =>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class SharingTests : System.IDisposable
+public class SharingTests
 {
 	const string Tracker = "WWW https://trk.kissmetrics.com/e?_k=placeholder-key&_p=0123456789abcdef&_n=";
 
@@ -10,22 +10,6 @@ public class SharingTests : System.IDisposable
 	{
 		Scenes.Reset();
 		Debug.Quiet = true;
-		ResetPlugins();
-	}
-
-	/// <summary>The plugin stand-ins keep their sessions and event handlers across engine resets.</summary>
-	static void ResetPlugins()
-	{
-		FacebookCombo.Reset();
-		TwitterCombo.Reset();
-		UniRate.Reset();
-		PlayGameServices.Reset();
-		GameCircleSocial.Reset();
-	}
-
-	public void Dispose()
-	{
-		ResetPlugins();
 	}
 
 	/// <summary>Plays the placeholder level from boot (the player crashes through it) to the statistics screen.</summary>
