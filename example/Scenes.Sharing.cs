@@ -49,21 +49,20 @@ public static partial class Scenes
 		var warp = panel.AddComponent<WarpScript>();
 		var shake = panel.AddComponent<ShakeScript>();
 
-		MeshButtonScript facebook = Button("FacebookPostButton", panel, ShareKeys.FacebookPost);
-		facebook.gameObject.AddComponent<AudioSource>().playOnAwake = false;
-		var facebookPost = facebook.gameObject.AddComponent<FacebookPostStatisticsActivated>();
-		facebookPost.meshButton = facebook;
-		facebookPost.warp = warp;
-		facebookPost.shake = shake;
-		facebookPost.successSound = Clip("ShareSuccess", 0.5f);
+		PostButton<FacebookPostStatisticsActivated>("FacebookPostButton", panel, ShareKeys.FacebookPost, warp, shake);
+		PostButton<TwitterPostStatisticsActivated>("TwitterPostButton", panel, ShareKeys.TwitterPost, warp, shake);
+	}
 
-		MeshButtonScript twitter = Button("TwitterPostButton", panel, ShareKeys.TwitterPost);
-		twitter.gameObject.AddComponent<AudioSource>().playOnAwake = false;
-		var twitterPost = twitter.gameObject.AddComponent<TwitterPostStatisticsActivated>();
-		twitterPost.meshButton = twitter;
-		twitterPost.warp = warp;
-		twitterPost.shake = shake;
-		twitterPost.successSound = Clip("ShareSuccess", 0.5f);
+	static void PostButton<T>(string name, GameObject panel, KeyCode shortcut, WarpScript warp, ShakeScript shake) where T : MonoBehaviour
+	{
+		MeshButtonScript button = Button(name, panel, shortcut);
+		button.gameObject.AddComponent<AudioSource>().playOnAwake = false;
+		// Both post buttons hold the same inspector fields.
+		dynamic post = button.gameObject.AddComponent<T>();
+		post.meshButton = button;
+		post.warp = warp;
+		post.shake = shake;
+		post.successSound = Clip("ShareSuccess", 0.5f);
 	}
 
 	/// <summary>The share panel: choose a network, log in, share.</summary>
