@@ -57,6 +57,11 @@ public class GameOverScript : MonoBehaviour
             Services.PlayerScript.GetComponent<SwipeInput>().ResizeEnabled = false;
             Services.PlayerScript.GetComponent<SwipeInput>().MoveEnabled = false;
         }
+        if (Services.PlayerScript.GetComponent<TapInput>() != null)
+        {
+            Services.PlayerScript.GetComponent<TapInput>().ResizeEnabled = false;
+            Services.PlayerScript.GetComponent<TapInput>().MoveEnabled = false;
+        }
         OnGameOver();
     }
 }

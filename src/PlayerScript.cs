@@ -52,6 +52,8 @@ public sealed class PlayerScript : MonoBehaviour {
         set {
             if(value <= 2 && value >= 0) {
                 desiredSize = value;
+                // Keeps the desired lane within the bounds DesiredPosition allows for this size.
+                desiredPos = Mathf.Clamp(desiredPos, value, GameScript.GridHeight - 1 - value);
             }
         }
     }

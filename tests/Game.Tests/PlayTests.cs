@@ -126,6 +126,27 @@ public class PlayTests
 		Assert.Equal(3, player.Pos);
 	}
 
+	[Theory]
+	[InlineData(null)]
+	[InlineData("Tap")]
+	public void AfterGrowingAtEitherEdgeThePlayerMovesOffIt(string scheme)
+	{
+		PlayerScript player = Enter(scheme);
+		// lower, raise, shrink, grow
+		Action[] control = scheme == "Tap"
+			? new Action[] { () => Touch(TouchPhase.Began, 300, 100), () => Touch(TouchPhase.Began, 300, 450), () => Touch(TouchPhase.Began, 900, 100), () => Touch(TouchPhase.Began, 900, 500) }
+			: new Action[] { () => Press(KeyCode.DownArrow), () => Press(KeyCode.UpArrow), () => Press(KeyCode.LeftArrow), () => Press(KeyCode.RightArrow) };
+		Action<int, int> times = (n, c) => { for (int i = 0; i < n; i++) control[c](); };
+		times(1, 2); times(4, 0); times(2, 3);
+		Assert.Equal(2, player.Pos);
+		times(1, 1);
+		Assert.Equal(3, player.Pos);
+		times(2, 2); times(5, 1); times(2, 3);
+		Assert.Equal(GameScript.GridHeight - 3, player.Pos);
+		times(1, 0);
+		Assert.Equal(GameScript.GridHeight - 4, player.Pos);
+	}
+
 	[Fact]
 	public void AResizeInsideAGateEndsWithTheAvatarUpright()
 	{
@@ -389,6 +410,12 @@ public class PlayTests
 		Assert.Equal(0f, Services.MusicPlayer.audio.pitch);
 		Assert.Equal(-2f, gameOver.retryButton.transform.localPosition.y, 3);
 		if (scheme == "Swipe") Assert.False(player.GetComponent<SwipeInput>().MoveEnabled || player.GetComponent<SwipeInput>().ResizeEnabled);
+		else
+		{
+			int lane = player.Pos;
+			Touch(TouchPhase.Began, 300, 100);
+			Assert.Equal(lane, player.Pos);
+		}
 		Assert.True(NoExceptions);
 	}
 }
