@@ -61,14 +61,16 @@ public sealed class LeaderboardPopulator : MonoBehaviour
 		ILeaderboard lb;
 		System.Collections.Generic.IList<LeaderboardEntry> tmp;
 
-		// Device models containing "amazon" read the Amazon leaderboard id, all others the Google
-		// Play id.
-		if (SystemInfo.deviceModel.ToLower().Contains("amazon")) {
+		// A streamed level has no board and shows no scores. Device models containing "amazon"
+		// read the Amazon leaderboard id, all others the Google Play id.
+		if (levelInfo.type == LevelInfo.InfoType.Streamed) {
+			lb = null;
+		} else if (SystemInfo.deviceModel.ToLower().Contains("amazon")) {
 			lb = social.GetLeaderboard (levelInfo.amazonLeaderboardId);
 		} else {
 			lb = social.GetLeaderboard (levelInfo.googlePlayleaderboardId);
 		}
-		tmp = lb.GetEntries ();
+		tmp = lb == null ? null : lb.GetEntries ();
 		var entries = tmp;	
 
         // A null entry list is treated the same as an empty one.

@@ -58,6 +58,8 @@ public sealed class LevelPortalGeneratorStreamed : MonoBehaviour
             levelPack.levels[i].layerPaths = System.Array.ConvertAll(layers, layer => layer.FullName);
 			// Every streamed level gets the same hash, so they all share one lock code below.
 			levelPack.levels[i].Hash = "blam";
+			// Completing a streamed level unlocks nothing.
+			levelPack.levels[i].providesLockCode = string.Empty;
 
 			yield return StartCoroutine(loadClip("file://" + music.FullName, false,
 				value => {

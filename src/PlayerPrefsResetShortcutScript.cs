@@ -23,6 +23,7 @@ public sealed class PlayerPrefsResetShortcutScript : MonoBehaviour {
 
                 PlayerPrefsManager playerPrefManager = GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>();
                 playerPrefManager.DeleteAll();
+                GameObject.Find("LockCodeCache").GetComponent<LockCodeCacheManager>().Load();
 
                 // Restarts the count after each reset.
                 time = 0f;

@@ -2,13 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// Uploads the last run's score to the platform's leaderboard for that level when this object
-/// starts.
+/// starts; a streamed level uploads nothing.
 /// </summary>
 public sealed class ReportStatistics : MonoBehaviour
 {
   private void Start()
   {
     var statistic = GameObject.Find("Statistics").GetComponent<StatisticsScript>();
+    if (statistic.levelInfo.type == LevelInfo.InfoType.Streamed)
+      return;
     var leaderboard = GameObject.Find("SocialManager").GetComponent<SocialManager>().Active;
     ILeaderboard l;
 

@@ -292,19 +292,38 @@ public class SettingsTests : System.IDisposable
 		Assert.Equal("HomeScene", Application.loadedLevelName);
 	}
 
+	static void HoldThreeFingers(int tenthsOfASecond)
+	{
+		var fingers = new[] { new Touch { phase = TouchPhase.Stationary }, new Touch { phase = TouchPhase.Stationary }, new Touch { phase = TouchPhase.Stationary } };
+		for (int i = 0; i < tenthsOfASecond; i++) { Input.SetTouches(fingers); Engine.Frame(0.1f); }
+	}
+
 	[Fact]
 	public void ThreeFingersHeldForThirtySecondsWipeEveryPref()
 	{
 		OpenSettings("TutorialCompleted", 1, "PackPath", "Packs/First");
 		Prefs.SetInt("SkipIntro", 1);
-		var fingers = new[] { new Touch { phase = TouchPhase.Stationary }, new Touch { phase = TouchPhase.Stationary }, new Touch { phase = TouchPhase.Stationary } };
-		for (int i = 0; i < 290; i++) { Input.SetTouches(fingers); Engine.Frame(0.1f); }
+		HoldThreeFingers(290);
 		Assert.True(Prefs.HasKey("TutorialCompleted"));
 
-		for (int i = 0; i < 11; i++) { Input.SetTouches(fingers); Engine.Frame(0.1f); }
+		HoldThreeFingers(11);
 		foreach (string key in new[] { "TutorialCompleted", "PackPath", "SkipIntro" })
 			Assert.False(Prefs.HasKey(key) || PlayerPrefs.HasKey(key), key);
 		Assert.NotNull(GameObject.Find("One shot audio"));
+	}
+
+	[Fact]
+	public void TheThreeFingerWipeOfTheUnlocksOutlastsAPause()
+	{
+		OpenSettings();
+		var locks = GameObject.Find("LockCodeCache").GetComponent<LockCodeCacheManager>();
+		locks.LockCodeCache.Add("pack-2");
+		locks.SaveNow();
+		HoldThreeFingers(301);
+
+		Engine.Pause(true);
+		Relaunch("SettingsScene");
+		Assert.False(GameObject.Find("LockCodeCache").GetComponent<LockCodeCacheManager>().LockCodeCache.Contains("pack-2"));
 	}
 
 	[Fact]

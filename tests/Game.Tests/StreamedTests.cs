@@ -26,18 +26,29 @@ public class StreamedTests : System.IDisposable
 		File.Copy(Path.Combine(Scenes.Root, "src/Levels/Placeholder2.txt"), Path.Combine(song, "layer2.txt"));
 	}
 
-	[Fact]
-	public void ASongFolderBecomesAPortalAndPlaysItsLayersOnItsSong()
+	/// <summary>One song on the device, and its portal on the songs' menu.</summary>
+	static GameObject OpenTheSongs()
 	{
 		PutSongOnTheDevice("Silence");
 		Scenes.Open("StreamedLevelPackScene");
 		Engine.Run(1f);
-		GameObject portal = GameObject.Find("LevelPortal_Silence");
+		return GameObject.Find("LevelPortal_Silence");
+	}
+
+	static void PlayTheFocusedSong()
+	{
+		Input.Press(KeyCode.Return);
+		for (int i = 0; i < 600 && Application.loadedLevelName != "StreamedGameScene"; i++) Engine.Frame();
+	}
+
+	[Fact]
+	public void ASongFolderBecomesAPortalAndPlaysItsLayersOnItsSong()
+	{
+		GameObject portal = OpenTheSongs();
 		Assert.NotNull(portal);
 		Assert.Equal("\"Silence\"", portal.FindInChildren("TitleText").GetComponent<TextMesh>().text);
 
-		Input.Press(KeyCode.Return);
-		for (int i = 0; i < 600 && Application.loadedLevelName != "StreamedGameScene"; i++) Engine.Frame();
+		PlayTheFocusedSong();
 		Assert.Equal("StreamedGameScene", Application.loadedLevelName);
 		Engine.Frame();
 
@@ -53,6 +64,22 @@ public class StreamedTests : System.IDisposable
 		Engine.Run(1.5f);
 		Assert.Equal(2, game.LayersCompleted);
 		Assert.Equal(1, game.CurrentLayer);
+		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void AStreamedLevelsResultsShowAndContinueGoesOnToABoardWithNoScores()
+	{
+		OpenTheSongs();
+		PlayTheFocusedSong();
+		// The game's M key ends the level.
+		Input.Press(KeyCode.M);
+		for (int i = 0; i < 600 && Application.loadedLevelName != "StatisticsScene"; i++) Engine.Frame();
+		Engine.Run(1f);
+		Input.Press(KeyCode.Return);
+		Engine.Run(2f);
+		Assert.Equal("LeaderboardStatisticsScene", Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("NoScores"));
 		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
 	}
 
