@@ -46,7 +46,7 @@ public class AmazonLeaderboard : ILeaderboard
             if (isAuthenticatedSnapshot)
             {
                 // The cache is dropped on sign-in because the local player's key, the alias,
-                // changes from the placeholder name.
+                // changes from the empty id.
                 scores.Clear();
                 Sync(isSuccess => {});
             }
@@ -223,16 +223,16 @@ public class AmazonLeaderboard : ILeaderboard
         if (hasScoreToSync || hasScoreSyncing)
         {
             long score;
-            if (scoreSnapshot.TryGetValue(amazonSocial.LocalUser.Name, out score))
+            if (scoreSnapshot.TryGetValue(amazonSocial.LocalUser.Id, out score))
             {
                 if (scoreToSync > score)
                 {
-                    scoreSnapshot[amazonSocial.LocalUser.Name] = scoreToSync;
+                    scoreSnapshot[amazonSocial.LocalUser.Id] = scoreToSync;
                 }
             }
             else
             {
-                scoreSnapshot.Add(amazonSocial.LocalUser.Name, scoreToSync);
+                scoreSnapshot.Add(amazonSocial.LocalUser.Id, scoreToSync);
             }
         }
 

@@ -38,7 +38,7 @@ public sealed class AmazonLocalUser : ISDMLocalUser, IUser
             }
             else
             {
-                // An empty Id while signed out means GetUser never matches the local user by id.
+                // Empty while signed out; the pending score is keyed under it until sign-in.
                 return string.Empty;
             }
         }
@@ -54,8 +54,7 @@ public sealed class AmazonLocalUser : ISDMLocalUser, IUser
             }
             else
             {
-                // Placeholder name while signed out; pending scores are keyed under it until
-                // sign-in.
+                // Placeholder name while signed out.
                 return "Player";
             }
         }
@@ -85,10 +84,11 @@ public sealed class AmazonLocalUser : ISDMLocalUser, IUser
             return;
         }
 
-        // A new handler is added on each call and never removed, so repeated calls raise the
-        // events several times.
-        AGSPlayerClient.RequestLocalPlayerCompleted += delegate(AGSRequestPlayerResponse response)
+        // The handler is removed once the call has answered, so a later call does not answer it.
+        Action<AGSRequestPlayerResponse> handler = null;
+        handler = delegate(AGSRequestPlayerResponse response)
         {
+            AGSPlayerClient.RequestLocalPlayerCompleted -= handler;
             if (response.IsError())
             {
                 // Got error back on getting player, so assume auth is false
@@ -101,6 +101,7 @@ public sealed class AmazonLocalUser : ISDMLocalUser, IUser
                 callback(true);
             }
         };
+        AGSPlayerClient.RequestLocalPlayerCompleted += handler;
 
         Action<bool> authCallback = isSuccess =>
         {
@@ -112,6 +113,7 @@ public sealed class AmazonLocalUser : ISDMLocalUser, IUser
             }
             else
             {
+                AGSPlayerClient.RequestLocalPlayerCompleted -= handler;
                 callback(false);
             }
         };

@@ -119,6 +119,8 @@ public sealed class GooglePlayLeaderboard : ILeaderboard
                         {
                             this.scores.Add(this.googlePlaySocial.LocalUser.Id, this.scoreToSync);
                         }
+
+                        Changed(this);
                     }
                     else
                     {

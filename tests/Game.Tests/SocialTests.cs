@@ -187,6 +187,20 @@ public class SocialTests : System.IDisposable
 		Assert.Equal(new[] { "achievements", "leaderboard " + GoogleBoard }, PlayGameServices.ShownViews);
 	}
 
+	[Fact]
+	public void ARefusedSignInFromTheAchievementsButtonIsNotAnsweredAtTheNextSignIn()
+	{
+		Start(Amazon);
+		Scenes.Open("HighscoreScene");
+		Engine.Run(1);
+		GameCircleSocial.Refuse = true;
+		Press(KeyCode.A);
+		GameCircleSocial.Refuse = false;
+		Press(KeyCode.I);
+		Assert.True(Social.LocalUser.IsAuthenticated);
+		Assert.Empty(GameCircleSocial.ShownViews);
+	}
+
 	// ---- 3. leaderboards
 
 	[Theory]
@@ -251,6 +265,25 @@ public class SocialTests : System.IDisposable
 			Assert.Equal(100.0, GameCircleSocial.Achievements["sizedoesmatter_achievements_crownstealer"]);
 			Assert.Equal(20.0, GameCircleSocial.Achievements["sizedoesmatter_achievements_kingslayer"]);
 		}
+	}
+
+	[Theory]
+	[InlineData(Android)]
+	[InlineData(Amazon)]
+	public void ASignedOutPlayCrownsThePlayerAtTheSignInWithoutACrownAchievement(string model)
+	{
+		Start(model);
+		Scenes.Open("HighscoreScene");
+		PlayLevel();
+		Scenes.Open("HighscoreScene");
+		Press(KeyCode.I);
+		Engine.Run(61);
+		Assert.Equal(Social.LocalUser.Id, Kings.GetKingId(model == Amazon ? AmazonBoard : GoogleBoard));
+		Scenes.Open("HighscoreScene");
+		Engine.Frame();
+		Assert.Equal(Social.LocalUser.Name, Text("ScrollBar/Center/Page/KingEntry(Clone)/NameText"));
+		Assert.DoesNotContain(Ids.CrownstealerId, PlayGameServices.UnlockedAchievements);
+		Assert.False(GameCircleSocial.Achievements.ContainsKey("sizedoesmatter_achievements_crownstealer"));
 	}
 
 	[Fact]
