@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,6 +10,14 @@ public static partial class Scenes
 		Obj("CrashReportManager").AddComponent<CrashReportManager>();
 		Obj("MenuSettings").AddComponent<MenuSettingsScript>().LevelInfo = PlaceholderLevel;
 		Obj("Boot").AddComponent<Boot>().instantPlayLayer = PlaceholderLevel.Layers[0];
+	}
+
+	/// <summary>The first run's splash: its videos, then the menu entry.</summary>
+	static void SplashScene()
+	{
+		var splash = Obj("SplashVideo").AddComponent<SplashVideo>();
+		splash.nextScene = "MenuEntryScene";
+		splash.videoPaths = new[] { "Splash.mp4" };
 	}
 
 	static void MenuEntryScene()
@@ -59,7 +66,7 @@ public static partial class Scenes
 		if (!Kept("KissmetricsManager")) Obj("KissmetricsManager").AddComponent<KissmetricsManager>().apiKey = "placeholder-key";
 		// SocialManager registers the boards and achievements of the levels in the LevelPack it finds.
 		if (!Kept("SocialManager") && !Kept("LevelPack"))
-			Obj("LevelPack").AddComponent<LevelPackProvider>().levelPack = new LevelPack { name = "Placeholder", levels = PackLevels().Concat(new[] { PlaceholderLevel }).ToArray() };
+			Obj("LevelPack").AddComponent<LevelPackProvider>().levelPack = PlaceholderPack;
 		if (!Kept("SocialManager")) Obj("SocialManager").AddComponent<SocialManager>();
 		if (!Kept("KingManager")) Obj("KingManager").AddComponent<KingManager>();
 		if (!Kept("Statistics")) Obj("Statistics").AddComponent<StatisticsScript>();

@@ -54,6 +54,7 @@ public static partial class Scenes
 		if (!Kept("LockCodeCache")) Obj("LockCodeCache").AddComponent<LockCodeCacheManager>().startingLockCodes = new string[0];
 		if (!Kept("MenuSettings")) Obj("MenuSettings").AddComponent<MenuSettingsScript>();
 		if (!Kept("MenuCameraSettings")) Obj("MenuCameraSettings").AddComponent<MenuCameraSettings>().focusPointName = "HomeFocus";
+		if (!Kept("LeaderboardSettings")) Obj("LeaderboardSettings").AddComponent<LeaderboardSettings>();
 	}
 
 	/// <summary>A button: a unit mesh scaled to its size, pressed by touch or by its shortcut.</summary>
@@ -159,7 +160,18 @@ public static partial class Scenes
 		GameObject highscores = Obj("HighscoresButton");
 		highscores.transform.position = new Vector3(24, -15, 0);
 		Slider(highscores, new Vector3(0, -10, 0));
-		Button("ButtonBox", Vector3.zero, new Vector3(6, 3, 1), KeyCode.None, highscores).AddComponent<SetLeaderboardSettingsActivated>();
+		GameObject box = Button("ButtonBox", Vector3.zero, new Vector3(6, 3, 1), KeyCode.None, highscores);
+		box.AddComponent<SetLeaderboardSettingsActivated>();
+		var board = box.AddComponent<TransitionActivated>();
+		board.scene = "HighscoreScene";
+		board.direction = Transition.Down;
+		// The focused level's king in place of the button's text.
+		var king = highscores.AddComponent<HighscoreButton>();
+		king.levelInfo = PackLevels()[0];
+		king.scrollBar = scroll;
+		king.buttonText = Obj("ButtonText", highscores).AddComponent<TextMesh>();
+		king.kingText = Obj("KingText", highscores).AddComponent<TextMesh>();
+		king.kingIcon = Obj("KingIcon", highscores);
 
 		// Home by replacing the kept camera: the new one opens the menu at the stored focus point.
 		var home = Button("HomeButton", new Vector3(-10, -15, 0), new Vector3(4, 3, 1), KeyCode.H).AddComponent<TransitionButtonActivatorScript>();

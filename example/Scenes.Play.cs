@@ -8,7 +8,8 @@ public static partial class Scenes
 	/// </summary>
 	static void PauseHud(GameObject hud)
 	{
-		Button("PauseButton", hud, new Vector3(4, 2, 0)).AddComponent<PauseActivatedScript>();
+		// In the top-left corner, where the Tap scheme has no control area.
+		Button("PauseButton", hud, new Vector3(-8, 4.5f, 0)).AddComponent<PauseActivatedScript>();
 		GameObject menu = Obj("PauseMenu", hud);
 		menu.AddComponent<PauseMenuScript>();
 		GameObject countdown = Obj("ResumeText", hud);

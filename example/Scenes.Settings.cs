@@ -38,6 +38,18 @@ public static partial class Scenes
 		Obj("PlayerPrefsResetShortcut").AddComponent<PlayerPrefsResetShortcutScript>().resetSound = Clip("Reset", 0.5f);
 	}
 
+	/// <summary>Shown once Tap is newly chosen: the animated diagram and the button on to the level pack.</summary>
+	static void TapControlsScene()
+	{
+		Managers();
+		GameObject diagram = Obj("TapControlsDiagram");
+		diagram.AddComponent<MeshRenderer>().material = Material("TapControlsDiagram");
+		diagram.AddComponent<DiagramAnimatedScript>();
+		var next = SettingsButton("ContinueButton", -4f, KeyCode.Return).AddComponent<TransitionActivated>();
+		next.scene = "LevelPackScene";
+		next.direction = Transition.Up;
+	}
+
 	/// <summary>A scene built only to wipe the preferences: it quits at once.</summary>
 	static void ResetPlayerPrefsScene()
 	{

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -6,10 +7,10 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
-	/// <summary>The level pack the menus hold: the placeholder level alone.</summary>
+	/// <summary>The levels the managers register: the pack's levels and the placeholder level.</summary>
 	public static LevelPack PlaceholderPack
 	{
-		get { return new LevelPack { name = "Placeholder", levels = new[] { PlaceholderLevel } }; }
+		get { return new LevelPack { name = "Placeholder", levels = PackLevels().Concat(new[] { PlaceholderLevel }).ToArray() }; }
 	}
 
 	/// <summary>The managers, and the prefs that boot keeps when the scene is opened first.</summary>

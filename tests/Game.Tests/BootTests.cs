@@ -27,6 +27,19 @@ public class BootTests
 	}
 
 	[Fact]
+	public void FirstRunPlaysTheSplashAndReachesHome()
+	{
+		Scenes.Reset();
+		Debug.Quiet = true;
+		Scenes.Open("BootScene");
+		GameObject.Find("Boot").GetComponent<Boot>().instantPlayLayer = null;
+		for (int i = 0; i < 60 * 10 && Application.loadedLevelName != "HomeScene"; i++) Engine.Frame();
+		Assert.Equal("HomeScene", Application.loadedLevelName);
+		Assert.Contains("Splash.mp4", Handheld.PlayedMovies);
+		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
+	}
+
+	[Fact]
 	public void SkipIntroLoadsTheMenuEntryScene()
 	{
 		BootScene();

@@ -364,9 +364,9 @@ public class SettingsTests : System.IDisposable
 		Assert.Equal("LevelPackScene", Application.loadedLevelName);
 		Assert.Same(camera, GameObject.Find("Camera"));
 
-		camera.GetComponent<TransitionScript>().TransitAway("SplashScene", Transition.Down);
+		camera.GetComponent<TransitionScript>().TransitAway("TapControlsScene", Transition.Down);
 		Engine.Run(1.5f);
-		Assert.Equal("SplashScene", Application.loadedLevelName);
+		Assert.Equal("TapControlsScene", Application.loadedLevelName);
 		Assert.True(camera == null);
 	}
 }

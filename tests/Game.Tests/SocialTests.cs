@@ -262,10 +262,12 @@ public class SocialTests : System.IDisposable
 		Object.Destroy(GameObject.Find("KingManager"));
 		Scenes.Open("HighscoreScene");
 		Engine.Frame();
-		Assert.Equal("Rival", Text("ScrollBar/Center/Page/KingEntry(Clone)/NameText"));
+		// The placeholder level's entry among the pack's.
+		GameObject page = Child("ScrollBar/Center/Page");
+		Assert.Equal("Rival", page.GetComponentsInChildren<KingText>().Single(x => x.levelInfo.Hash == "placeholder").GetComponent<TextMesh>().text);
 		Assert.Equal("NewKing", GameObject.Find("KingButton").renderer.material.name);
 		Assert.True(GameObject.Find("KingButton").GetComponent<SizePulse>().enabled);
-		Assert.Equal("NewKing", Child("ScrollBar/Center/Page/KingEntry(Clone)/KingIcon").renderer.material.name);
+		Assert.Equal("NewKing", page.GetComponentsInChildren<KingIcon>().Single(x => x.levelInfo.Hash == "placeholder").renderer.material.name);
 
 		Scenes.Open("LeaderboardStatisticsScene");
 		Assert.False(Kings.HasNewKing);
