@@ -281,7 +281,7 @@ public class SocialTests : System.IDisposable
 		Assert.Equal(Social.LocalUser.Id, Kings.GetKingId(model == Amazon ? AmazonBoard : GoogleBoard));
 		Scenes.Open("HighscoreScene");
 		Engine.Frame();
-		Assert.Equal(Social.LocalUser.Name, Text("ScrollBar/Center/Page/KingEntry(Clone)/NameText"));
+		Assert.Equal(Social.LocalUser.Name, Child("ScrollBar/Center/Page").GetComponentsInChildren<KingText>().Single(x => x.levelInfo.Hash == "placeholder").GetComponent<TextMesh>().text);
 		Assert.DoesNotContain(Ids.CrownstealerId, PlayGameServices.UnlockedAchievements);
 		Assert.False(GameCircleSocial.Achievements.ContainsKey("sizedoesmatter_achievements_crownstealer"));
 	}
