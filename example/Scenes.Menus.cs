@@ -95,6 +95,8 @@ public static partial class Scenes
 		settings.focusPointDown = tutorial.focusPointLeft = credits.focusPointUp = about.focusPointRight = home.gameObject;
 		tutorial.gameObject.AddComponent<EnterTutorialFocused>().afterFocusPoint = home;
 		credits.gameObject.AddComponent<EnterSceneFocused>().scene = "CreditsScene";
+		// The camera, built here or kept, falls back to the home point when the stored one is not here.
+		GameObject.Find("Camera").GetComponent<MenuCameraScript>().initialFocusPoint = home.gameObject;
 
 		Button("Play", new Vector3(12, 10, 0), new Vector3(8, 3, 1), KeyCode.Return).AddComponent<PlayActivated>();
 		Button("LevelPackButton", new Vector3(12, 5, 0), new Vector3(8, 3, 1), KeyCode.E)
@@ -229,6 +231,7 @@ public static partial class Scenes
 		script.levelPortalNew = WheelPortalPrefab();
 
 		GameObject play = Button("PlayButton", new Vector3(24, 0, 0), new Vector3(6, 3, 1), KeyCode.Return);
+		play.AddComponent<PlayButton>();
 		Slider(play, new Vector3(10, 0, 0));
 		script.playButton = play;
 		GameObject lockPanel = Obj("LockPanel");

@@ -7,10 +7,13 @@ using UnityEngine;
 public sealed class EnterTutorialFocused : MonoBehaviour {
 	public MenuCameraFocusPoint afterFocusPoint;
 
+	private MenuCameraScript menuCamera;
+	private MenuCameraScript.MenuCameraStateHandler action;
+
 	void Start () {
 		GameObject cameraObject = GameObject.Find("Camera");
-		var menuCamera = cameraObject.GetComponent<MenuCameraScript>();
-		MenuCameraScript.MenuCameraStateHandler action = (MenuCameraScript.MenuCameraState stateSnapshot) =>
+		menuCamera = cameraObject.GetComponent<MenuCameraScript>();
+		action = (MenuCameraScript.MenuCameraState stateSnapshot) =>
 		{
 			if((stateSnapshot == MenuCameraScript.MenuCameraState.Focused)
 				&& (menuCamera.CurrentFocusPoint.gameObject == gameObject))	
@@ -35,7 +38,14 @@ public sealed class EnterTutorialFocused : MonoBehaviour {
 				Application.LoadLevel("TutorialScene");
 			}
 		};
-		// Never unsubscribed, and the handler uses only this object and the camera.
 		menuCamera.StateChanged += action;
+	}
+
+	/// <summary>
+	/// Unsubscribes so the kept camera does not call into a destroyed component after this object
+	/// is gone.
+	/// </summary>
+	void OnDestroy() {
+		menuCamera.StateChanged -= action;
 	}
 }

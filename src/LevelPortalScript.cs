@@ -84,6 +84,7 @@ public sealed class LevelPortalScript : MonoBehaviour
     {
         titleMoveUp.Reset();
         titleMoveUp.Play();
+        songArtist.GetComponent<TextTyperScript>().Play("By " + levelInfo.Artist);
     }
 
     public void PopBack()

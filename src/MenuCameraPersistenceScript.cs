@@ -14,13 +14,20 @@ public sealed class MenuCameraPersistenceScript : MonoBehaviour
         {
             MenuCameraSettings cameraSettings = go.GetComponent<MenuCameraSettings>();
 
-            // A missing point is skipped silently, so the error below never fires for it.
-            if (!GameObject.Find(cameraSettings.focusPointName))
+            GameObject focus = GameObject.Find(cameraSettings.focusPointName);
+
+            // A point this scene does not hold (the name may be a scroll bar element's) gives way to
+            // the camera's initial focus point.
+            if (!focus || !focus.GetComponent<MenuCameraFocusPoint>())
+            {
+                focus = gameObject.GetComponent<MenuCameraScript>().initialFocusPoint;
+            }
+
+            // With neither, the restore is skipped silently, so the error below never fires for it.
+            if (!focus)
             {
                 return;
             }
-
-            GameObject focus = GameObject.Find(cameraSettings.focusPointName);
 
             if (focus == null)
             {
@@ -45,5 +52,13 @@ public sealed class MenuCameraPersistenceScript : MonoBehaviour
             // No swipe sound on this automatic restore.
             gameObject.GetComponent<MenuCameraScript>().Focus(focusPoint, false);
         }
+    }
+
+    /// <summary>
+    /// The camera is kept across loads, so every scene it arrives in is restored too.
+    /// </summary>
+    private void OnLevelWasLoaded(int level)
+    {
+        Start();
     }
 }

@@ -120,6 +120,7 @@ public sealed class MenuCameraScript : MonoBehaviour
                     // Pending touches are dropped so a drag started elsewhere cannot become a
                     // swipe.
                     touchStarts.Clear();
+                    velocity = Vector3.zero;
                     State = MenuCameraState.Unfocused;
                     break;
                 }
@@ -141,6 +142,7 @@ public sealed class MenuCameraScript : MonoBehaviour
             case MenuCameraState.Focused:
                 if (currentFocusPoint == null)
                 {
+                    velocity = Vector3.zero;
                     State = MenuCameraState.Unfocused;
                     break;
                 }

@@ -11,14 +11,17 @@ public sealed class PlayButton : MonoBehaviour
         var lockCodeCache = GameObject.Find("LockCodeCache").GetComponent<LockCodeCacheManager>().LockCodeCache;
         var transition = GameObject.Find("Camera").GetComponent<TransitionScript>();
         var menuSettings = GameObject.Find("MenuSettings").GetComponent<MenuSettingsScript>();
-        var levelFocused = GameObject.Find("ScrollBar").GetComponent<LevelFocusedScript>();
+        // The portal wheel, where there is one, hands its focused level to its own LevelPortal.
+        var wheel = GameObject.Find("PortalWheel");
+        var levelFocused = wheel ? null : GameObject.Find("ScrollBar").GetComponent<LevelFocusedScript>();
         var button = GetComponent<MeshButtonScript>();
         button.Activated += () => 
         {
+            var levelInfo = wheel ? wheel.GetComponent<LevelPortal>().levelInfo : levelFocused.LevelInfo;
             // Pressing on a locked or missing level does nothing.
-            if (levelFocused.LevelInfo != null && lockCodeCache.Contains(levelFocused.LevelInfo.requiredLockCode))
+            if (levelInfo != null && lockCodeCache.Contains(levelInfo.requiredLockCode))
             {
-                menuSettings.LevelInfo = levelFocused.LevelInfo;
+                menuSettings.LevelInfo = levelInfo;
                 transition.Transit("GameScene", Transition.Down);
             }
         };

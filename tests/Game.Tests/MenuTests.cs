@@ -255,6 +255,25 @@ public class MenuTests
 		NoExceptions();
 	}
 
+	[Fact]
+	public void WheelPlaysTheFocusedLevelOnlyWhenUnlocked()
+	{
+		Open("PortalWheelScene");
+		LockCodes.Add("pack-1-done");
+		Engine.Run(1f);
+		// The last level stays locked behind the second.
+		WheelDrag(600, 30);
+		Press(KeyCode.Return);
+		Engine.Run(1f);
+		Assert.Equal("PortalWheelScene", Application.loadedLevelName);
+
+		WheelDrag(-200, 1);
+		Tap("PlayButton");
+		RunUntilLoaded("GameScene");
+		Assert.Equal("pack-3", Get<GameScript>("Game").levelInfo.Hash);
+		NoExceptions();
+	}
+
 	// ---- 4. unlocking
 
 	static void Continue(LevelInfo level, long score)
@@ -400,6 +419,20 @@ public class MenuTests
 		Press(KeyCode.E);
 		Assert.Equal("TransitionOut", title.transform.parent.name);
 		RunUntilLoaded("LevelPackScene");
+		NoExceptions();
+	}
+
+	[Fact]
+	public void BackHomeTheCameraSettlesOnAHomePointAndMoves()
+	{
+		Open("HomeScene");
+		Press(KeyCode.E);
+		RunUntilLoaded("LevelPackScene");
+		Press(KeyCode.Escape);
+		RunUntilLoaded("HomeScene");
+		Assert.Equal("HomeFocus", Settle().CurrentFocusPoint.name);
+		Tap("UpButton");
+		Assert.Equal("SettingsFocus", Settle().CurrentFocusPoint.name);
 		NoExceptions();
 	}
 
