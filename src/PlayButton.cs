@@ -12,7 +12,7 @@ public sealed class PlayButton : MonoBehaviour
         var transition = GameObject.Find("Camera").GetComponent<TransitionScript>();
         var menuSettings = GameObject.Find("MenuSettings").GetComponent<MenuSettingsScript>();
         // The portal wheel, where there is one, hands its focused level to its own LevelPortal.
-        var wheel = GameObject.Find("PortalWheel");
+        var wheel = (PortalWheelScript)FindObjectOfType(typeof(PortalWheelScript));
         var levelFocused = wheel ? null : GameObject.Find("ScrollBar").GetComponent<LevelFocusedScript>();
         var button = GetComponent<MeshButtonScript>();
         button.Activated += () => 
