@@ -285,7 +285,7 @@ public static partial class Scenes
 	static void StatisticsContinue()
 	{
 		MenuManagers();
-		Button("ContinueButton", new Vector3(12, -15, 0), new Vector3(8, 3, 1), KeyCode.Return).AddComponent<StatisticsContinueActivated>();
+		Button("ContinueButton", new Vector3(8, -5, 0), new Vector3(8, 3, 1), KeyCode.Return).AddComponent<StatisticsContinueActivated>();
 	}
 
 	static void LevelUnlockScene()
