@@ -25,6 +25,12 @@ public class SocialTests : System.IDisposable
 
 	static string Text(string path) { return Child(path).GetComponent<TextMesh>().text; }
 
+	/// <summary>The king list's entry of the placeholder level, among the pack's.</summary>
+	static GameObject PlaceholderKingEntry()
+	{
+		return Child("ScrollBar/Center/Page").GetComponentsInChildren<KingText>().Single(x => x.levelInfo.Hash == "placeholder").transform.parent.gameObject;
+	}
+
 	/// <summary>A clean engine on the given device, with a rival's score on the placeholder level's board.</summary>
 	static void Start(string model, long rivalScore = 0)
 	{
@@ -281,7 +287,7 @@ public class SocialTests : System.IDisposable
 		Assert.Equal(Social.LocalUser.Id, Kings.GetKingId(model == Amazon ? AmazonBoard : GoogleBoard));
 		Scenes.Open("HighscoreScene");
 		Engine.Frame();
-		Assert.Equal(Social.LocalUser.Name, Child("ScrollBar/Center/Page").GetComponentsInChildren<KingText>().Single(x => x.levelInfo.Hash == "placeholder").GetComponent<TextMesh>().text);
+		Assert.Equal(Social.LocalUser.Name, PlaceholderKingEntry().FindInChildren("NameText").GetComponent<TextMesh>().text);
 		Assert.DoesNotContain(Ids.CrownstealerId, PlayGameServices.UnlockedAchievements);
 		Assert.False(GameCircleSocial.Achievements.ContainsKey("sizedoesmatter_achievements_crownstealer"));
 	}
@@ -295,12 +301,11 @@ public class SocialTests : System.IDisposable
 		Object.Destroy(GameObject.Find("KingManager"));
 		Scenes.Open("HighscoreScene");
 		Engine.Frame();
-		// The placeholder level's entry among the pack's.
-		GameObject page = Child("ScrollBar/Center/Page");
-		Assert.Equal("Rival", page.GetComponentsInChildren<KingText>().Single(x => x.levelInfo.Hash == "placeholder").GetComponent<TextMesh>().text);
+		GameObject entry = PlaceholderKingEntry();
+		Assert.Equal("Rival", entry.FindInChildren("NameText").GetComponent<TextMesh>().text);
 		Assert.Equal("NewKing", GameObject.Find("KingButton").renderer.material.name);
 		Assert.True(GameObject.Find("KingButton").GetComponent<SizePulse>().enabled);
-		Assert.Equal("NewKing", page.GetComponentsInChildren<KingIcon>().Single(x => x.levelInfo.Hash == "placeholder").renderer.material.name);
+		Assert.Equal("NewKing", entry.FindInChildren("KingIcon").renderer.material.name);
 
 		Scenes.Open("LeaderboardStatisticsScene");
 		Assert.False(Kings.HasNewKing);
