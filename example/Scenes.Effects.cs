@@ -19,7 +19,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A menu scene with the persistent camera and managers, and effects that listen to the
-	/// transitions, the pause and the music: pulses, slide-outs, and spectrum bars over a tone.
+	/// transitions, the pause and the music: pulses, slide-outs, a one-shot particle burst, and
+	/// spectrum bars over a tone.
 	/// </summary>
 	static void EffectsScene()
 	{
@@ -55,6 +56,9 @@ public static partial class Scenes
 		GameObject blink = Obj("Blink");
 		blink.AddComponent<MeshRenderer>();
 		blink.AddComponent<BlinkingScript>().blinkInterval = 0.1f;
+		GameObject burst = Obj("Burst");
+		burst.AddComponent<ParticleSystem>().loop = false;
+		burst.AddComponent<ParticleSystemPauseScript>();
 
 		Obj("Playfield").AddComponent<Playfield>();
 		GameObject info = Obj("InfoText");

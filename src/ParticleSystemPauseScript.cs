@@ -33,7 +33,7 @@ public sealed class ParticleSystemPauseScript : MonoBehaviour {
         if(particleSystem != null) {
             if(isPaused) {
                 particleSystem.Pause();
-            } else {
+            } else if(particleSystem.isPaused) {
                 particleSystem.Play();
             }
         }

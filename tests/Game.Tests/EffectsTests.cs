@@ -170,6 +170,25 @@ public class MenuEffectsTests
 	}
 
 	[Fact]
+	public void BurstPausesAndResumesWithTheGameAndStaysStoppedOnceFinished()
+	{
+		Open();
+		Engine.Frame();
+		var burst = GameObject.Find("Burst").GetComponent<ParticleSystem>();
+		var pause = GameObject.Find("PauseController").GetComponent<PauseControllerScript>();
+		burst.Play();
+		pause.IsPaused = true;
+		Engine.Frame();
+		Assert.True(burst.isPaused);
+		pause.IsPaused = false;
+		Engine.Frame();
+		Assert.True(burst.isPlaying && !burst.isPaused);
+		burst.Stop();
+		Engine.Run(0.5f);
+		Assert.False(burst.isPlaying, "the finished one-shot is not started again");
+	}
+
+	[Fact]
 	public void InfoAndLetterBlocksSlideInHoldAndSlideOut()
 	{
 		Open();
