@@ -46,6 +46,11 @@ public sealed class MotionBlurEffect : MonoBehaviour {
         justEnabled = true;
     }
 
+    private void OnDestroy() {
+        Destroy(motionBlurBuffer);
+        Destroy(mobileMotionBlurMaterial);
+    }
+
     // Called by camera to apply image effect
     private void OnRenderImage (RenderTexture source, RenderTexture destination)
     {
@@ -66,7 +71,6 @@ public sealed class MotionBlurEffect : MonoBehaviour {
 
         mobileMotionBlurMaterial.SetTexture("_MotionBlurTex", motionBlurBuffer);
 
-        motionBlurBuffer.DiscardContents();
         // The material blends the new frame with the previous one, which is bound as
         // _MotionBlurTex, into the same buffer. This accumulated buffer is what gets shown.
         Graphics.Blit(source, motionBlurBuffer, mobileMotionBlurMaterial);
