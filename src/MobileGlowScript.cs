@@ -67,6 +67,13 @@ public sealed class MobileGlowScript : MonoBehaviour
 		mobileGlowCamera.targetTexture = bufferA;
 	}
 
+	private void OnDestroy()
+	{
+		Destroy(bufferA);
+		Destroy(bufferB);
+		Destroy(mobileGlowMaterial);
+	}
+
 	private void OnPreRender()
 	{
 		// CopyFrom overwrites the targetTexture, so it is set back to bufferA right after.
