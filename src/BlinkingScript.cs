@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Toggles the mesh renderer every blinkInterval and destroys the object once the toggle count
-/// exceeds numBlinks.
+/// Toggles the mesh renderer every blinkInterval and, with destroyOnBlinkEnd set, destroys the
+/// object once the toggle count exceeds numBlinks.
 /// </summary>
 public class BlinkingScript : MonoBehaviour {
 	void Start () {
@@ -17,7 +17,7 @@ public class BlinkingScript : MonoBehaviour {
 			gameObject.GetComponent<MeshRenderer>().enabled
 				= !gameObject.GetComponent<MeshRenderer>().enabled;
 			++blinked;
-			if(blinked > numBlinks) {
+			if(destroyOnBlinkEnd && blinked > numBlinks) {
 				Destroy(gameObject);
 			}
 			time = 0;

@@ -140,6 +140,11 @@ public sealed class RgbaSplitEffect : MonoBehaviour
 		RenderTexture.active = null;
 	}
 
+	private void OnDestroy()
+	{
+		Destroy(rgbaSplitMaterial);
+	}
+
 	#endregion
 
 	/*
