@@ -29,6 +29,7 @@ public sealed class ChangeFocusActivated : MonoBehaviour {
 			time += Time.deltaTime;
 			if(time >= delay) {
 				isActivated = false;
+				time = 0;
 				perform();
 			}
 		}

@@ -39,7 +39,7 @@ public sealed class HorizontalScroller : MonoBehaviour {
 		if(isHeld) {
 			var screenPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, startingScreenPoint.z);
 			var worldPoint = activeCamera.ScreenToWorldPoint(screenPoint) + startingOffset;
-			newPosition = transform.worldToLocalMatrix * worldPoint;
+			newPosition = transform.parent == null ? worldPoint : transform.parent.InverseTransformPoint(worldPoint);
 			newPosition.y = transform.localPosition.y;
 			newPosition.z = transform.localPosition.z;
 

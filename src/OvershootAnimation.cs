@@ -61,7 +61,7 @@ public class OvershootAnimation : BaseAnimation, IAnimation
 	{
 		base.Finish();
 		time = duration;
-		current = end;
+		current = invert ? start : end;
 		return this;
 	}
 

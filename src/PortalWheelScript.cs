@@ -198,11 +198,11 @@ public class PortalWheelScript : MonoBehaviour {
         if (spinning) {
             Vector3 pos = wheelCenter.transform.position;
             wheelCenter.transform.position = new Vector3(pos.x, pos.y + centerVel, pos.z);
-            // Velocity drops by 0.3 each frame and the spin stops once it is below 0.1, so an
-            // upward fling decays within a few frames.
-            centerVel = centerVel - 0.3f;
+            // Speed drops by 0.3 each frame and the spin stops once it is below 0.1, so a fling
+            // either way decays within a few frames.
+            centerVel = centerVel > 0 ? Mathf.Max(centerVel - 0.3f, 0f) : Mathf.Min(centerVel + 0.3f, 0f);
 
-            if (centerVel < 0.1f) {
+            if (Mathf.Abs(centerVel) < 0.1f) {
                 spinning = false;
                 Focus();
             }

@@ -413,7 +413,7 @@ public sealed class ScrollBarScript : MonoBehaviour
                 Vector3 posNew = center.transform.localPosition;
                 // Moves a fraction of the remaining gap each frame, so it approaches the slot but
                 // never lands exactly.
-                posNew.x -= distance * Time.deltaTime;
+                posNew.x -= distance * focusSpeed * Time.deltaTime;
                 center.transform.localPosition = posNew;
             }
         }
@@ -456,6 +456,7 @@ public sealed class ScrollBarScript : MonoBehaviour
                 center.transform.localPosition = pos;
 
                 OnFocused(go);
+                lastFocusedIndex = elements.IndexOf(go);
 
                 break;
             }

@@ -39,7 +39,8 @@ public class ScrollingTextBlocksScript : MonoBehaviour {
 			int startY = LetterToIndex(text.ToUpper().ToCharArray()[i]);
 			
 			float cellSize = 1.0f/26.0f;
-			letterBlocks[i].renderer.material.SetTextureScale("_GlowTex", new Vector2(cellSize, 0));
+			letterBlocks[i].renderer.material.SetTextureScale("_MainTex", new Vector2(cellSize, 1));
+			letterBlocks[i].renderer.material.SetTextureScale("_GlowTex", new Vector2(cellSize, 1));
 			letterBlocks[i].renderer.material.SetTextureOffset("_MainTex", new Vector2(cellSize*startY, 0));
 			letterBlocks[i].renderer.material.SetTextureOffset("_GlowTex", new Vector2(cellSize*startY, 0));
 			

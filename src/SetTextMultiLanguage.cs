@@ -138,6 +138,8 @@ public sealed class SetTextMultiLanguage : MonoBehaviour
 
 			if (respectMaxWidth)
 			{
+				// Measured at the original scale, so an earlier shrink does not make the text fit.
+				textMesh.transform.localScale = originalScale;
 				// Extents are half-widths; both sides of the comparison use them, so the ratio is
 				// unaffected.
 				float widthWorldSpace = GetComponent<TextMesh>().renderer.bounds.extents.x;

@@ -73,12 +73,13 @@ public class TextTyperScript : MonoBehaviour {
 		textMesh.text = string.Empty;
 		letterPos = 0;
 		playing = false;
+		reverse = false;
 	}
 	
 	public void ReversePlay() {
-		reverse = true;
-		// Starts one short of the full length; the first reverse step then shows Length minus two
-		// letters.
-		letterPos = text.Length-1;	
+		// Empty text has nothing to erase.
+		reverse = text.Length > 0;
+		// The first reverse step then shows Length minus one letters.
+		letterPos = text.Length;	
 	}
 }

@@ -148,8 +148,7 @@ public static class Util
 		var persistentObjects = UnityEngine.Object.FindObjectsOfType<Persistent>();
 		foreach(var persistentObject in persistentObjects)
 		{
-			// This destroys the Persistent components, not the GameObjects that carry them.
-			UnityEngine.Object.Destroy(persistentObject);
+			UnityEngine.Object.Destroy(persistentObject.gameObject);
 		}
 	}
 	

@@ -51,6 +51,8 @@ public sealed class WarpScript : MonoBehaviour {
                 case WarpState.Closed:
                     if (nextState == WarpState.Open) {
                         Open();
+                    } else if (nextState == WarpState.Delaying) {
+                        OpenWithDelay();
                     }
                     break;
             }
@@ -162,7 +164,7 @@ public sealed class WarpScript : MonoBehaviour {
             Open();
         }
 
-        // Delaying is neither Open nor Closed, so the settle handler never acts on it.
+        // A pending Delaying makes the settle handler open with the delay once closed.
         nextState = WarpState.Delaying;
     }
 
