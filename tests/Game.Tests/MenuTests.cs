@@ -472,6 +472,7 @@ public class MenuTests
 	public void ScriptsOnTheKeptCameraLetGoOfObjectsASceneChangeDestroyed()
 	{
 		Open("LevelPackScene");
+		GameObject.Find("PackTitle").AddComponent<DestroyChildrenOnTransitionEnd>();
 		Engine.Run(1f);
 		Press(KeyCode.Escape);
 		RunUntilLoaded("HomeScene");
@@ -521,5 +522,83 @@ public class MenuTests
 		RunUntilLoaded("HomeScene");
 		Assert.Equal("MenuTrack", music.clip.name);
 		Assert.True(music.isPlaying);
+	}
+
+	// ---- 8. panels, labels and texts
+
+	[Fact]
+	public void AWarpAskedToOpenWhileClosingOpensAgainAfterItsDelay()
+	{
+		Open("EffectsScene");
+		var warp = Get<WarpScript>("Panel");
+		Engine.Run(1.1f);
+		Assert.Equal(WarpScript.WarpState.WarpingOut, warp.State);
+		warp.OpenWithDelay();
+		Engine.Run(1.2f);
+		Assert.Equal(WarpScript.WarpState.Open, warp.State);
+	}
+
+	[Fact]
+	public void TextPlayedDuringAnEraseStaysTyped()
+	{
+		Open("EffectsScene");
+		var typer = Get<TextTyperScript>("Typer");
+		typer.Play("Shared");
+		Engine.Run(1f);
+		typer.ReversePlay();
+		Engine.Run(0.25f);
+		typer.Play("Saved");
+		Engine.Run(1.5f);
+		Assert.Equal("Saved", Get<TextMesh>("Typer").text);
+	}
+
+	[Fact]
+	public void ScrollingLettersShowOneCellOfTheLetterStrip()
+	{
+		Open("EffectsScene");
+		GameObject[] letters = GameObject.Find("Playfield").GetChildren().Where(go => go.name.StartsWith("Letter")).ToArray();
+		Assert.Equal(3, letters.Length);
+		foreach (GameObject letter in letters)
+		{
+			Assert.Equal(new Vector2(1f / 26, 1), letter.renderer.material.GetTextureScale("_MainTex"));
+			Assert.Equal(new Vector2(1f / 26, 1), letter.renderer.material.GetTextureScale("_GlowTex"));
+		}
+	}
+
+	[Fact]
+	public void ALabelShrunkToItsMaxWidthStaysShrunkWhenTheLanguageChanges()
+	{
+		Open("LevelPackScene");
+		var label = Portal("pack-1").FindInChildren("DifficultyText").GetComponent<SetTextMultiLanguage>();
+		Vector3 scale = label.transform.localScale;
+		label.respectMaxWidth = true;
+		label.maxWidth = label.renderer.bounds.extents.x / 2;
+		var languages = Get<MultiLanguageProvider>("MultiLanguageProvider");
+		languages.ActiveLanguage = SystemLanguage.French;
+		Assert.Equal(scale.x * 0.4f, label.transform.localScale.x, 4);
+		languages.ActiveLanguage = SystemLanguage.English;
+		Assert.Equal(scale.x * 0.4f, label.transform.localScale.x, 4);
+	}
+
+	[Fact]
+	public void AScrollerUnderAMovedParentStaysUnderTheMouse()
+	{
+		Open("EffectsScene");
+		GameObject strip = new GameObject("Strip");
+		strip.transform.position = new Vector3(10, 0, 0);
+		GameObject scroller = new GameObject("Scroller");
+		scroller.transform.parent = strip.transform;
+		scroller.transform.localPosition = new Vector3(1, 0, 0);
+		scroller.AddComponent<HorizontalScroller>();
+		Engine.Frame();
+		Vector2 at = Screen(scroller.transform.position);
+		Input.mousePosition = new Vector3(at.x, at.y, 0);
+		Input.SetKey(KeyCode.Mouse0, true);
+		Engine.Frame();
+		Assert.Equal(11f, scroller.transform.position.x, 3);
+		at = Screen(new Vector3(13, 0, 0));
+		Input.mousePosition = new Vector3(at.x, at.y, 0);
+		Engine.Frame();
+		Assert.Equal(13f, scroller.transform.position.x, 3);
 	}
 }
