@@ -63,7 +63,7 @@ public sealed class GPGManagerAdaptor
 
     private void SubmitNextScore()
     {
-        // Peek rather than dequeue: the request stays at the head until its event arrives, which
+        // Peek rather than dequeue: the request stays at the head until its event is handled, which
         // keeps the count above zero and blocks new submissions.
         ReportScoreParameters parameters = this.reportScoreRequests.Peek();
         PlayGameServices.submitScore(parameters.leaderboardID, parameters.score);
@@ -72,9 +72,11 @@ public sealed class GPGManagerAdaptor
     private void HandleSubmitScoreSucceededEvent(string leaderboardID, Dictionary<string, object> scoreReport)
     {
         // The event's leaderboard id is not checked; the head of the queue is assumed to be the
-        // request that finished.
-        ReportScoreParameters parameters = this.reportScoreRequests.Dequeue();
+        // request that finished. It stays at the head while its callback runs, so a request made
+        // from the callback waits behind it and is sent once, below.
+        ReportScoreParameters parameters = this.reportScoreRequests.Peek();
         parameters.callback(true);
+        this.reportScoreRequests.Dequeue();
 
         if (this.reportScoreRequests.Count > 0)
         {
@@ -84,8 +86,9 @@ public sealed class GPGManagerAdaptor
 
     private void HandleSubmitScoreFailedEvent(string leaderboardID, string error)
     {
-        ReportScoreParameters parameters = this.reportScoreRequests.Dequeue();
+        ReportScoreParameters parameters = this.reportScoreRequests.Peek();
         parameters.callback(false);
+        this.reportScoreRequests.Dequeue();
 
         if (this.reportScoreRequests.Count > 0)
         {
@@ -175,8 +178,9 @@ public sealed class GPGManagerAdaptor
 
     private void HandleUnlockAchievementSucceededEvent(string achievementId, bool newUnlock)
     {
-        UnlockAchievementParameters parameters = this.unlockAchievementRequests.Dequeue();
+        UnlockAchievementParameters parameters = this.unlockAchievementRequests.Peek();
         parameters.callback(true);
+        this.unlockAchievementRequests.Dequeue();
 
         if (this.unlockAchievementRequests.Count > 0)
         {
@@ -188,8 +192,9 @@ public sealed class GPGManagerAdaptor
     {
         Debug.Log("Unlock of " + achievementId + " failed. Reason: " + error);
 
-        UnlockAchievementParameters parameters = this.unlockAchievementRequests.Dequeue();
+        UnlockAchievementParameters parameters = this.unlockAchievementRequests.Peek();
         parameters.callback(false);
+        this.unlockAchievementRequests.Dequeue();
 
         if (this.unlockAchievementRequests.Count > 0)
         {
@@ -215,8 +220,9 @@ public sealed class GPGManagerAdaptor
     
     private void HandleIncrementAchievementSucceededEvent(string achievementId, bool newUnlock)
     {
-        IncrementAchievementParameters parameters = this.incrementAchievementRequests.Dequeue();
+        IncrementAchievementParameters parameters = this.incrementAchievementRequests.Peek();
         parameters.callback(true);
+        this.incrementAchievementRequests.Dequeue();
 
         if (this.incrementAchievementRequests.Count > 0)
         {
@@ -231,15 +237,16 @@ public sealed class GPGManagerAdaptor
         if (error.Trim() == "Network or unknown error: 5")
         {
             // Treat it as a success
-            this.incrementAchievementRequests.Dequeue().callback(true);
+            this.incrementAchievementRequests.Peek().callback(true);
         }
         else
         {
             Debug.Log("Increment of " + achievementId + " failed. Reason: " + error);
 
-            IncrementAchievementParameters parameters = this.incrementAchievementRequests.Dequeue();
+            IncrementAchievementParameters parameters = this.incrementAchievementRequests.Peek();
             parameters.callback(false);
         }
+        this.incrementAchievementRequests.Dequeue();
         
         if (this.incrementAchievementRequests.Count > 0)
         {

@@ -1,7 +1,8 @@
 // Stand-in for the Play Game Services plugin (PlayGameServices, GPGManager and their types): no Google service is
 // reached; sign-in, submitted scores and achievement progress are kept for the run and every request is answered
 // at once through GPGManager's events, with the failure event when the host sets Refuse or nobody is signed in; a
-// sign-in is left unanswered while the host sets Hold.
+// sign-in is left unanswered while the host sets Hold, and the other requests wait for the host's Answer while it
+// sets Defer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +37,9 @@ public static class PlayGameServices
 	public static bool Refuse;
 	/// <summary>The host leaves sign-ins unanswered, as a sign-in dialog the player has not closed.</summary>
 	public static bool Hold;
+	/// <summary>The host answers score and achievement requests itself, oldest first, with Answer: a service that replies on a later frame.</summary>
+	public static bool Defer;
+	public static readonly Queue<Action> Unanswered = new Queue<Action>();
 	public static GPGPlayerInfo LocalPlayer = NewLocalPlayer();
 	public static readonly List<GPGScore> Scores = new List<GPGScore>();
 	public static readonly Dictionary<string, int> AchievementSteps = new Dictionary<string, int>();
@@ -49,6 +53,8 @@ public static class PlayGameServices
 	{
 		Refuse = false;
 		Hold = false;
+		Defer = false;
+		Unanswered.Clear();
 		LocalPlayer = NewLocalPlayer();
 		signedIn = false;
 		Scores.Clear();
@@ -56,6 +62,11 @@ public static class PlayGameServices
 		UnlockedAchievements.Clear();
 		ShownViews.Clear();
 		GPGManager.ClearHandlers();
+	}
+
+	public static void Answer()
+	{
+		Unanswered.Dequeue()();
 	}
 
 	public static void init(string appId, bool flag1, bool flag2, bool flag3)
@@ -105,7 +116,7 @@ public static class PlayGameServices
 		string error = Check();
 		if (error != null)
 		{
-			GPGManager.RaiseSubmitScoreFailed(leaderboardId, error);
+			Reply(() => GPGManager.RaiseSubmitScoreFailed(leaderboardId, error));
 			return;
 		}
 		GPGScore kept = Scores.FirstOrDefault(x => x.leaderboardId == leaderboardId && x.playerId == LocalPlayer.playerId);
@@ -123,7 +134,7 @@ public static class PlayGameServices
 		var report = new Dictionary<string, object>();
 		report["leaderboardId"] = leaderboardId;
 		report["score"] = score;
-		GPGManager.RaiseSubmitScoreSucceeded(leaderboardId, report);
+		Reply(() => GPGManager.RaiseSubmitScoreSucceeded(leaderboardId, report));
 	}
 
 	public static void loadScoresForLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool isSocial, bool personalWindow)
@@ -131,13 +142,13 @@ public static class PlayGameServices
 		string error = Check();
 		if (error != null)
 		{
-			GPGManager.RaiseLoadScoresFailed(leaderboardId, error);
+			Reply(() => GPGManager.RaiseLoadScoresFailed(leaderboardId, error));
 			return;
 		}
 		List<GPGScore> scores = Scores.Where(x => x.leaderboardId == leaderboardId).OrderByDescending(x => x.value)
 			.Select(x => new GPGScore { leaderboardId = x.leaderboardId, playerId = x.playerId, displayName = x.displayName, value = x.value, writeTimestamp = x.writeTimestamp })
 			.ToList();
-		GPGManager.RaiseLoadScoresSucceeded(scores);
+		Reply(() => GPGManager.RaiseLoadScoresSucceeded(scores));
 	}
 
 	public static void unlockAchievement(string achievementId, bool showToast)
@@ -145,11 +156,11 @@ public static class PlayGameServices
 		string error = Check();
 		if (error != null)
 		{
-			GPGManager.RaiseUnlockAchievementFailed(achievementId, error);
+			Reply(() => GPGManager.RaiseUnlockAchievementFailed(achievementId, error));
 			return;
 		}
 		bool newUnlock = UnlockedAchievements.Add(achievementId);
-		GPGManager.RaiseUnlockAchievementSucceeded(achievementId, newUnlock);
+		Reply(() => GPGManager.RaiseUnlockAchievementSucceeded(achievementId, newUnlock));
 	}
 
 	public static void incrementAchievement(string achievementId, int steps)
@@ -157,14 +168,14 @@ public static class PlayGameServices
 		string error = Check();
 		if (error != null)
 		{
-			GPGManager.RaiseIncrementAchievementFailed(achievementId, error);
+			Reply(() => GPGManager.RaiseIncrementAchievementFailed(achievementId, error));
 			return;
 		}
 		int kept;
 		AchievementSteps.TryGetValue(achievementId, out kept);
 		AchievementSteps[achievementId] = kept + steps;
 		// The stand-in does not know an achievement's total steps, so an increment never reports a new unlock.
-		GPGManager.RaiseIncrementAchievementSucceeded(achievementId, false);
+		Reply(() => GPGManager.RaiseIncrementAchievementSucceeded(achievementId, false));
 	}
 
 	public static void showAchievements()
@@ -185,6 +196,14 @@ public static class PlayGameServices
 	private static GPGPlayerInfo NewLocalPlayer()
 	{
 		return new GPGPlayerInfo { playerId = "gpg-player", name = "Player" };
+	}
+
+	private static void Reply(Action raise)
+	{
+		if (Defer)
+			Unanswered.Enqueue(raise);
+		else
+			raise();
 	}
 
 	private static string Check()

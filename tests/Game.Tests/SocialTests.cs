@@ -183,6 +183,29 @@ public class SocialTests : System.IDisposable
 	}
 
 	[Fact]
+	public void RequestsMadeFromAnAnswerAreSentOnceWhenTheServiceAnswersLater()
+	{
+		Start(Android);
+		Authenticate();
+		PlayGameServices.Defer = true;
+		foreach (ILeaderboard board in Social.Leaderboards) board.AddScore(100);
+		Social.GetBinaryAchievement(Ids.BodyDoubleId).Unlock();
+		Social.GetBinaryAchievement(Ids.CrownstealerId).Unlock();
+		Social.GetIncrementalAchievement(Ids.EnjoyId).AddProgress(1);
+		Social.GetIncrementalAchievement(Ids.PickupId).AddProgress(2);
+		// The background sync runs once refused, then once accepted; each next upload starts from the answer before it.
+		foreach (bool refuse in new[] { true, false })
+		{
+			PlayGameServices.Refuse = refuse;
+			Engine.Run(61);
+			while (PlayGameServices.Unanswered.Count > 0) PlayGameServices.Answer();
+		}
+		Assert.Equal(Social.Leaderboards.Count, PlayGameServices.Scores.Count);
+		Assert.Equal(2, PlayGameServices.UnlockedAchievements.Count);
+		Assert.Equal(new[] { 1, 2 }, new[] { PlayGameServices.AchievementSteps[Ids.EnjoyId], PlayGameServices.AchievementSteps[Ids.PickupId] });
+	}
+
+	[Fact]
 	public void ServiceScreensOpenFromTheirButtonsAfterSigningIn()
 	{
 		Start(Android);
