@@ -44,9 +44,8 @@ public sealed class AmazonAchievementIncremental : IAchievement, IAchievementInc
     {
         get
         {
-            // Exact equality: if added steps overshoot totalSteps, this reports the achievement as
-            // not complete.
-            return steps == totalSteps;
+            // Added steps may overshoot totalSteps; that still counts as complete.
+            return steps >= totalSteps;
         }
     }
 
@@ -82,9 +81,9 @@ public sealed class AmazonAchievementIncremental : IAchievement, IAchievementInc
 
                 UnityEngine.SocialPlatforms.IAchievement achievement = Social.CreateAchievement();
                 achievement.id = id;
-                // Cast to double to avoid integer division. Example: 3 of 10 steps gives 30.0. A
-                // zero totalSteps makes this divide by zero.
-                achievement.percentCompleted = 100.0 * ((double) steps / totalSteps);
+                // Cast to double to avoid integer division. Example: 3 of 10 steps gives 30.0; steps
+                // beyond totalSteps give 100.0. A zero totalSteps makes this divide by zero.
+                achievement.percentCompleted = 100.0 * ((double) Math.Min(steps, totalSteps) / totalSteps);
                 achievement.ReportProgress(handler);
             }
             else

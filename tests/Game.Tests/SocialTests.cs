@@ -163,6 +163,16 @@ public class SocialTests : System.IDisposable
 	}
 
 	[Fact]
+	public void StepsBeyondAGameCircleAchievementsTotalReportItComplete()
+	{
+		Start(Amazon);
+		Authenticate();
+		Social.GetIncrementalAchievement("sizedoesmatter_achievements_kingslayer").AddProgress(6);
+		Engine.Run(61);
+		Assert.Equal(100.0, GameCircleSocial.Achievements["sizedoesmatter_achievements_kingslayer"]);
+	}
+
+	[Fact]
 	public void RefusedUploadsAreStoredAndSentAtTheNextSync()
 	{
 		Start(Android);
