@@ -35,6 +35,9 @@ public sealed class KingIcon : MonoBehaviour {
 		}
 		else {
 			sizePulse.enabled = false;
+			renderer.material = kingMaterial;
+			// Disabling the pulse can leave it mid-pulse.
+			transform.localScale = Vector3.one * sizePulse.MinScale;
 		}
 	}
 	

@@ -344,6 +344,20 @@ public class SocialTests : System.IDisposable
 		Assert.False(Kings.HasNewKing);
 	}
 
+	[Fact]
+	public void ASeenKingIconGoesBackToItsOwnLookWhateverThePulsesPhase()
+	{
+		Start(Android, 1000);
+		Authenticate();
+		Scenes.Open("HighscoreScene");
+		Engine.Run(0.3f);
+		GameObject icon = PlaceholderKingEntry().FindInChildren("KingIcon");
+		Assert.Equal("NewKing", icon.renderer.material.name);
+		Object.Destroy(GameObject.Find("ClearKings"));
+		Engine.Frame();
+		Assert.Equal(new object[] { false, Vector3.one }, new object[] { icon.renderer.material.name == "NewKing", icon.transform.localScale });
+	}
+
 	// ---- 6. LocalSocial
 
 	[Fact]
