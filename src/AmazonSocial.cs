@@ -164,7 +164,8 @@ public sealed class AmazonSocial : ISocial
     {
         if (!AGSClient.IsServiceReady())
         {
-            // When the service is not ready, the callback is never invoked.
+            // When the service is not ready, nothing is synced and failure is reported.
+            callback(false);
             return;
         }
 

@@ -38,7 +38,7 @@ public sealed class FacebookComboAdaptor
 	{
 		Initialize();
 		
-		// When a session already exists the callback is never invoked.
+		// When a session already exists the callback is answered at once.
 		if(!FacebookCombo.isSessionValid())
 		{
 			loginCallbacks.Add(callback);
@@ -48,6 +48,10 @@ public sealed class FacebookComboAdaptor
 				var permissions = new[] { "email" };
 				FacebookCombo.loginWithReadPermissions(permissions);
 			}
+		}
+		else
+		{
+			callback(true);
 		}
 	}
 	

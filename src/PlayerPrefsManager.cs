@@ -146,6 +146,7 @@ public sealed class PlayerPrefsManager : MonoBehaviour {
 			PlayerPrefs.SetInt(pair.Key, pair.Value);
 		}
 		this.intsChanged.Clear();
+		PlayerPrefs.Save();
 	}
 	
 	
