@@ -253,9 +253,10 @@ public class AmazonLeaderboard : ILeaderboard
         PlayerPrefs.SetInt(storageKeyHasScoreToSync, hasScoreToSyncStored);
         if (hasScoreToSync || hasScoreSyncing)
         {
-            // Truncated to int for storage; scores above int.MaxValue would not be restored
-            // correctly.
+            // Stored as two ints, the high half under a key of its own, so scores above int.MaxValue
+            // are restored correctly.
             PlayerPrefs.SetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync", (int) scoreToSync);
+            PlayerPrefs.SetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync.High", (int) (scoreToSync >> 32));
         }
     }
 
@@ -279,7 +280,7 @@ public class AmazonLeaderboard : ILeaderboard
             if (hasScoreToSync && PlayerPrefs.HasKey("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync"))
             {
                 // The scores dictionary keeps restored values even though Sync later clears it.
-                scoreToSync = PlayerPrefs.GetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync");
+                scoreToSync = ((long) PlayerPrefs.GetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync.High") << 32) | (uint) PlayerPrefs.GetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync");
             }
         }
     }

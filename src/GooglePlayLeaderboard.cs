@@ -242,9 +242,10 @@ public sealed class GooglePlayLeaderboard : ILeaderboard
         if (this.hasScoreToSync || this.hasScoreSyncing)
         {
             key = "GooglePlaySocial.Leaderboards." + this.id + ".ScoreToSync";
-            // The long is cast to int here and in Restore, so a score above Int32.MaxValue does
-            // not survive a restart unchanged.
+            // The long is kept as two ints, its high half under a key of its own, so a score above
+            // Int32.MaxValue survives a restart unchanged.
             PlayerPrefs.SetInt(key, (int)this.scoreToSync);
+            PlayerPrefs.SetInt(key + ".High", (int)(this.scoreToSync >> 32));
         }
     }
 
@@ -276,7 +277,7 @@ public sealed class GooglePlayLeaderboard : ILeaderboard
 
                 if (PlayerPrefs.HasKey(key))
                 {
-                    this.scoreToSync = PlayerPrefs.GetInt(key);
+                    this.scoreToSync = ((long)PlayerPrefs.GetInt(key + ".High") << 32) | (uint)PlayerPrefs.GetInt(key);
                 }
             }
         }

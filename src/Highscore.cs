@@ -62,7 +62,7 @@ public struct Highscore : System.IComparable<Highscore> {
 		} else if (a.Score < b.Score) {
 			return false;
 		} else {
-			return string.Compare(a.Name, b.Name) == 1;
+			return string.Compare(a.Name, b.Name) > 0;
 		}
 	}
 	
@@ -72,7 +72,7 @@ public struct Highscore : System.IComparable<Highscore> {
 		} else if (a.Score > b.Score) {
 			return false;
 		} else {
-			return string.Compare(a.Name, b.Name) == -1;
+			return string.Compare(a.Name, b.Name) < 0;
 		}
 	}
 }
