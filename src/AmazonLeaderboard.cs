@@ -37,7 +37,7 @@ public class AmazonLeaderboard : ILeaderboard
 
         Restore();
         // Runs before reAuth and the auth handler are set up. If the service is not ready, Sync
-        // returns without doing anything.
+        // reports failure without doing anything.
         Sync(isSuccess => {});
 
         reAuth = false;
@@ -193,7 +193,8 @@ public class AmazonLeaderboard : ILeaderboard
     {
         if (!AGSClient.IsServiceReady())
         {
-            // When the service is not ready, the callback is never invoked.
+            // When the service is not ready, nothing is synced and failure is reported.
+            callback(false);
             return;
         }
 
