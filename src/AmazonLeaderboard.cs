@@ -37,7 +37,7 @@ public class AmazonLeaderboard : ILeaderboard
 
         Restore();
         // Runs before reAuth and the auth handler are set up. If the service is not ready, Sync
-        // returns without doing anything.
+        // reports failure without doing anything.
         Sync(isSuccess => {});
 
         reAuth = false;
@@ -193,7 +193,8 @@ public class AmazonLeaderboard : ILeaderboard
     {
         if (!AGSClient.IsServiceReady())
         {
-            // When the service is not ready, the callback is never invoked.
+            // When the service is not ready, nothing is synced and failure is reported.
+            callback(false);
             return;
         }
 
@@ -253,9 +254,10 @@ public class AmazonLeaderboard : ILeaderboard
         PlayerPrefs.SetInt(storageKeyHasScoreToSync, hasScoreToSyncStored);
         if (hasScoreToSync || hasScoreSyncing)
         {
-            // Truncated to int for storage; scores above int.MaxValue would not be restored
-            // correctly.
+            // Stored as two ints, the high half under a key of its own, so scores above int.MaxValue
+            // are restored correctly.
             PlayerPrefs.SetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync", (int) scoreToSync);
+            PlayerPrefs.SetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync.High", (int) (scoreToSync >> 32));
         }
     }
 
@@ -279,7 +281,7 @@ public class AmazonLeaderboard : ILeaderboard
             if (hasScoreToSync && PlayerPrefs.HasKey("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync"))
             {
                 // The scores dictionary keeps restored values even though Sync later clears it.
-                scoreToSync = PlayerPrefs.GetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync");
+                scoreToSync = ((long) PlayerPrefs.GetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync.High") << 32) | (uint) PlayerPrefs.GetInt("AmazonGameCircle.Leaderboards." + id + ".ScoreToSync");
             }
         }
     }

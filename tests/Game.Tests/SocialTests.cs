@@ -163,6 +163,16 @@ public class SocialTests : System.IDisposable
 	}
 
 	[Fact]
+	public void StepsBeyondAGameCircleAchievementsTotalReportItComplete()
+	{
+		Start(Amazon);
+		Authenticate();
+		Social.GetIncrementalAchievement("sizedoesmatter_achievements_kingslayer").AddProgress(6);
+		Engine.Run(61);
+		Assert.Equal(100.0, GameCircleSocial.Achievements["sizedoesmatter_achievements_kingslayer"]);
+	}
+
+	[Fact]
 	public void RefusedUploadsAreStoredAndSentAtTheNextSync()
 	{
 		Start(Android);
@@ -180,6 +190,29 @@ public class SocialTests : System.IDisposable
 		Engine.Run(6);
 		Assert.Equal(1, PlayGameServices.AchievementSteps[Ids.EnjoyId]);
 		Assert.Equal(score, PlayGameServices.Scores.Single().value);
+	}
+
+	[Fact]
+	public void RequestsMadeFromAnAnswerAreSentOnceWhenTheServiceAnswersLater()
+	{
+		Start(Android);
+		Authenticate();
+		PlayGameServices.Defer = true;
+		foreach (ILeaderboard board in Social.Leaderboards) board.AddScore(100);
+		Social.GetBinaryAchievement(Ids.BodyDoubleId).Unlock();
+		Social.GetBinaryAchievement(Ids.CrownstealerId).Unlock();
+		Social.GetIncrementalAchievement(Ids.EnjoyId).AddProgress(1);
+		Social.GetIncrementalAchievement(Ids.PickupId).AddProgress(2);
+		// The background sync runs once refused, then once accepted; each next upload starts from the answer before it.
+		foreach (bool refuse in new[] { true, false })
+		{
+			PlayGameServices.Refuse = refuse;
+			Engine.Run(61);
+			while (PlayGameServices.Unanswered.Count > 0) PlayGameServices.Answer();
+		}
+		Assert.Equal(Social.Leaderboards.Count, PlayGameServices.Scores.Count);
+		Assert.Equal(2, PlayGameServices.UnlockedAchievements.Count);
+		Assert.Equal(new[] { 1, 2 }, new[] { PlayGameServices.AchievementSteps[Ids.EnjoyId], PlayGameServices.AchievementSteps[Ids.PickupId] });
 	}
 
 	[Fact]
@@ -309,6 +342,20 @@ public class SocialTests : System.IDisposable
 
 		Scenes.Open("LeaderboardStatisticsScene");
 		Assert.False(Kings.HasNewKing);
+	}
+
+	[Fact]
+	public void ASeenKingIconGoesBackToItsOwnLookWhateverThePulsesPhase()
+	{
+		Start(Android, 1000);
+		Authenticate();
+		Scenes.Open("HighscoreScene");
+		Engine.Run(0.3f);
+		GameObject icon = PlaceholderKingEntry().FindInChildren("KingIcon");
+		Assert.Equal("NewKing", icon.renderer.material.name);
+		Object.Destroy(GameObject.Find("ClearKings"));
+		Engine.Frame();
+		Assert.Equal(new object[] { false, Vector3.one }, new object[] { icon.renderer.material.name == "NewKing", icon.transform.localScale });
 	}
 
 	// ---- 6. LocalSocial
