@@ -77,7 +77,7 @@ public class OvershootAnimation : BaseAnimation, IAnimation
 	// Private methods
 	private static float Interpolate(float start, float end, float t, float tension, bool invert)
 	{
-		// Invert runs the curve backward. At t=0 it then gives start + (end-start)*0, and it ends
+		// Invert runs the curve backward. At t=0 it then gives start + (end-start)*1, that is end, and it ends
 		// at start rather than end.
 		t = invert ? 1.0f - t : t;
 		float t1 = t - 1.0f;

@@ -12,7 +12,7 @@ public class TransitionAway : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		// Runs from 1 to 0 over the transition's away time.
+		// Inverted, so Current runs from 0 to 1 over the transition's away time.
 		transitAnim = OvershootAnimation.Create(1f, 0f, Services.Camera.GetComponent<TransitionScript>().transitionAwayTime, 0f, true);
 		Services.Camera.GetComponent<TransitionScript>().OnTransitionAway += OnTransitionAway;
 	}
