@@ -14,8 +14,8 @@ public sealed class LevelPortalGeneratorStreamed : MonoBehaviour
 	private IEnumerator loadClip(string url, bool is3d, System.Action<AudioClip> result)
 	{
 			WWW www = new WWW(url);
-			// Waits only one frame, not for the download to finish, before reading the clip.
-			yield return null;
+			// Waits for the download to finish before reading the clip.
+			yield return www;
 			result(www.GetAudioClip(is3d));
 	}
 
@@ -23,25 +23,27 @@ public sealed class LevelPortalGeneratorStreamed : MonoBehaviour
 	{
         var musicFolder = new DirectoryInfo("/mnt/sdcard/SDM");
 
-		// Without the folder nothing is built and no camera focus is set.
-		if (!musicFolder.Exists)
+		// Without the folder or a pack folder in it nothing is built and no camera focus is set.
+		if (!musicFolder.Exists || musicFolder.GetDirectories().Length == 0)
 		{
 			yield break;
 		}
 
         var packs = musicFolder.GetDirectories();
         var pack = packs[0];
+        // Song folders without an mp3 have no song to play and get no portal.
+        var songs = System.Array.FindAll(pack.GetDirectories(), folder => folder.GetFiles("*.mp3").Length > 0);
 
 		levelPacks = new StreamedLevelPack[1];
 		
 		var levelPack = new StreamedLevelPack();
 		levelPacks[0] = levelPack;
 				
-		levelPack.levels = new StreamedLevelInfo[pack.GetDirectories().Length];
+		levelPack.levels = new StreamedLevelInfo[songs.Length];
 
-		for (int i = 0; i < pack.GetDirectories().Length; i++)
+		for (int i = 0; i < songs.Length; i++)
 		{
-			var song = pack.GetDirectories()[i];
+			var song = songs[i];
 			
 			var layers = song.GetFiles("*.txt");
 			var mp3s = song.GetFiles("*.mp3");
@@ -80,7 +82,8 @@ public sealed class LevelPortalGeneratorStreamed : MonoBehaviour
 			for (int j = 0; j < layers.Length; j++)
 			{
 				var layerWWW = new WWW("file://" + layers[j].FullName);
-				// The layer request is not waited on before its bytes are read.
+				// Each layer must finish downloading before its bytes are read.
+				yield return layerWWW;
 				levelPack.levels[i].StreamedLayers[j] = new MemoryStream(layerWWW.bytes);
 			}
 		}
@@ -144,9 +147,11 @@ public sealed class LevelPortalGeneratorStreamed : MonoBehaviour
             }
         }
         
-		// Starts the camera on the first portal; with no song folders the array is empty and this
-		// index fails.
-		GameObject.Find("Camera").GetComponent<MenuCameraScript>().Focus(levelPortals[0].GetComponent<MenuCameraFocusPoint>());
+		// Starts the camera on the first portal; with no song folders no camera focus is set.
+		if (levelPortals.Length > 0)
+		{
+			GameObject.Find("Camera").GetComponent<MenuCameraScript>().Focus(levelPortals[0].GetComponent<MenuCameraFocusPoint>());
+		}
 	}
 
 	private static void SetupDifficultyText(int difficulty, GameObject gameObject)

@@ -19,8 +19,7 @@ public class LoadAndPlayOnActivate : MonoBehaviour
 		private IEnumerator loadClip(string url, bool is3d, System.Action<AudioClip> result)
 		{
 				WWW www = new WWW(url);
-				// Unlike the streamed generator, this waits for the download to finish before
-				// reading the clip.
+				// Waits for the download to finish before reading the clip.
 				yield return www;
 				result(www.GetAudioClip(is3d));
 		}

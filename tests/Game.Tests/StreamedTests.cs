@@ -84,6 +84,14 @@ public class StreamedTests : System.IDisposable
 	}
 
 	[Fact]
+	public void ASongFolderWithoutAnMp3GetsNoPortalAndTheOthersStillDo()
+	{
+		Directory.CreateDirectory(Path.Combine(Scenes.SongFolder, "Pack", "Notes"));
+		Assert.NotNull(OpenTheSongs());
+		Assert.DoesNotContain(Debug.Logged, line => line.StartsWith("Exception"));
+	}
+
+	[Fact]
 	public void WithoutTheSongFolderNothingIsBuilt()
 	{
 		Scenes.Open("StreamedLevelPackScene");
