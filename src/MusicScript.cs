@@ -54,7 +54,7 @@ public sealed class MusicScript : MonoBehaviour {
             case MusicState.Intro:
                 return time;
             case MusicState.Outro:
-                return introTime + audio.clip.length + time;
+                return introTime + loopedTime + audio.clip.length + time;
             default:
                 return introTime + loopedTime + smoothTime;
         }
@@ -178,9 +178,9 @@ public sealed class MusicScript : MonoBehaviour {
     }
 
     public void Stutter(float duration) {
-        // Acts only while Playing or when looping is on. Update resumes the audio after `duration`
-        // seconds.
-        if (state == MusicState.Playing || shouldLoop) {
+        // Acts only while Playing, or while already stuttering when looping is on. Update resumes
+        // the audio after `duration` seconds.
+        if (state == MusicState.Playing || (shouldLoop && state == MusicState.Stuttering)) {
             state = MusicState.Stuttering;
             time = 0f;
             stutterTime = duration;

@@ -60,6 +60,23 @@ public class EndlessTests
 		Assert.Equal(count.ToString(), Text("PerfectGateRecord"));
 	}
 
+	[Fact]
+	public void WhenTheSongStopsLoopingItsClockRunsOnThroughTheOutro()
+	{
+		OpenEndless("Tap");
+		Play("Tap", 35f);
+		Assert.Equal(1, Services.MusicScript.TimesLooped);
+		Services.MusicScript.IsLooping = false;
+		float last = Services.MusicScript.GetTime();
+		for (float end = Time.time + 30; Time.time < end && Services.MusicScript.State != MusicScript.MusicState.Finished; )
+		{
+			Play("Tap", 0.001f);
+			Assert.True(Services.MusicScript.GetTime() > last - 0.1f, Services.MusicScript.State + " " + Services.MusicScript.GetTime() + " after " + last);
+			last = Services.MusicScript.GetTime();
+		}
+		Assert.Equal(MusicScript.MusicState.Finished, Services.MusicScript.State);
+	}
+
 	[Theory]
 	[InlineData(1)]
 	[InlineData(1000)]
