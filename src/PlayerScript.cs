@@ -120,14 +120,15 @@ public sealed class PlayerScript : MonoBehaviour {
             return;
         }
 
-        // The fitted size is compared, but the requested size is what gets stored.
+        // The requested size is fitted inside any gate around the player, and the fitted size is
+        // stored.
         var fittedSize = FitInsideGate(size, moving);
         if(fittedSize == this.size) {
             return;
         }
 
         shouldResize = true;
-        this.size = size;
+        this.size = fittedSize;
     }
 
     public void ResizeGrid(int size) {
@@ -302,6 +303,7 @@ public sealed class PlayerScript : MonoBehaviour {
             var boxScale = Services.PlayfieldScript.BoxScale;
             if(size == Size1) {
                 avatar.GetComponent<Avatar>().SetMaterial(redMaterial);
+                avatar.GetComponent<Avatar>().SetSize(1);
                 transform.localScale = new Vector3(boxScale, boxScale * 1f, boxScale);
             } else if(size == Size3) {
                 avatar.GetComponent<Avatar>().SetMaterial(greenMaterial);

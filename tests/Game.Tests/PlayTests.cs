@@ -157,6 +157,23 @@ public class PlayTests
 		Assert.Equal(1f, Services.Avatar.transform.localScale.y);
 	}
 
+	[Fact]
+	public void ARequestToGrowPastTheGateAroundThePlayerGrowsOnlyToTheGatesSizeUntilItPasses()
+	{
+		PlayerScript player = Enter();
+		Press(KeyCode.LeftArrow);
+		FixedGateScript gate = null;
+		RunUntil(() => (gate = Spawned<FixedGateScript>()) != null && gate.collider1d.State == CollisionState.StartTouch, 10);
+		Assert.Equal(PlayerScript.Size3, gate.size);
+		// A jump of two sizes at once, as the endless reverse effect asks for.
+		player.DesiredSize = PlayerScript.Size5;
+		Engine.Frame();
+		Assert.Equal(PlayerScript.Size3, player.Size);
+		RunUntil(() => gate.collider1d.State == CollisionState.Finished, 5);
+		Engine.Frame();
+		Assert.Equal(PlayerScript.Size5, player.Size);
+	}
+
 	// ---- gates
 
 	/// <summary>The third gate is five lanes wide; the player meets it at sizes 5, 3 or 1.</summary>
