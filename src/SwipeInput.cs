@@ -212,8 +212,9 @@ public sealed class SwipeInput : MonoBehaviour, IPlayerInput {
                 }
             }
 
-            // The final movement is applied before the slot is freed.
-            if (t.phase == TouchPhase.Ended) {
+            // The final movement is applied before the slot is freed, also when the system cancels
+            // the touch.
+            if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
                 if (t.fingerId == posId) {
                     if (positionEnabled)
                         Move(t);
@@ -245,7 +246,7 @@ public sealed class SwipeInput : MonoBehaviour, IPlayerInput {
                 }
             }
 
-            if (t.phase == TouchPhase.Ended) {
+            if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
                 if (t.fingerId == resizeId) {
                     if (resizeEnabled)
                         Resize(t);

@@ -107,6 +107,20 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AfterTheSystemCancelsASwipeTheNextSwipesStepFromTheirOwnStart()
+	{
+		PlayerScript player = Enter("Swipe");
+		foreach (float x in new[] { 300f, 900f })
+		{
+			Touch(TouchPhase.Began, x, 300);
+			Touch(TouchPhase.Canceled, x, 300);
+			Swipe(x, 100, 40);
+		}
+		Assert.Equal(PlayerScript.StartingPosition + 1, player.Pos);
+		Assert.Equal(PlayerScript.Size5, player.Size);
+	}
+
+	[Fact]
 	public void ArrowKeysMoveAndResizeThePlayerWithinTheGrid()
 	{
 		PlayerScript player = Enter();
