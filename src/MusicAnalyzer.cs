@@ -123,11 +123,9 @@ public sealed class MusicAnalyzer : MonoBehaviour
                 }
             }
             
-            if (this.beatsEnabled)
+            // The average starts at zero; a band is tested for a beat once it has a history.
+            if (this.beatsEnabled && this.averages[i] > 0)
             {
-                // The average starts at zero and drifts toward the raw samples, which can be
-                // negative; a zero or negative average gives infinity, NaN or a negative ratio
-                // here.
                 var deviation = this.normalizedSamples[i] / this.averages[i];
                 
                 if (deviation >= MusicAnalyzer.BeatThreshold)
@@ -136,10 +134,9 @@ public sealed class MusicAnalyzer : MonoBehaviour
                 }
             }
             
-            // Signed samples are averaged, so the value swings around zero rather than tracking
-            // loudness. It is updated after the beat test, so the current frame is compared
-            // against past frames only.
-            this.averages[i] = (this.samples[i] * SampleWeight) + (this.averages[i] * AverageWeight);
+            // Sample magnitudes are averaged, so the value tracks loudness. It is updated after the
+            // beat test, so the current frame is compared against past frames only.
+            this.averages[i] = (Mathf.Abs(this.samples[i]) * SampleWeight) + (this.averages[i] * AverageWeight);
         }
         
         // Channel 0 and channel 1 are read separately and averaged below, so Spectrum holds the

@@ -116,6 +116,21 @@ public class MenuEffectsTests
 	}
 
 	[Fact]
+	public void BeatsComeWithAFiniteStrengthAndNotFromASteadyTone()
+	{
+		Open();
+		var analyzer = GameObject.Find("Camera").GetComponent<MusicAnalyzer>();
+		analyzer.BeatsEnabled = true;
+		var beats = new System.Collections.Generic.List<float>();
+		analyzer.Beat += (band, strength) => beats.Add(strength);
+		Engine.Run(2f);
+		Assert.All(beats, strength => Assert.True(strength >= 16f && !float.IsInfinity(strength), strength.ToString()));
+		beats.Clear();
+		Engine.Run(2f);
+		Assert.Empty(beats);
+	}
+
+	[Fact]
 	public void PanelWarpsOpenDisturbsTheLinesAndClosesAfterItsDelay()
 	{
 		Open();
