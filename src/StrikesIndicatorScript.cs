@@ -9,16 +9,19 @@ public class StrikesIndicatorScript : MonoBehaviour
 	
 	private void Start()
 	{
+		// Slot 1 of the renderer's materials is the lit look and slot 0 the unlit one; both are kept
+		// here, since setting the material replaces slot 0.
+		Material unlit = gameObject.renderer.materials[0];
+		Material lit = gameObject.renderer.materials[1];
 		GameObject.Find ("MultiplierTracker").GetComponent<MultiplierTrackerScript> ().TotalImperfectGatesChanged += delegate(int imperfectGates)
 		{
 			if(imperfectGates >= strike) 
 			{
-				// Slot 1 of the renderer's materials is the lit look and slot 0 the unlit one.
-				gameObject.renderer.material = gameObject.renderer.materials[1];
+				gameObject.renderer.material = lit;
 			}
 			else
 			{
-				gameObject.renderer.material = gameObject.renderer.materials[0];
+				gameObject.renderer.material = unlit;
 			}
 		};
 	}
