@@ -36,9 +36,9 @@ public sealed class AutoPilot : MonoBehaviour {
                     var expectedPos = GameScript.GridHeight - 1 - nextGate.center;
 
                     if (Services.PlayerScript.Pos != expectedPos) {
-                        // The animation offset is current minus target, and it plays only when the
-                        // values differ.
-                        Services.PlayerScript.MoveAnim(Services.PlayerScript.Pos - expectedPos);
+                        // The animation direction is target minus current, as the keys give it;
+                        // it plays only when the values differ.
+                        Services.PlayerScript.MoveAnim(expectedPos - Services.PlayerScript.Pos);
                     }
 
                     if (Services.PlayerScript.Size != nextGate.size) {
@@ -58,7 +58,7 @@ public sealed class AutoPilot : MonoBehaviour {
                     var expectedPos = GameScript.GridHeight - 1 - nextDoubleTrigger.center;
 
                     if (Services.PlayerScript.Pos != expectedPos) {
-                        Services.PlayerScript.MoveAnim(Services.PlayerScript.Pos - expectedPos);
+                        Services.PlayerScript.MoveAnim(expectedPos - Services.PlayerScript.Pos);
                     }
 
                     // Trigger branches shrink the player to size 1.
@@ -76,7 +76,7 @@ public sealed class AutoPilot : MonoBehaviour {
                     var expectedPos = GameScript.GridHeight - 1 - nextSlowMoTrigger.center;
 
                     if (Services.PlayerScript.Pos != expectedPos) {
-                        Services.PlayerScript.MoveAnim(Services.PlayerScript.Pos - expectedPos);
+                        Services.PlayerScript.MoveAnim(expectedPos - Services.PlayerScript.Pos);
                     }
 
                     if (Services.PlayerScript.Size != 1) {

@@ -264,8 +264,8 @@ public sealed class EntityControllerScript : MonoBehaviour
     }
     
     /// <summary>
-    /// The pool stacks hold objects that are also in the entity lists, so only the stacks are
-    /// cleared here, not destroyed separately.
+    /// Recycled gates on the pool stacks are in neither entity list, so they are destroyed here
+    /// too.
     /// </summary>
     public void ClearEntities()
     {
@@ -275,6 +275,16 @@ public sealed class EntityControllerScript : MonoBehaviour
         }
         
         foreach (var entity in passedEntities)
+        {
+            Destroy(entity);
+        }
+        
+        foreach (var entity in inactiveFixedGates)
+        {
+            Destroy(entity);
+        }
+        
+        foreach (var entity in inactiveClampGates)
         {
             Destroy(entity);
         }

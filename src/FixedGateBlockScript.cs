@@ -53,9 +53,9 @@ public sealed class FixedGateBlockScript : MonoBehaviour
                 
                 gateBlockParticleSystem.startColor = Color.red;
                 gateBlockParticleSystem.startSpeed = 400.0f;
-                // On a crash the emitter is aimed along the player-to-gate direction, and its
-                // rotation is put back afterwards.
-                gateBlockParticleSystem.transform.rotation = Quaternion.FromToRotation(player.transform.position, transform.position);
+                // On a crash the emitter's forward axis is aimed along the player-to-gate direction,
+                // and its rotation is put back afterwards.
+                gateBlockParticleSystem.transform.rotation = Quaternion.FromToRotation(Vector3.forward, transform.position - player.transform.position);
                 for (int i = 0; i < numBlocks; ++i)
                 {
                     // Centre of block i in the unit-tall column: with 4 blocks, block 0 sits at

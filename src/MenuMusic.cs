@@ -27,7 +27,7 @@ public sealed class MenuMusic : MonoBehaviour {
 		if (isPlaying) {
 			// The source stopped, so the next track starts, or the single clip restarts.
 			if (!audio.isPlaying) {
-                if (menuMusicTracks.Length > 0) {
+                if (menuMusicTracks.Length > 0 || onetrack) {
                     if (!onetrack) {
 						++currentTrack;
 						// Wraps to the first track after the last.
@@ -38,8 +38,8 @@ public sealed class MenuMusic : MonoBehaviour {
 		
 					audio.Play();
                 } else {
-                    // With no tracks, playback is marked stopped so this check is not repeated
-                    // each frame.
+                    // With no tracks and no single clip, playback is marked stopped so this check
+                    // is not repeated each frame.
                     isPlaying = false;
                 }
 			}

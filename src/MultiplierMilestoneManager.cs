@@ -19,9 +19,9 @@ public sealed class MultiplierMilestoneManager : MonoBehaviour
             return;
         }
 
-        // Splitting on runs of whitespace means each word in the text asset is one milestone name,
-        // and names are picked in file order.
-        milestoneNames = Regex.Split(milestoneTextAsset.text, "\\s+");
+        // Splitting the trimmed text on runs of whitespace means each word in the text asset is one
+        // milestone name, and names are picked in file order.
+        milestoneNames = Regex.Split(milestoneTextAsset.text.Trim(), "\\s+");
 
         var playerPrefsManager = GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>();
         var multiplierEffects = true;

@@ -51,8 +51,8 @@ public sealed class ScoreTextScript : MonoBehaviour {
 			}
 			
 			// Lerps from the current displayed value each frame, so the approach eases out rather
-			// than running linearly.
-			current = ( long)Mathf.Lerp( current, target, time/countTime );
+			// than running linearly; the step is taken in whole points, so it ends on the exact score.
+			current = current + ( long)( ( target - current ) * (double)( time/countTime ) );
 			this.gameObject.GetComponent<TextMesh>().text = Util.FormatScore( this.current );
 		}
 

@@ -51,6 +51,8 @@ public sealed class TutorialStage2 : MonoBehaviour {
 	private void StepEnd(int step) {
 		if (step == 2) {
 			Services.PlayerScript.PositionChanged -= PosChanged;
+			tutorial.OnTutorialStepStart -= StepStart;
+			tutorial.OnTutorialStepEnd -= StepEnd;
 			Destroy(this);
 		}
 	}

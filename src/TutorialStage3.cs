@@ -53,6 +53,8 @@ public sealed class TutorialStage3 : MonoBehaviour {
 	private void StepEnd(int step) {
 		if (step == 3) {
 			Services.PlayerScript.SizeChanged -= SizeChanged;
+			tutorial.OnTutorialStepStart -= StepStart;
+			tutorial.OnTutorialStepEnd -= StepEnd;
 			Destroy(this);
 		}
 	}

@@ -54,6 +54,8 @@ public class TutorialStage4 : MonoBehaviour {
 	private void StepEnd(int step) {
 		if (step == 4) {
 			Services.PlayerScript.SizeChanged -= SizeChanged;
+			tutorial.OnTutorialStepStart -= StepStart;
+			tutorial.OnTutorialStepEnd -= StepEnd;
 			Destroy(this);
 		}
 	}

@@ -54,6 +54,8 @@ public class TutorialStage5 : MonoBehaviour {
 	private void StepEnd(int step) {
 		if (step == 5) {
 			Services.PlayerScript.SizeChanged -= SizeChanged;
+			tutorial.OnTutorialStepStart -= StepStart;
+			tutorial.OnTutorialStepEnd -= StepEnd;
 			Destroy(this);
 		}
 	}

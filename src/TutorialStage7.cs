@@ -90,6 +90,8 @@ public class TutorialStage7 : MonoBehaviour {
 			tutorial.ResizeEnabled = false;
 			gatesProgress.GetComponent<SliderScript>().Deactivate();
 			audio.Stop();
+			tutorial.OnTutorialStepStart -= StepStart;
+			tutorial.OnTutorialStepEnd -= StepEnd;
 			Destroy(this);
 		}
 	}

@@ -28,6 +28,8 @@ public sealed class TutorialStage8 : MonoBehaviour {
 	
 	private void StepEnd(int step) {
 		if (step == 7) {
+			tutorial.OnTutorialStepStart -= StepStart;
+			tutorial.OnTutorialStepEnd -= StepEnd;
 			Destroy(this);
 		}
 	}
