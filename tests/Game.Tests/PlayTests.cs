@@ -107,6 +107,20 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AfterTheSystemCancelsASwipeTheNextSwipesStepFromTheirOwnStart()
+	{
+		PlayerScript player = Enter("Swipe");
+		foreach (float x in new[] { 300f, 900f })
+		{
+			Touch(TouchPhase.Began, x, 300);
+			Touch(TouchPhase.Canceled, x, 300);
+			Swipe(x, 100, 40);
+		}
+		Assert.Equal(PlayerScript.StartingPosition + 1, player.Pos);
+		Assert.Equal(PlayerScript.Size5, player.Size);
+	}
+
+	[Fact]
 	public void ArrowKeysMoveAndResizeThePlayerWithinTheGrid()
 	{
 		PlayerScript player = Enter();
@@ -155,6 +169,23 @@ public class PlayTests
 		Press(KeyCode.RightArrow);
 		Engine.Run(0.5f);
 		Assert.Equal(1f, Services.Avatar.transform.localScale.y);
+	}
+
+	[Fact]
+	public void ARequestToGrowPastTheGateAroundThePlayerGrowsOnlyToTheGatesSizeUntilItPasses()
+	{
+		PlayerScript player = Enter();
+		Press(KeyCode.LeftArrow);
+		FixedGateScript gate = null;
+		RunUntil(() => (gate = Spawned<FixedGateScript>()) != null && gate.collider1d.State == CollisionState.StartTouch, 10);
+		Assert.Equal(PlayerScript.Size3, gate.size);
+		// A jump of two sizes at once, as the endless reverse effect asks for.
+		player.DesiredSize = PlayerScript.Size5;
+		Engine.Frame();
+		Assert.Equal(PlayerScript.Size3, player.Size);
+		RunUntil(() => gate.collider1d.State == CollisionState.Finished, 5);
+		Engine.Frame();
+		Assert.Equal(PlayerScript.Size5, player.Size);
 	}
 
 	// ---- gates
