@@ -8,13 +8,13 @@ public sealed class Credits : MonoBehaviour {
 	/// Scrolls the credits up until y passes limit, then transitions to HomeScene.
 	/// </summary>
 	void Update () {
-		var z = transform.localPosition;
-		if(z.y < limit) {
-			z.y += speed * Time.deltaTime;
-			transform.localPosition = z;
+		var position = transform.localPosition;
+		if(position.y < limit) {
+			position.y += speed * Time.deltaTime;
+			transform.localPosition = position;
 			// After the transition starts, y is past limit, so the outer check stops further
 			// movement and transitions.
-			if(z.y > limit) {
+			if(position.y > limit) {
 				TransitionScript transition = GameObject.Find("Camera").GetComponent<TransitionScript>();
 				transition.Transit("HomeScene", Transition.Right);
 			}
