@@ -96,7 +96,7 @@ public class PortalWheelScript : MonoBehaviour {
         float starting = -lineandspace * levels.Count / 2;
         starting += lineandspace / 2;
 
-        float starting2 = (levels.Count - 1) / 2.0F;
+        float middleSlot = (levels.Count - 1) / 2.0F;
         for (int i = 0; i < levels.Count; ++i) {
             var levelPortalCopy = Instantiate(levelPortalNew) as GameObject;
             levelPortalCopy.transform.parent = wheelCenter.transform;
@@ -112,7 +112,7 @@ public class PortalWheelScript : MonoBehaviour {
 
         // Half the span between the outer slot centers plus this object's own y; it is used both
         // as the clamp bound and as the start offset.
-        halfHeight = gameObject.transform.localPosition.y + lineandspace * starting2;
+        halfHeight = gameObject.transform.localPosition.y + lineandspace * middleSlot;
         wheelCenter.transform.localPosition = new Vector3(0, (float)-halfHeight, 0);
     }
 
