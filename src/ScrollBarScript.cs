@@ -25,7 +25,7 @@ public sealed class ScrollBarScript : MonoBehaviour
     /// </summary>
     public DelegateOnFocused OnFocused;
 
-    private float constraint;
+    private float grabOffset;
     private float centerMax;
     private float limitSpeed = 0.04f;
     private float limitForceFactor = 0.7f;
@@ -86,7 +86,7 @@ public sealed class ScrollBarScript : MonoBehaviour
         centerMax = spacing * (elements.Count - 1);
         lastPosition = 0;
         lastFocusedIndex = -1;
-        constraint = 0;
+        grabOffset = 0;
         velocity = 0;
         swiping = false;
         scrollingTo = false;
@@ -208,12 +208,12 @@ public sealed class ScrollBarScript : MonoBehaviour
         }
 
         // HACK: swiping false when a meshbutton is pressed
-        bool clickBool = true;
+        bool noChildButtonDown = true;
         foreach (MeshButtonScript meshbutton in childMeshButtonScripts)
         {
             if (meshbutton.State == MeshButtonScript.ButtonState.Down)
             {
-                clickBool = false;
+                noChildButtonDown = false;
                 break;
             }
         }
@@ -229,7 +229,7 @@ public sealed class ScrollBarScript : MonoBehaviour
                     .IntersectRay(Services.Camera.camera.ScreenPointToRay(Input.GetTouch(0).position)))
             {
                 // Keeps the grab offset so the content does not jump under the finger.
-                constraint = worldTouchPos.x - center.transform.localPosition.x;
+                grabOffset = worldTouchPos.x - center.transform.localPosition.x;
                 lastPosition = worldTouchPos.x;
                 swiping = true;
                 touchPosStart = worldTouchPos.x;
@@ -295,7 +295,7 @@ public sealed class ScrollBarScript : MonoBehaviour
             if (scrollArea.GetComponent<MeshRenderer>().bounds
                     .IntersectRay(Services.Camera.camera.ScreenPointToRay(Input.mousePosition)))
             {
-                constraint = worldTouchPos.x - center.transform.localPosition.x;
+                grabOffset = worldTouchPos.x - center.transform.localPosition.x;
                 lastPosition = worldTouchPos.x;
                 swiping = true;
                 touchPosStart = worldTouchPos.x;
@@ -348,7 +348,7 @@ public sealed class ScrollBarScript : MonoBehaviour
         }
 
         // Dragging reads touch 0 even in the mouse path, so this assumes a touch is present.
-        if (meshButtonScript.State == MeshButtonScript.ButtonState.Down && clickBool && swiping)
+        if (meshButtonScript.State == MeshButtonScript.ButtonState.Down && noChildButtonDown && swiping)
         {
             // scroll left and right
             Vector3 worldTouchPos = Services.Camera.camera.ScreenToWorldPoint(new Vector3(
@@ -368,7 +368,7 @@ public sealed class ScrollBarScript : MonoBehaviour
             velocityAverage.Enqueue(velo);
 
             Vector3 pos = center.transform.localPosition;
-            pos.x = worldTouchPos.x - constraint;
+            pos.x = worldTouchPos.x - grabOffset;
             center.transform.localPosition = pos;
 
             lastPosition = worldTouchPos.x;
