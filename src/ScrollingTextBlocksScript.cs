@@ -36,15 +36,15 @@ public class ScrollingTextBlocksScript : MonoBehaviour {
 			
 			// Letters are mapped into a 26-cell horizontal strip, A at cell 0; characters outside
 			// A to Z give an index outside that range.
-			int startY = LetterToIndex(text.ToUpper().ToCharArray()[i]);
+			int letterIndex = LetterToIndex(text.ToUpper().ToCharArray()[i]);
 			
 			float cellSize = 1.0f/26.0f;
 			letterBlocks[i].renderer.material.SetTextureScale("_MainTex", new Vector2(cellSize, 1));
 			letterBlocks[i].renderer.material.SetTextureScale("_GlowTex", new Vector2(cellSize, 1));
-			letterBlocks[i].renderer.material.SetTextureOffset("_MainTex", new Vector2(cellSize*startY, 0));
-			letterBlocks[i].renderer.material.SetTextureOffset("_GlowTex", new Vector2(cellSize*startY, 0));
+			letterBlocks[i].renderer.material.SetTextureOffset("_MainTex", new Vector2(cellSize*letterIndex, 0));
+			letterBlocks[i].renderer.material.SetTextureOffset("_GlowTex", new Vector2(cellSize*letterIndex, 0));
 			
-			print(startY);
+			print(letterIndex);
 
 		}
 
