@@ -8,8 +8,8 @@ public sealed class SwitchActiveByFirstRun : MonoBehaviour {
 	public bool toggle;
 
 	private void Start() {
-		PlayerPrefsManager PPM = GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>();
-		bool active = PPM.HasKey("TutorialCompleted");
+		PlayerPrefsManager playerPrefsManager = GameObject.Find("PlayerPrefsManager").GetComponent<PlayerPrefsManager>();
+		bool active = playerPrefsManager.HasKey("TutorialCompleted");
 		gameObject.SetActive(active ^ toggle);
 	}
 }
