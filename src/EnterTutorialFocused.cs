@@ -8,12 +8,12 @@ public sealed class EnterTutorialFocused : MonoBehaviour {
 	public MenuCameraFocusPoint afterFocusPoint;
 
 	private MenuCameraScript menuCamera;
-	private MenuCameraScript.MenuCameraStateHandler action;
+	private MenuCameraScript.MenuCameraStateHandler onStateChanged;
 
 	void Start () {
 		GameObject cameraObject = GameObject.Find("Camera");
 		menuCamera = cameraObject.GetComponent<MenuCameraScript>();
-		action = (MenuCameraScript.MenuCameraState stateSnapshot) =>
+		onStateChanged = (MenuCameraScript.MenuCameraState stateSnapshot) =>
 		{
 			if((stateSnapshot == MenuCameraScript.MenuCameraState.Focused)
 				&& (menuCamera.CurrentFocusPoint.gameObject == gameObject))	
@@ -38,7 +38,7 @@ public sealed class EnterTutorialFocused : MonoBehaviour {
 				Application.LoadLevel("TutorialScene");
 			}
 		};
-		menuCamera.StateChanged += action;
+		menuCamera.StateChanged += onStateChanged;
 	}
 
 	/// <summary>
@@ -46,6 +46,6 @@ public sealed class EnterTutorialFocused : MonoBehaviour {
 	/// is gone.
 	/// </summary>
 	void OnDestroy() {
-		menuCamera.StateChanged -= action;
+		menuCamera.StateChanged -= onStateChanged;
 	}
 }
