@@ -74,11 +74,11 @@ public static class Util
 	
 	public static string FormatName(string name, int maximumNameLength)
 	{
-		var result = name.Split(' ');
+		var words = name.Split(' ');
 		
 		name = string.Empty;
 		
-		foreach(var s in result)
+		foreach(var s in words)
 		{
         	// Words are always added until the name reaches 3 characters; after that a word is
         	// added only if it fits. The leading space is removed by Clip.
