@@ -103,7 +103,7 @@ public class PortalWheelScript : MonoBehaviour {
             levelPortalCopy.transform.localScale = new Vector3(width, height, 1);
             // The first level is placed at the top, so list order reads top to bottom.
             int reverseIndex = levels.Count - 1 - i;
-            levelPortalCopy.transform.localPosition = new Vector3(0, (float)(starting + lineandspace * reverseIndex), 0);
+            levelPortalCopy.transform.localPosition = new Vector3(0, starting + lineandspace * reverseIndex, 0);
             levelPortalCopy.GetComponent<LevelPortalScript>().portalWheel = this.gameObject;
             levelPortalCopy.GetComponent<LevelPortalScript>().levelInfo = levels[i];
 
@@ -113,7 +113,7 @@ public class PortalWheelScript : MonoBehaviour {
         // Half the span between the outer slot centers plus this object's own y; it is used both
         // as the clamp bound and as the start offset.
         halfHeight = gameObject.transform.localPosition.y + lineandspace * middleSlot;
-        wheelCenter.transform.localPosition = new Vector3(0, (float)-halfHeight, 0);
+        wheelCenter.transform.localPosition = new Vector3(0, -halfHeight, 0);
     }
 
     private void Update() {
@@ -124,13 +124,13 @@ public class PortalWheelScript : MonoBehaviour {
         }
 
         if (positionState == PositionState.Center) {
-            float wheelheight = (levels.Count * (float)lineandspace);
+            float wheelheight = (levels.Count * lineandspace);
             float halfwheelheight = wheelheight / 2;
             float currentwheelpos = wheelCenter.transform.localPosition.y;
             float fromcenter = currentwheelpos - halfwheelheight + wheelheight;
             // Slot index under the marker, taken from the wheel's offset; it must stay within
             // 0..Count-1 because it indexes levels and levelPortals.
-            focusIndex = Mathf.FloorToInt(fromcenter * 10 / (float)(lineandspace * 10));
+            focusIndex = Mathf.FloorToInt(fromcenter * 10 / (lineandspace * 10));
 
             if (meshButtonScript.State == MeshButtonScript.ButtonState.Down) {
                 float screenoffset = Input.mousePosition.y - screenfrom;
@@ -215,12 +215,12 @@ public class PortalWheelScript : MonoBehaviour {
 
         // no scrolling above or below the wheel
         if(wheelCenter.transform.localPosition.y <-halfHeight) {
-            wheelCenter.transform.localPosition = new Vector3(0, (float)-halfHeight, 0);
+            wheelCenter.transform.localPosition = new Vector3(0, -halfHeight, 0);
             spinning = false;
             Focus();
         }
         else if(wheelCenter.transform.localPosition.y > halfHeight) {
-            wheelCenter.transform.localPosition = new Vector3(0, (float)halfHeight, 0);
+            wheelCenter.transform.localPosition = new Vector3(0, halfHeight, 0);
             spinning = false;
             Focus();
         }
@@ -251,7 +251,7 @@ public class PortalWheelScript : MonoBehaviour {
         // Snaps so that the focused slot lines up with the marker, moving the wheel by its offset
         // from slot focusIndex.
         float distance = wheelCenter.transform.localPosition.y + halfHeight - pos;
-        desiredPos = (float)(wheelCenter.transform.localPosition.y - distance);
+        desiredPos = wheelCenter.transform.localPosition.y - distance;
 
         scrollAnim.Play();
     }
