@@ -52,7 +52,7 @@ public class ScrollingTextBlocksScript : MonoBehaviour {
 
 	private int LetterToIndex(char letter)
 	{
-		return ((int)letter - (int)'A');
+		return letter - 'A';
 	}
 	
 	// Update is called once per frame
