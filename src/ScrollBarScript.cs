@@ -316,8 +316,7 @@ public sealed class ScrollBarScript : MonoBehaviour
                 {
                     // Mouse release uses only the last frame's delta as fling velocity, not the
                     // average.
-                    float velo = worldTouchPos.x - lastPosition;
-                    velocity = velo;
+                    velocity = worldTouchPos.x - lastPosition;
                 }
 
                 swiping = false;
