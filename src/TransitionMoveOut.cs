@@ -50,7 +50,7 @@ public class TransitionMoveOut : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		transitAnim.Update( ((Time.deltaTime)) );
+		transitAnim.Update( Time.deltaTime );
 		
 		if (transitAnim.State == AnimationState.Playing) {
 			transform.position = Vector3.Lerp(transitionFrom, transitionFrom + destination, transitAnim.Current);
