@@ -89,7 +89,7 @@ public sealed class CameraScript : MonoBehaviour {
 		// The weighted averages are recomputed only after a pull changes, was added or was
 		// removed.
 		if( this.isDirty ) {
-			if( ( (ICollection<CameraPull>)this.positionPulls ).Count > 0 ) {
+			if( this.positionPulls.Count > 0 ) {
 				this.targetPosition = Vector3.zero;
 				float weight = 0;
 				
@@ -103,7 +103,7 @@ public sealed class CameraScript : MonoBehaviour {
 				this.targetPosition /= weight;
 			}
 			
-			if( ( (ICollection<CameraPull>)this.lookAtPulls ).Count > 0 ) {
+			if( this.lookAtPulls.Count > 0 ) {
 				this.targetLookAt = Vector3.zero;
 				float weight = 0;
 				

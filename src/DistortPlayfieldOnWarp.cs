@@ -25,7 +25,7 @@ public sealed class DistortPlayfieldOnWarp : MonoBehaviour {
 	/// Pushes every divider line along z; negative on warp in, positive on warp out.
 	/// </summary>
 	void WarpField( float amount ) {
-		WobblyLineCpu[] lines = (WobblyLineCpu[])GameObject.Find("Dividers").GetComponentsInChildren<WobblyLineCpu>();
+		WobblyLineCpu[] lines = GameObject.Find("Dividers").GetComponentsInChildren<WobblyLineCpu>();
 
 		foreach( WobblyLineCpu line in lines) {		
 
