@@ -72,8 +72,7 @@ public sealed class BodyDoubleEffectScript : MonoBehaviour
 	    
 	    animationFirst.Play ();
 
-		GameObject triggerTextObject = Services.GameScript.triggerText;
-		GameObject triggerText = Instantiate(triggerTextObject) as GameObject;
+		GameObject triggerText = Instantiate(Services.GameScript.triggerText) as GameObject;
 
 		MultiLanguageProvider mlp = GameObject.Find("MultiLanguageProvider").GetComponent<MultiLanguageProvider>();
 		triggerText.GetComponent<TriggerText>().Setup(mlp.MultiLanguage.GetText("BodyDouble"));

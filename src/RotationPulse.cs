@@ -27,9 +27,7 @@ public sealed class RotationPulse : MonoBehaviour {
 			return;
 		}
 
-		float delta = Time.deltaTime;
-
-		time += delta;
+		time += Time.deltaTime;
 
 		// Swings between MinRotation and MaxRotation; Util.Sinusoid ranges 0 to 1.
 		rotation = MinRotation + Util.Sinusoid( time, Period ) * ( MaxRotation - MinRotation );

@@ -42,8 +42,7 @@ public sealed class SizePulse : MonoBehaviour
       return;
     }
 
-    var deltaTime = Time.deltaTime;
-    time += deltaTime;
+    time += Time.deltaTime;
 
     // Assuming Util.Sinusoid returns 0..1, MinScale 1 and MaxScale 2 at the midpoint give a scale
     // of 1.5.
