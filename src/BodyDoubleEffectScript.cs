@@ -158,12 +158,12 @@ public sealed class BodyDoubleEffectScript : MonoBehaviour
 	{
 		// Size 0 is red, 1 is green, and anything else is blue, with the texture repeated 1, 3 or
 		// 5 times.
-		if (size == 0)
+		if (size == PlayerScript.Size1)
 		{
 			doubleAvatar.renderer.material = Services.PlayerScript.redMaterial;
 			doubleAvatar.renderer.material.SetTextureScale ("_MainTex", new Vector2 (1, 1));
 		}
-		else if (size == 1)
+		else if (size == PlayerScript.Size3)
 		{
 			doubleAvatar.renderer.material = Services.PlayerScript.greenMaterial;
 			doubleAvatar.renderer.material.SetTextureScale ("_MainTex", new Vector2 (1, 3));
