@@ -22,9 +22,9 @@ public sealed class VisualizerBar : MonoBehaviour {
   void Awake() {
     musicAnalyzer = GameObject.Find("Camera").GetComponent<MusicAnalyzer>();
 
-    GameObject startMenuControllerObject = GameObject.Find("PauseController");
-    if (startMenuControllerObject != null) {
-      pauseController = startMenuControllerObject.GetComponent<PauseControllerScript>();
+    GameObject pauseControllerObject = GameObject.Find("PauseController");
+    if (pauseControllerObject != null) {
+      pauseController = pauseControllerObject.GetComponent<PauseControllerScript>();
     }
 
     localScaleCache = transform.localScale;
@@ -53,14 +53,14 @@ public sealed class VisualizerBar : MonoBehaviour {
     float[] spectrum = musicAnalyzer.Spectrum;
     // Each bar takes an equal share of the lower half of the spectrum. For example, 1024 samples
     // and 8 sibling bars give 64 bins per bar.
-    int lowerBound = (spectrum.Length/2)/transform.parent.childCount;
-    int bucketLowerBound = index*lowerBound;
-    int bucketUpperBound = index*lowerBound + lowerBound;
+    int bucketSize = (spectrum.Length/2)/transform.parent.childCount;
+    int bucketLowerBound = index*bucketSize;
+    int bucketUpperBound = index*bucketSize + bucketSize;
 
     float avg = 0f;
-    for (int index = bucketLowerBound; index < bucketUpperBound; index++) {
+    for (int bin = bucketLowerBound; bin < bucketUpperBound; bin++) {
       // Weighted by log(bin + 1) squared, which lifts higher bins. Bin 0 gets weight zero.
-      avg += spectrum[index]*Mathf.Log(index + 1)*Mathf.Log(index + 1)*sampleScale;
+      avg += spectrum[bin]*Mathf.Log(bin + 1)*Mathf.Log(bin + 1)*sampleScale;
     }
     avg /= (bucketUpperBound - bucketLowerBound);
 
