@@ -85,15 +85,15 @@ public sealed class MilestoneTextScript : MonoBehaviour {
 			
 			case State.Drifting:
 				targetPosition += Vector3.up * driftSpeed * Time.deltaTime;
-				var delta1 = targetPosition - transform.localPosition;
+				var delta = targetPosition - transform.localPosition;
 				// Follows the target at up to 16 units per second and snaps when closer than one
 				// step, so queue pushes are eased rather than instant.
-				var d = 16 * Time.deltaTime;
-				if (delta1.sqrMagnitude < d * d) {
+				var step = 16 * Time.deltaTime;
+				if (delta.sqrMagnitude < step * step) {
 					transform.localPosition = targetPosition;
 				}
 				else {
-					transform.localPosition += delta1.normalized * d;
+					transform.localPosition += delta.normalized * step;
 				}
 				// t grows past 1 after driftTime; Color.Lerp clamps it, so the text stays fully
 				// faded.
