@@ -38,9 +38,9 @@ public sealed class MultiplierDropTextScript : MonoBehaviour {
 		time = 0;
 		transform.localScale = warpScale;
 		// Defaults to 2 when the preference is unset; only that value enables the particle burst.
-		int multipierEffectsCount = 2;
+		int multiplierEffectsLevel = 2;
 		if (playerPrefsManager.HasKey("MultiplierEffects")) {
-			multipierEffectsCount = playerPrefsManager.GetInt("MultiplierEffects");
+			multiplierEffectsLevel = playerPrefsManager.GetInt("MultiplierEffects");
 		}
 		
 		// Negative values are shown as-is; others get an "x" prefix, e.g. "x4".
@@ -48,7 +48,7 @@ public sealed class MultiplierDropTextScript : MonoBehaviour {
 			gameObject.GetComponent<TextMesh>().text = multiplier.ToString();
 		} else {
 			gameObject.GetComponent<TextMesh>().text = "x" + multiplier.ToString();
-			if (multiplier > particleMinMultiplier && multipierEffectsCount == 2) {
+			if (multiplier > particleMinMultiplier && multiplierEffectsLevel == 2) {
 				float multiplierSpan = particleMaxMultiplier - particleMinMultiplier;
 				// Burst size scales with the multiplier, e.g. multiplier 50 with the defaults
 				// gives lerp(4, 40, 0.5) = 22 particles.
