@@ -147,9 +147,9 @@ public sealed class MobileGlowScript : MonoBehaviour
 	{
 		// Offsets are expressed in UV units of the downsampled buffer. Example: strength 1 on a
 		// 256-wide buffer gives about 0.00586.
-		float strengtOveTexelWidth = 1.5f * glowBlurStrength / bufferA.width;
-		float strengtOveTexelHitght = 1.5f * glowBlurStrength / bufferA.height;
-		mobileGlowMaterial.SetVector("_Offsets", new Vector4(strengtOveTexelWidth, strengtOveTexelHitght,
-			-1.0f * strengtOveTexelWidth, -1.0f * strengtOveTexelHitght));
+		float strengthOverTexelWidth = 1.5f * glowBlurStrength / bufferA.width;
+		float strengthOverTexelHeight = 1.5f * glowBlurStrength / bufferA.height;
+		mobileGlowMaterial.SetVector("_Offsets", new Vector4(strengthOverTexelWidth, strengthOverTexelHeight,
+			-1.0f * strengthOverTexelWidth, -1.0f * strengthOverTexelHeight));
 	}
 }
