@@ -200,9 +200,9 @@ public sealed class GameScript : MonoBehaviour {
 		// e.g. 1 imperfect gate gives "2 StrikesLeft".
 		if (layersCompleted > 0) {
 			GameObject nextLayerText = MonoBehaviour.Instantiate(this.nextLayerText) as GameObject;
-			int percentperfect = 3 - multiplierTracker.TotalImperfectGateCount;
+			int strikesLeft = 3 - multiplierTracker.TotalImperfectGateCount;
 			MultiLanguage multiLanguage = GameObject.Find("MultiLanguageProvider").GetComponent<MultiLanguageProvider>().MultiLanguage;
-			nextLayerText.FindInChildren("PercentagePerfectText").GetComponent<TextMesh>().text = percentperfect + " " + (percentperfect == 1 ? multiLanguage.GetText("StrikeLeft") : multiLanguage.GetText("StrikesLeft"));
+			nextLayerText.FindInChildren("PercentagePerfectText").GetComponent<TextMesh>().text = strikesLeft + " " + (strikesLeft == 1 ? multiLanguage.GetText("StrikeLeft") : multiLanguage.GetText("StrikesLeft"));
 			audio.PlayOneShot(rewindSound);
 		}
 		layersCompleted++;
