@@ -50,8 +50,7 @@ public sealed class GameScript : MonoBehaviour {
 		// Settings chosen in the menu override the inspector level, except in the demo scene,
 		// which always plays its own.
 		if (menuSettings != null && Application.loadedLevelName != "DemoScene") {
-			LevelInfo levelInfo = menuSettings.GetComponent<MenuSettingsScript>().LevelInfo;
-			this.levelInfo = levelInfo;
+			this.levelInfo = menuSettings.GetComponent<MenuSettingsScript>().LevelInfo;
 		}
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
