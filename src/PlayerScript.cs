@@ -183,12 +183,12 @@ public sealed class PlayerScript : MonoBehaviour {
             }
             else if(entity.type == EntityType.TutorialGate)
             {
-                TutorialGate fixedGate = (TutorialGate) entity;
+                TutorialGate tutorialGate = (TutorialGate) entity;
 
-                if(fixedGate.size < minSize)
+                if(tutorialGate.size < minSize)
                 {
-                    minSize = fixedGate.size;
-                    minSizeCenter = fixedGate.center;
+                    minSize = tutorialGate.size;
+                    minSizeCenter = tutorialGate.center;
                 }
             }
             else if(entity.type == EntityType.ClampGate)
