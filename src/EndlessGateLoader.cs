@@ -113,8 +113,8 @@ public class EndlessGateLoader : MonoBehaviour
 			
 			perfectGateRecord.GetComponent<TextMesh>().text = "" + perfectGatesRecordCount;
 
-			Services.PlayerScript.DesiredPosition = 4;
-			Services.PlayerScript.DesiredSize = 1;
+			Services.PlayerScript.DesiredPosition = PlayerScript.StartingPosition;
+			Services.PlayerScript.DesiredSize = PlayerScript.StartingSize;
 		}
 
 		private void ReverseEffect()

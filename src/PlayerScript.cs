@@ -246,9 +246,9 @@ public sealed class PlayerScript : MonoBehaviour {
     private void Awake() {
         pauseController = GameObject.Find("PauseController").GetComponent<PauseControllerScript>();
 
-        size = 1;
-        desiredSize = 1;
-        pos = 4;
+        size = StartingSize;
+        desiredSize = StartingSize;
+        pos = StartingPosition;
         shouldResize = false;
         shouldMove = false;
 
