@@ -16,7 +16,7 @@ public class EndlessGateLoader : MonoBehaviour
         private EntityControllerScript entityControllerScript;
         private IAnimation reverseAnim;
         private List<BaseEntityDef> template;
-        private int nextLayer;
+        private int nextLoop;
         private int currentLoop;
         public TextAsset endlessLevelFile;
         public AudioClip endlessMusic;
@@ -94,7 +94,7 @@ public class EndlessGateLoader : MonoBehaviour
             AddGates(0);
             AddGates(1);
 			// The next loop to generate; OnLoop adds this one and moves it forward by one.
-			nextLayer = 2;
+			nextLoop = 2;
 			currentLoop = 0;
 			Services.MusicScript.shouldLoop = true;
 			Services.MusicScript.startAutomatically = true;
@@ -142,8 +142,8 @@ public class EndlessGateLoader : MonoBehaviour
 		{
 			if (reverseAnim.State != AnimationState.Playing)
             {
-                AddGates(nextLayer);
-				nextLayer++;
+                AddGates(nextLoop);
+				nextLoop++;
 				currentLoop++;
             }
 		}
