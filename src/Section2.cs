@@ -7,10 +7,9 @@ public class Section2 : BaseSection
 {
     private EndlessGateLoader endlessGateLoader;
     /// <summary>
-    /// Passed as the clamp position argument of AddClampGate, not as the speed; the speed is always
-    /// .5.
+    /// Passed as the clamp position argument of AddClampGate; the speed is always .5.
     /// </summary>
-    private float GateSpeed = .7f;
+    private float ClampPosition = .7f;
 	
 	public Section2(EndlessGateLoader endlessGateLoader) 
 	{
@@ -48,7 +47,7 @@ public class Section2 : BaseSection
 			float loopTime = songLength * 1000 * loop;
 			int spawnTime = (int)loopTime + gDef.time;
 			// The argument order is time, clamppos, speed.
-			endlessGateLoader.AddClampGate(spawnTime, GateSpeed, .5f);
+			endlessGateLoader.AddClampGate(spawnTime, ClampPosition, .5f);
 		}
     }
 
@@ -62,8 +61,8 @@ public class Section2 : BaseSection
 			float songLength = Services.MusicScript.SongLength();
 			float loopTime = songLength * 1000 * loop;
 			int spawnTime = (int)loopTime + gDef.time;
-			endlessGateLoader.AddClampGate(spawnTime, GateSpeed, .5f);
-			endlessGateLoader.AddClampGate(spawnTime + interval, GateSpeed, .5f);
+			endlessGateLoader.AddClampGate(spawnTime, ClampPosition, .5f);
+			endlessGateLoader.AddClampGate(spawnTime + interval, ClampPosition, .5f);
 		}
 	}
 
@@ -76,10 +75,10 @@ public class Section2 : BaseSection
 			float songLength = Services.MusicScript.SongLength();
 			float loopTime = songLength * 1000 * loop;
 			int spawnTime = (int)loopTime + gDef.time;
-			// This first gate uses clamp position .5 instead of GateSpeed.
+			// This first gate uses clamp position .5 instead of ClampPosition.
 			endlessGateLoader.AddClampGate(spawnTime, .5f, .5f);
-			endlessGateLoader.AddClampGate(spawnTime + interval, GateSpeed, .5f);
-			endlessGateLoader.AddClampGate(spawnTime + interval * 2, GateSpeed, .5f);
+			endlessGateLoader.AddClampGate(spawnTime + interval, ClampPosition, .5f);
+			endlessGateLoader.AddClampGate(spawnTime + interval * 2, ClampPosition, .5f);
 		}
 	}
 	/// <summary>
@@ -94,10 +93,10 @@ public class Section2 : BaseSection
 			float songLength = Services.MusicScript.SongLength();
 			float loopTime = songLength * 1000 * loop;
 			int spawnTime = (int)loopTime + gDef.time;
-			endlessGateLoader.AddClampGate(spawnTime, GateSpeed, .5f);
-			endlessGateLoader.AddClampGate(spawnTime + interval, GateSpeed, .5f);
-			endlessGateLoader.AddClampGate(spawnTime + interval * 2, GateSpeed, .5f);
-			endlessGateLoader.AddClampGate(spawnTime + interval * 3, GateSpeed, .5f);
+			endlessGateLoader.AddClampGate(spawnTime, ClampPosition, .5f);
+			endlessGateLoader.AddClampGate(spawnTime + interval, ClampPosition, .5f);
+			endlessGateLoader.AddClampGate(spawnTime + interval * 2, ClampPosition, .5f);
+			endlessGateLoader.AddClampGate(spawnTime + interval * 3, ClampPosition, .5f);
 		}
 	}
 }
