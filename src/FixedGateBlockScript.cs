@@ -60,7 +60,7 @@ public sealed class FixedGateBlockScript : MonoBehaviour
                 {
                     // Centre of block i in the unit-tall column: with 4 blocks, block 0 sits at
                     // 0.5 / 4 - 0.5 = -0.375.
-                    gateBlockParticleSystem.transform.position = transform.TransformPoint(0, ((float)i + 0.5f) / (float)numBlocks - 0.5f, 0);
+                    gateBlockParticleSystem.transform.position = transform.TransformPoint(0, (i + 0.5f) / numBlocks - 0.5f, 0);
                     gateBlockParticleSystem.Emit(1);
                 }
                 
@@ -75,7 +75,7 @@ public sealed class FixedGateBlockScript : MonoBehaviour
                 for (int i = 0; i < numBlocks; ++i)
                 {
                     gateBlockParticleSystem.transform.localRotation = Quaternion.identity;
-                    gateBlockParticleSystem.transform.position = transform.TransformPoint(0, ((float)i + 0.5f) / (float)numBlocks - 0.5f, 0);
+                    gateBlockParticleSystem.transform.position = transform.TransformPoint(0, (i + 0.5f) / numBlocks - 0.5f, 0);
                     gateBlockParticleSystem.Emit(1);
                 }
             }
