@@ -125,11 +125,11 @@ public sealed class CollisionChecker : MonoBehaviour {
 				// Rows are flipped with GridHeight - 1 - Pos, and the player spans Size rows each
 				// side. For example, GridHeight 7, Pos 3 and Size 1 give rows 2 to 4, so a trigger
 				// at center 3 maps to row 3 and is covered.
-				int triggerFTGridPos = GameScript.GridHeight - 1 - Services.PlayerScript.Pos + Services.PlayerScript.Size;
-				int triggerFBGridPos = GameScript.GridHeight - 1 - Services.PlayerScript.Pos - Services.PlayerScript.Size;
+				int playerFTGridPos = GameScript.GridHeight - 1 - Services.PlayerScript.Pos + Services.PlayerScript.Size;
+				int playerFBGridPos = GameScript.GridHeight - 1 - Services.PlayerScript.Pos - Services.PlayerScript.Size;
 				int triggerCentreGridPos = GameScript.GridHeight - 1 - bodyDoubleTrigger.center;
 				
-				if (triggerCentreGridPos >= triggerFBGridPos && triggerCentreGridPos <= triggerFTGridPos) {
+				if (triggerCentreGridPos >= playerFBGridPos && triggerCentreGridPos <= playerFTGridPos) {
 					return true;
 				} else {
 					return false;
@@ -137,11 +137,11 @@ public sealed class CollisionChecker : MonoBehaviour {
 			}
 			case EntityType.SlowMoTrigger: {
 				SlowMoTriggerScript slowMoTrigger = (SlowMoTriggerScript)baseEntity;
-				int triggerFTGridPos = GameScript.GridHeight - 1 - Services.PlayerScript.Pos + Services.PlayerScript.Size;
-				int triggerFBGridPos = GameScript.GridHeight - 1 - Services.PlayerScript.Pos - Services.PlayerScript.Size;
+				int playerFTGridPos = GameScript.GridHeight - 1 - Services.PlayerScript.Pos + Services.PlayerScript.Size;
+				int playerFBGridPos = GameScript.GridHeight - 1 - Services.PlayerScript.Pos - Services.PlayerScript.Size;
 				int triggerCentreGridPos = GameScript.GridHeight - 1 - slowMoTrigger.center;
 				
-				if (triggerCentreGridPos >= triggerFBGridPos && triggerCentreGridPos <= triggerFTGridPos) {
+				if (triggerCentreGridPos >= playerFBGridPos && triggerCentreGridPos <= playerFTGridPos) {
 					return true;
 				} else {
 					return false;
