@@ -11,12 +11,12 @@ public sealed class LeaveOnLevelCleared : MonoBehaviour {
 	/// Without a "Game" object the script disables itself and never subscribes.
 	/// </summary>
 	void Awake () {
-		GameObject gameObject = GameObject.Find ("Game");
-		if (gameObject == null) {
+		GameObject game = GameObject.Find ("Game");
+		if (game == null) {
 			enabled = false;
 			return;
 		}
-		gameObject.GetComponent<GameScript>().LevelCompleted += () => {
+		game.GetComponent<GameScript>().LevelCompleted += () => {
 			if (leaveSound != null) {
 				AudioSource.PlayClipAtPoint(leaveSound, Vector3.zero);
 			}

@@ -10,17 +10,17 @@ public class SlideOnLayerCleared : MonoBehaviour
 
   private void Start()
   {
-    var gameObject = GameObject.Find("Game");
+    var game = GameObject.Find("Game");
 
     // Disable script if it is used in menu.
-    if (gameObject == null)
+    if (game == null)
     {
       this.enabled = false;
       return;
     }
 
     // activate is never set here, so it keeps its default false unless something else assigns it.
-    gameObject.GetComponent<GameScript>().LevelCompleted += () =>
+    game.GetComponent<GameScript>().LevelCompleted += () =>
         {
           if (activate)
           {
