@@ -36,11 +36,11 @@ public sealed class PauseControllerScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// When the app resumes (b is false), the game is paused rather than resuming straight into
-    /// play.
+    /// When the app resumes (paused is false), the game is paused rather than resuming straight
+    /// into play.
     /// </summary>
-    private void OnApplicationPause(bool b) {
-        if(!b) {
+    private void OnApplicationPause(bool paused) {
+        if(!paused) {
             IsPaused = true;
         }
     }

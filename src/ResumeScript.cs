@@ -98,7 +98,7 @@ public sealed class ResumeScript : MonoBehaviour
     /// <summary>
     /// Leaving the app during the countdown reopens the pause menu instead of unpausing.
     /// </summary>
-    void OnApplicationPause(bool b)
+    void OnApplicationPause(bool paused)
     {
         if (isPlaying)
         {
