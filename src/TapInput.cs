@@ -40,10 +40,10 @@ public sealed class TapInput : MonoBehaviour, IPlayerInput {
         resized = false;
     }
 
-    // UP
-    private static readonly Rect TouchAreaMoveUp = new Rect(0, 0, Screen.width * 0.5f, Screen.height * 0.5f);
     // DOWN
-    private static readonly Rect TouchAreaMoveDown = new Rect(0, Screen.height * 0.5f, Screen.width * 0.5f, Screen.height * 0.3f);
+    private static readonly Rect TouchAreaMoveDown = new Rect(0, 0, Screen.width * 0.5f, Screen.height * 0.5f);
+    // UP
+    private static readonly Rect TouchAreaMoveUp = new Rect(0, Screen.height * 0.5f, Screen.width * 0.5f, Screen.height * 0.3f);
     // UP
     private static readonly Rect TouchAreaResizeUp = new Rect(Screen.width * 0.5f, Screen.height * 0.5f, Screen.width * 0.5f, Screen.height * 0.5f);
     // DOWN
@@ -79,7 +79,7 @@ public sealed class TapInput : MonoBehaviour, IPlayerInput {
     /// On the right side, the upper half grows and the lower half shrinks.
     /// </summary>
     void handleContact(Vector2 screenPosition) {
-        if (TouchAreaMoveUp.Contains(screenPosition)) {
+        if (TouchAreaMoveDown.Contains(screenPosition)) {
             if (moveEnabled) {
                 if (!moved) {
                     // Steps from DesiredPosition, so taps during an animation accumulate.
@@ -94,7 +94,7 @@ public sealed class TapInput : MonoBehaviour, IPlayerInput {
             } else
                 AudioSource.PlayClipAtPoint(blockedSound, Vector3.zero);
         }
-        else if (TouchAreaMoveDown.Contains(screenPosition)) {
+        else if (TouchAreaMoveUp.Contains(screenPosition)) {
             if (moveEnabled) {
                 if (!moved) {
                     int position = player.DesiredPosition + 1;
