@@ -244,8 +244,8 @@ public sealed class GameScript : MonoBehaviour {
 		BinaryReader br = new BinaryReader(memoryStream);
 		
 		// Header
-		int unityHeader = System.Net.IPAddress.NetworkToHostOrder(br.ReadInt16());
-		char[] header1 = br.ReadChars(unityHeader);
+		int headerSize = System.Net.IPAddress.NetworkToHostOrder(br.ReadInt16());
+		char[] header = br.ReadChars(headerSize);
 		
 		int semanticSize = System.Net.IPAddress.NetworkToHostOrder(br.ReadInt16());
 		char[] version = br.ReadChars(semanticSize);
