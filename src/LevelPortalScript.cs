@@ -62,8 +62,7 @@ public sealed class LevelPortalScript : MonoBehaviour
 
         transform.localScale = localScale / factor2;
         // Distant portals are also pushed left by factor, one unit per 20 of height.
-        float xPosition = factor;
-        transform.localPosition = new Vector3(xPosition, localPosition.y, 0);
+        transform.localPosition = new Vector3(factor, localPosition.y, 0);
 
         titleMoveUp.Update(Time.deltaTime);
         if (titleMoveUp.State == AnimationState.Playing)
