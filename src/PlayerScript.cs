@@ -50,7 +50,7 @@ public sealed class PlayerScript : MonoBehaviour {
             return desiredSize;
         }
         set {
-            if(value <= 2 && value >= 0) {
+            if(value <= Size5 && value >= Size1) {
                 desiredSize = value;
                 // Keeps the desired lane within the bounds DesiredPosition allows for this size.
                 desiredPos = Mathf.Clamp(desiredPos, value, GameScript.GridHeight - 1 - value);
@@ -116,7 +116,7 @@ public sealed class PlayerScript : MonoBehaviour {
     }
 
     public void ResizeGrid(int size, bool moving) {
-        if(size > 2 || size < 0) {
+        if(size > Size5 || size < Size1) {
             return;
         }
 
