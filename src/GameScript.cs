@@ -50,8 +50,7 @@ public sealed class GameScript : MonoBehaviour {
 		// Settings chosen in the menu override the inspector level, except in the demo scene,
 		// which always plays its own.
 		if (menuSettings != null && Application.loadedLevelName != "DemoScene") {
-			LevelInfo levelInfo = menuSettings.GetComponent<MenuSettingsScript>().LevelInfo;
-			this.levelInfo = levelInfo;
+			this.levelInfo = menuSettings.GetComponent<MenuSettingsScript>().LevelInfo;
 		}
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
@@ -200,9 +199,9 @@ public sealed class GameScript : MonoBehaviour {
 		// e.g. 1 imperfect gate gives "2 StrikesLeft".
 		if (layersCompleted > 0) {
 			GameObject nextLayerText = MonoBehaviour.Instantiate(this.nextLayerText) as GameObject;
-			int percentperfect = 3 - multiplierTracker.TotalImperfectGateCount;
+			int strikesLeft = 3 - multiplierTracker.TotalImperfectGateCount;
 			MultiLanguage multiLanguage = GameObject.Find("MultiLanguageProvider").GetComponent<MultiLanguageProvider>().MultiLanguage;
-			nextLayerText.FindInChildren("PercentagePerfectText").GetComponent<TextMesh>().text = percentperfect + " " + (percentperfect == 1 ? multiLanguage.GetText("StrikeLeft") : multiLanguage.GetText("StrikesLeft"));
+			nextLayerText.FindInChildren("PercentagePerfectText").GetComponent<TextMesh>().text = strikesLeft + " " + (strikesLeft == 1 ? multiLanguage.GetText("StrikeLeft") : multiLanguage.GetText("StrikesLeft"));
 			audio.PlayOneShot(rewindSound);
 		}
 		layersCompleted++;
@@ -245,8 +244,8 @@ public sealed class GameScript : MonoBehaviour {
 		BinaryReader br = new BinaryReader(memoryStream);
 		
 		// Header
-		int unityHeader = System.Net.IPAddress.NetworkToHostOrder(br.ReadInt16());
-		char[] header1 = br.ReadChars(unityHeader);
+		int headerSize = System.Net.IPAddress.NetworkToHostOrder(br.ReadInt16());
+		char[] header = br.ReadChars(headerSize);
 		
 		int semanticSize = System.Net.IPAddress.NetworkToHostOrder(br.ReadInt16());
 		char[] version = br.ReadChars(semanticSize);

@@ -50,7 +50,7 @@ public sealed class PlayerScript : MonoBehaviour {
             return desiredSize;
         }
         set {
-            if(value <= 2 && value >= 0) {
+            if(value <= Size5 && value >= Size1) {
                 desiredSize = value;
                 // Keeps the desired lane within the bounds DesiredPosition allows for this size.
                 desiredPos = Mathf.Clamp(desiredPos, value, GameScript.GridHeight - 1 - value);
@@ -116,7 +116,7 @@ public sealed class PlayerScript : MonoBehaviour {
     }
 
     public void ResizeGrid(int size, bool moving) {
-        if(size > 2 || size < 0) {
+        if(size > Size5 || size < Size1) {
             return;
         }
 
@@ -183,12 +183,12 @@ public sealed class PlayerScript : MonoBehaviour {
             }
             else if(entity.type == EntityType.TutorialGate)
             {
-                TutorialGate fixedGate = (TutorialGate) entity;
+                TutorialGate tutorialGate = (TutorialGate) entity;
 
-                if(fixedGate.size < minSize)
+                if(tutorialGate.size < minSize)
                 {
-                    minSize = fixedGate.size;
-                    minSizeCenter = fixedGate.center;
+                    minSize = tutorialGate.size;
+                    minSizeCenter = tutorialGate.center;
                 }
             }
             else if(entity.type == EntityType.ClampGate)
@@ -246,9 +246,9 @@ public sealed class PlayerScript : MonoBehaviour {
     private void Awake() {
         pauseController = GameObject.Find("PauseController").GetComponent<PauseControllerScript>();
 
-        size = 1;
-        desiredSize = 1;
-        pos = 4;
+        size = StartingSize;
+        desiredSize = StartingSize;
+        pos = StartingPosition;
         shouldResize = false;
         shouldMove = false;
 
