@@ -32,9 +32,9 @@ public sealed class FacebookAuthHelperSharer : ISharer
 
 	public void Post (string status, Action<bool> callback)
 	{
-		Action<string, object> response = delegate(string arg1, object arg2) {
-			UnityEngine.Debug.Log(string.Format("Post request resolved: {0} ({1})", arg1, arg2));
-			callback(arg1 == null);
+		Action<string, object> response = delegate(string error, object result) {
+			UnityEngine.Debug.Log(string.Format("Post request resolved: {0} ({1})", error, result));
+			callback(error == null);
 		};
 		
 		Facebook.instance.postMessage(status, response);

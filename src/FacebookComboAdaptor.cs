@@ -57,8 +57,8 @@ public sealed class FacebookComboAdaptor
 	
 	public void Post (string status, Action<bool> callback)
 	{
-		Action<string, object> response = delegate(string arg1, object arg2) {
-			callback(arg1 == null);
+		Action<string, object> response = delegate(string error, object result) {
+			callback(error == null);
 		};
 		
 		Facebook.instance.postMessage(status, response);
