@@ -175,15 +175,15 @@ public sealed class GooglePlayLeaderboard : ILeaderboard
 
                         if (this.scores.TryGetValue(score.playerId, out highScore))
                         {
-                            if ((long)score.value > highScore)
+                            if (score.value > highScore)
                             {
-                                this.scores[score.playerId] = (long)score.value;
+                                this.scores[score.playerId] = score.value;
                                 isChanged = true;
                             }
                         }
                         else
                         {
-                            this.scores[score.playerId] = (long)score.value;
+                            this.scores[score.playerId] = score.value;
                             isChanged = true;
                         }
                     }
