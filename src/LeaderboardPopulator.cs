@@ -59,7 +59,6 @@ public sealed class LeaderboardPopulator : MonoBehaviour
         ISocial social = GameObject.Find("SocialManager").GetComponent<SocialManager>().Active;	
 		titleText.text = '"' + levelInfo.Name + '"';
 		ILeaderboard lb;
-		System.Collections.Generic.IList<LeaderboardEntry> tmp;
 
 		// A streamed level has no board and shows no scores. Device models containing "amazon"
 		// read the Amazon leaderboard id, all others the Google Play id.
@@ -70,8 +69,7 @@ public sealed class LeaderboardPopulator : MonoBehaviour
 		} else {
 			lb = social.GetLeaderboard (levelInfo.googlePlayleaderboardId);
 		}
-		tmp = lb == null ? null : lb.GetEntries ();
-		var entries = tmp;	
+		var entries = lb == null ? null : lb.GetEntries ();
 
         // A null entry list is treated the same as an empty one.
         if (entries == null || entries.Count == 0)
