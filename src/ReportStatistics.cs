@@ -11,16 +11,16 @@ public sealed class ReportStatistics : MonoBehaviour
     var statistic = GameObject.Find("Statistics").GetComponent<StatisticsScript>();
     if (statistic.levelInfo.type == LevelInfo.InfoType.Streamed)
       return;
-    var leaderboard = GameObject.Find("SocialManager").GetComponent<SocialManager>().Active;
-    ILeaderboard l;
+    var social = GameObject.Find("SocialManager").GetComponent<SocialManager>().Active;
+    ILeaderboard leaderboard;
 
     if (SystemInfo.deviceModel.ToLower().Contains("amazon"))
-      l = leaderboard.GetLeaderboard(statistic.levelInfo.amazonLeaderboardId);
+      leaderboard = social.GetLeaderboard(statistic.levelInfo.amazonLeaderboardId);
     else
-      l = leaderboard.GetLeaderboard(statistic.levelInfo.googlePlayleaderboardId);
+      leaderboard = social.GetLeaderboard(statistic.levelInfo.googlePlayleaderboardId);
 
     // The upload result is ignored; a failed upload is not retried here.
-    l.AddScore(statistic.score);
-    l.Upload((isSuccess) => { });
+    leaderboard.AddScore(statistic.score);
+    leaderboard.Upload((isSuccess) => { });
   }
 }
