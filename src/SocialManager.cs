@@ -32,9 +32,9 @@ public sealed class SocialManager : MonoBehaviour
 
       // Per-level leaderboards and achievements register only when a LevelPack object exists in
       // the scene at Awake.
-      var leaderboardsCacheGameObject = GameObject.Find ("LevelPack");
-      if (leaderboardsCacheGameObject != null) {
-        var levelPack = leaderboardsCacheGameObject.GetComponent<LevelPackProvider> ().levelPack;
+      var levelPackGameObject = GameObject.Find ("LevelPack");
+      if (levelPackGameObject != null) {
+        var levelPack = levelPackGameObject.GetComponent<LevelPackProvider> ().levelPack;
         foreach (var levelInfo in levelPack.levels) {
           amazonSocial.RegisterLeaderboard (levelInfo.amazonLeaderboardId);
 
@@ -78,10 +78,10 @@ public sealed class SocialManager : MonoBehaviour
       // Setup toast notification placement.
       PlayGameServices.setAchievementToastSettings(GPGToastPlacement.BOTTOM, 0);
 
-     var leaderboardsCacheGameObject = GameObject.Find("LevelPack");
-      if (leaderboardsCacheGameObject != null)
+     var levelPackGameObject = GameObject.Find("LevelPack");
+      if (levelPackGameObject != null)
       {
-        var levelPack = leaderboardsCacheGameObject.GetComponent<LevelPackProvider>().levelPack;
+        var levelPack = levelPackGameObject.GetComponent<LevelPackProvider>().levelPack;
         // Set up all leaderboards, currently pre-baked.
         foreach (var levelInfo in levelPack.levels)
         {
