@@ -49,19 +49,19 @@ public sealed class SocialManager : MonoBehaviour
       }
       
       // The second argument is the total steps needed for GameCircle incremental achievements.
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_enjoy",10);
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_persistent", 100);
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_numberonefan", 1000);
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_addict", 10000);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_enjoy",Constants.Social.AmazonGameCircle.Achievements.EnjoyTotalSteps);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_persistent", Constants.Social.AmazonGameCircle.Achievements.PersistentTotalSteps);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_numberonefan", Constants.Social.AmazonGameCircle.Achievements.NumberOneFanTotalSteps);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_addict", Constants.Social.AmazonGameCircle.Achievements.AddictTotalSteps);
 
       amazonSocial.RegisterBinaryAchievement("sizedoesmatter_achievements_bodydouble");
       amazonSocial.RegisterBinaryAchievement("sizedoesmatter_achievements_slowmo");
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_pickup", 10);
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_collector", 20);
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_hoarder", 50);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_pickup", Constants.Social.AmazonGameCircle.Achievements.PickupTotalSteps);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_collector", Constants.Social.AmazonGameCircle.Achievements.CollectorTotalSteps);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_hoarder", Constants.Social.AmazonGameCircle.Achievements.HoarderTotalSteps);
       amazonSocial.RegisterBinaryAchievement("sizedoesmatter_achievements_crownstealer");
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_kingslayer", 5);
-      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_kingslaughter", 10);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_kingslayer", Constants.Social.AmazonGameCircle.Achievements.KingslayerTotalSteps);
+      amazonSocial.RegisterIncrementalAchievement("sizedoesmatter_achievements_kingslaughter", Constants.Social.AmazonGameCircle.Achievements.KingslaughterTotalSteps);
       amazonSocial.RegisterBinaryAchievement("sizedoesmatter_achievements_doessizematter");
       amazonSocial.RegisterBinaryAchievement("sizedoesmatter_achievements_wreckingball");
       amazonSocial.RegisterBinaryAchievement("sizedoesmatter_achievements_trackmaster");
