@@ -245,10 +245,10 @@ public sealed class AmazonSocial : ISocial
         string storageKeyUsers = "AmazonGameCircle.Users";
         if (PlayerPrefs.HasKey(storageKeyUsers))
         {
-            string usersSerialized = PlayerPrefs.GetString(storageKeyUsers);
-            byte[] usersStored = Convert.FromBase64String(usersSerialized);
-            IDictionary<string, string> usersStored2 = Util.DeserializeDictionaryStringString(usersStored);
-            foreach (KeyValuePair<string, string> user in usersStored2)
+            string usersStored = PlayerPrefs.GetString(storageKeyUsers);
+            byte[] usersSerialized = Convert.FromBase64String(usersStored);
+            IDictionary<string, string> storedUsers = Util.DeserializeDictionaryStringString(usersSerialized);
+            foreach (KeyValuePair<string, string> user in storedUsers)
             {
                 users[user.Key] = new GooglePlayUser(user.Key, user.Value);
             }
