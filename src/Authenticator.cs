@@ -14,7 +14,7 @@ public sealed class Authenticator : MonoBehaviour {
 		
 		// done lets only the first of the sign-in callback, Skip or destruction act. Anything
 		// later does nothing.
-		System.Action<bool> d = delegate(bool isSuccess) {
+		System.Action<bool> authenticateCallback = delegate(bool isSuccess) {
 			if (!done) {
 				done = true;
 				if (isSuccess) {
@@ -28,7 +28,7 @@ public sealed class Authenticator : MonoBehaviour {
 			}
 		};
 
-		social.LocalUser.Authenticate(d);
+		social.LocalUser.Authenticate(authenticateCallback);
 	}
 
 	void OnDestroy () {
