@@ -24,6 +24,6 @@ public sealed class ShareButtonActivated : MonoBehaviour
     var artist = stats.levelInfo.Artist;
     var hash = stats.levelInfo.Hash;
 
-    var answer = "Just got " + score + " points on " + name + " by " + artist + ". #sizedoesmattergame #" + hash;
+    var status = "Just got " + score + " points on " + name + " by " + artist + ". #sizedoesmattergame #" + hash;
   }
 }

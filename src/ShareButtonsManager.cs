@@ -189,20 +189,20 @@ public class ShareButtonsManager : MonoBehaviour
     var hash = stats.levelInfo.Hash;
     var twitter = stats.levelInfo.Twitter;
 
-    var answer = "Just got " + score + " points on " + name + " by " + artist + ". #sizedoesmattergame #" + hash;
+    var status = "Just got " + score + " points on " + name + " by " + artist + ". #sizedoesmattergame #" + hash;
     // When the level has a Twitter handle, the artist is tagged, for example "by Artist(@handle)".
     if (twitter != string.Empty)
     {
-      answer = "Just got " + score + " points on " + name + " by " + artist + "(@" + twitter + ")" + ". #sizedoesmattergame #" + hash;
+      status = "Just got " + score + " points on " + name + " by " + artist + "(@" + twitter + ")" + ". #sizedoesmattergame #" + hash;
     }
 
     // Twitter takes priority if both flags were ever set.
     if (twitterEnabled)
     {
-      TwitterCombo.postStatusUpdate(answer);
-      MonoBehaviour.print("Shared on Twitter: " + answer);
+      TwitterCombo.postStatusUpdate(status);
+      MonoBehaviour.print("Shared on Twitter: " + status);
     }
     else if (facebookEnabled)
-      Facebook.instance.postMessage(answer, Facebook_messagePosted);
+      Facebook.instance.postMessage(status, Facebook_messagePosted);
   }
 }
