@@ -55,9 +55,9 @@ public class ShareButtonsManager : MonoBehaviour
   /// </summary>
   private void Facebook_sessionOpenedEvent()
   {
-    var readPermissions = new string[] { "publish_actions" };
+    var publishPermissions = new string[] { "publish_actions" };
     // reauthorize with the publish permissions needed to post messages
-    FacebookCombo.reauthorizeWithPublishPermissions(readPermissions, FacebookSessionDefaultAudience.Everyone);
+    FacebookCombo.reauthorizeWithPublishPermissions(publishPermissions, FacebookSessionDefaultAudience.Everyone);
   }
 
   private void Facebook_reauthorizationSucceededEvent()
